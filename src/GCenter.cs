@@ -1,0 +1,148 @@
+using System;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+public static class GCenter
+{
+	public static string id
+	{
+		get
+		{
+			return Social.localUser.id;
+		}
+	}
+
+	/// <summary>
+	/// Logging out only clears the flag. Logging in goes through Initialize.
+	/// </summary>
+	public static void Toggle()
+	{
+		if (GCenter.logged)
+		{
+			GCenter.logged = false;
+		}
+		else
+		{
+			GCenter.Initialize();
+		}
+	}
+
+	public static void Initialize()
+	{
+	}
+
+	public static void ShowLeaderboard()
+	{
+		GCenter.ShowLeaderboard(GCenter.delayedCharacterLeaderborad);
+	}
+
+	/// <summary>
+	/// When not logged in, the request is stored in logAction to be retried after login.
+	/// </summary>
+	public static void ShowLeaderboard(int _characer)
+	{
+		if (GCenter.logged)
+		{
+			Social.ShowLeaderboardUI();
+		}
+		else
+		{
+			Options.connected.SetValue(true, false);
+			GCenter.delayedCharacterLeaderborad = _characer;
+			GCenter.logAction += GCenter.ShowLeaderboard;
+			GCenter.Initialize();
+		}
+	}
+
+	public static void RecheckScores()
+	{
+		if (!GCenter.logged)
+		{
+			return;
+		}
+		string[] array = new string[]
+		{
+			"LEADERBOARD_ID"
+		};
+		// sub_record holds the last score the leaderboard accepted. The best score is resent only
+		// when it is higher than that value.
+		if (GeneralStats.sub_record.content < GeneralStats.record.content)
+		{
+			Social.ReportScore((long)GeneralStats.record.content, array[0], delegate(bool success)
+			{
+				if (success)
+				{
+					GeneralStats.sub_record.SetValue(GeneralStats.record.content, false);
+				}
+			});
+		}
+	}
+
+	public static void ReportScore(int _points)
+	{
+		if (!GCenter.logged || _points < 2)
+		{
+			return;
+		}
+		string[] array = new string[]
+		{
+			"LEADERBOARD_ID"
+		};
+		Social.ReportScore((long)_points, array[0], delegate(bool success)
+		{
+			if (success)
+			{
+				// This is updated only when the report succeeds, so RecheckScores can resend
+				// scores that failed.
+				GeneralStats.sub_record.SetValue(_points, false);
+			}
+		});
+	}
+
+	public static void CalcPercents(int _specific = -1)
+	{
+		if (!GCenter.logged)
+		{
+			return;
+		}
+		if (GCenter.prePercents == null)
+		{
+			GCenter.prePercents = new float[8];
+		}
+		GCenter.SendAchievements(new float[8]);
+	}
+
+	private static void SendAchievements(float[] _progress)
+	{
+		string[] array = new string[0];
+		for (int i = 0; i < _progress.Length; i++)
+		{
+			int i2 = i;
+			float prog = _progress[i2];
+			// Progress is sent only when it is positive and the achievement is not already
+			// complete, meaning the cached value is below 1. The cache is updated in the callback
+			// whether or not the report succeeded.
+			if (prog > 0f && GCenter.prePercents[i2] < 1f)
+			{
+				Social.ReportProgress(array[i2], (double)(prog * 100f), delegate(bool success)
+				{
+					GCenter.prePercents[i2] = prog;
+				});
+			}
+		}
+	}
+
+	public static void ShowAchievements()
+	{
+	}
+
+	public static bool ready;
+
+	public static bool logged;
+
+	public static Action logAction;
+
+	private static int delayedCharacterLeaderborad;
+
+	private static float[] prePercents;
+}

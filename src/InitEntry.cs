@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+public class InitEntry : MonoBehaviour 
+{
+	public static InitEntry instance;
+	public Curtain curtain;
+	public Text tex;
+	float time = 1.5f;
+	private bool doneRef, doneShow;
+	private AsyncOperation async = null;
+	private float preProg = -1f;
+	/// <summary>
+	/// Loading starts from Awake, with no wait for anything else.
+	/// </summary>
+	public void Awake()
+	{
+		instance = this; 
+		Proceed ();
+	}
+	private void RefreshedConsent()
+	{
+		doneRef = true;
+	}
+	private void Update()
+	{
+		// Sets the frame-rate cap every frame.
+		Application.targetFrameRate = 60;
+		if (async != null && preProg != async.progress) 
+		{
+			// Unity's async progress stops at 0.9 until activation, so +9 shows 99% at most; 0.5
+			// shows 59%.
+			tex.text = "Loading... " + Mathf.Clamp(Mathf.FloorToInt (async.progress * 100) + 9, 0, 99) + "%";
+			preProg = async.progress;
+		}
+	}
+	private void Proceed()
+	{
+		// The main scene loads only after the curtain's launch callback, and is added on top of
+		// this scene.
+		curtain.Launch (delegate {
+			async = SceneManager.LoadSceneAsync("main", LoadSceneMode.Additive);
+			// When the load completes, this loader is destroyed and the curtain is marked
+			// finished.
+			async.completed += delegate {
+				Destroy(gameObject);
+				Curtain.finished = true;
+			};
+		});
+	}
+}
