@@ -27,8 +27,21 @@ public static class GCenter
 		}
 	}
 
+	/// <summary>
+	/// Signs in through Social; once signed in, runs and clears the actions waiting for it.
+	/// </summary>
 	public static void Initialize()
 	{
+		Social.localUser.Authenticate(delegate(bool success)
+		{
+			GCenter.logged = success;
+			if (success && GCenter.logAction != null)
+			{
+				Action action = GCenter.logAction;
+				GCenter.logAction = null;
+				action();
+			}
+		});
 	}
 
 	public static void ShowLeaderboard()

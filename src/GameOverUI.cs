@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Cooking;
+using static Cooking;
 using UnityEngine;
 using UnityEngine.UI;
 

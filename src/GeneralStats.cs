@@ -143,6 +143,7 @@ public static class GeneralStats {
 	}
 
 	public const int chefsPerRestaurant = 4;
+	public enum Restaurant { Max = 10 } // how many restaurants there are (scenarioPrices.Length)
 
 	/// <summary>
 	/// Every restaurant owns exactly chefsPerRestaurant consecutive chef slots. For example, 40
@@ -208,6 +209,13 @@ public static class GeneralStats {
 
 		storeSkin = new PrefInt("storeSkin", Pref.MergeType.Lower, -1, true);
 		SaveCentral.AddPref(storeSkin);
+		// One equipped skin per restaurant (-1: none); 55 skins, the monthly event's run to 54.
+		skinsEquipped = new PrefIntArray("skinsEquipped", Pref.MergeType.UploadChanges, -1, maxRestaurants, true);
+		SaveCentral.AddPref(skinsEquipped);
+		skinsUnlocked = new PrefBoolArray("skinsUnlocked", Pref.MergeType.Greater, false, 55, true);
+		SaveCentral.AddPref(skinsUnlocked);
+		newSkinsUnlocked = new PrefBoolArray("newSkinsUnlocked", Pref.MergeType.Local, false, 55, true);
+		SaveCentral.AddPref(newSkinsUnlocked);
 
 		// Saved under "unlockedCharacters" while holding one flag per restaurant; the key must
 		// stay as is to keep existing saves.

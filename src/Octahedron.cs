@@ -1,4 +1,3 @@
-using Belnoren.Internal;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -92,9 +91,11 @@ public static class Octahedron
 
     }
 
-    public static void Erase(Action _onEnded)
+    public static void Erase(Action _onEnded = null)
     {
-
+        // With the cloud off there is nothing to erase.
+        if (_onEnded != null)
+            _onEnded();
     }
 
     static void Login()

@@ -1,5 +1,4 @@
 using SecPlayerPrefs;
-using SimpleJSON;
 using System.Collections.Generic;
 using UnityEngine;
 

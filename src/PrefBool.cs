@@ -27,7 +27,7 @@ public class PrefBool : Pref
         }
     }
 
-    public PrefBool(string _key, MergeType _merge, bool _default, bool _preload = false)
+    public PrefBool(string _key, MergeType _merge, bool _default = false, bool _preload = false)
     {
         key = _key;
         checkedKey = false;

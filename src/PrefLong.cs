@@ -115,7 +115,7 @@ public class PrefLong : Pref
             else
                 SetValue(globalContent, true);
         }
-        else if(merge == MergeType.Higher)
+        else if(merge == MergeType.Greater)
         {
             long save = (content>=globalContent)?content:globalContent;
             

@@ -2426,5 +2426,13 @@ public class QuestController : MonoBehaviour
         RestaurantGerman,
         RestaurantUnicorn,
         Service,
+        CurrentRestaurantStars,
     }
+
+    /// <summary>
+    /// Ingredient prefab indexes as IngredientPopup receives them.
+    /// </summary>
+    public enum Ingredient { Egg = 2, Meat = 4, Beacon = 5, Ketchup = 6, Cheese = 8 }
+
+    public enum Extra { Nugget, Ice_Cream, Muffin }
 }

@@ -212,7 +212,7 @@ public static class StaticAnalytics
         StaticAnalytics_GameAnalytics.FirstRestaurantQuestCompleted(_id, _partidas);
     }
 
-    public static void CycleQuestCompleted(string _id, int _partidas, int _cycle)
+    public static void CycleQuestCompleted(string _id, int _partidas, int _cycle = 0)
     {
         StaticAnalytics_GameAnalytics.CycleQuestCompleted(_id, _partidas, _cycle);
     }

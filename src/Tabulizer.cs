@@ -50,6 +50,6 @@ public class Tabulizer : MonoBehaviour
             _t += records[i].content;
         }
 
-        Belnoren.HShare.ShareA(_t);
+        HShare.ShareA(_t);
     }
 }

@@ -43,13 +43,13 @@ namespace Belnoren
 				"Next sync: " + Tools.SecondsToText(Mathf.CeilToInt(timeLeft)) + "\n" +
 				"Allowed: " + Octahedron.allowed + " Delayed: "))
 			{
-				Octahedron.Check(_force: true);
+				Octahedron.Check(force: true);
 			}
 
 			if (DebugSection.Button(ref x, ref y, width, height, "FORCE SYNC"))
 			{
 				SaveCentral.saveCount.SetValue(SaveCentral.saveCount.content + 1);
-				Octahedron.Check(_force: true);
+				Octahedron.Check(force: true);
 			}
 
 			// The counter starts at 3 and each tap lowers it, so the label reads "?3", "?2", then

@@ -1,0 +1,86 @@
+// Stand-in for Unity's WWW (and the UnityEngine.Networking namespace, which the scripts only name in a
+// using): not the engine; only the members the game's scripts call.
+// A WWW is a real HTTP GET with System.Net.Http on a background task, ended after
+// Host.wwwTimeoutSeconds of real time. isDone turns true when it ends; error is null on a 2xx answer,
+// else the status ("404 Not Found") or the failure's message; text is the answer's body ("" on a
+// failure). It is a CustomYieldInstruction, so a coroutine that yields it resumes once it is done.
+// Every URL asked for is kept in Host.wwwRequests. No server answers here, so calls end with an error.
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using StandIn;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
+
+		readonly CancellationTokenSource cancel = new CancellationTokenSource();
+		volatile bool done;
+		string _error;
+		byte[] body = new byte[0];
+
+		public readonly string url;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			Host.wwwRequests.Add(url);
+			cancel.CancelAfter(TimeSpan.FromSeconds(Host.wwwTimeoutSeconds));
+			Task.Run(() => Get(url));
+		}
+
+		async Task Get(string address)
+		{
+			try
+			{
+				using (HttpResponseMessage answer = await client.GetAsync(address, cancel.Token).ConfigureAwait(false))
+				{
+					body = await answer.Content.ReadAsByteArrayAsync(cancel.Token).ConfigureAwait(false);
+					if (!answer.IsSuccessStatusCode)
+						_error = (int)answer.StatusCode + " " + answer.ReasonPhrase;
+				}
+			}
+			catch (OperationCanceledException)
+			{
+				_error = "Request timeout";
+			}
+			catch (Exception e)
+			{
+				_error = e is HttpRequestException && e.InnerException != null ? e.InnerException.Message : e.Message;
+				if (string.IsNullOrEmpty(_error)) _error = "Request failed";
+			}
+			finally
+			{
+				done = true;
+			}
+		}
+
+		public bool isDone => done;
+
+		public string error => done ? _error : null;
+
+		public string text => done ? Encoding.UTF8.GetString(body) : "";
+
+		public override bool keepWaiting => !done;
+
+		public void Dispose()
+		{
+			try { cancel.Cancel(); } catch (ObjectDisposedException) { }
+		}
+
+		public static string EscapeURL(string s) => s == null ? null : WebUtility.UrlEncode(s);
+
+		public static string UnEscapeURL(string s) => s == null ? null : WebUtility.UrlDecode(s);
+	}
+}
+
+namespace UnityEngine.Networking
+{
+	// Only the namespace is named by the scripts (a using); nothing in it is called.
+	internal static class NamespacePlaceholder { }
+}
