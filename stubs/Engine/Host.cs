@@ -22,9 +22,6 @@ namespace StandIn
 		public static readonly List<Exception> exceptions = new List<Exception>();
 		public static bool quitRequested;
 
-		// Hooks for the other stand-in parts (one project): called inside Step.
-		internal static event Action FrameStart, GUIStart, GUIEnd, FrameEnd;
-
 		public static void Print(string line)
 		{
 			printed.Add(line);
@@ -155,7 +152,6 @@ namespace StandIn
 			try
 			{
 				Time.Advance(frameTime);
-				FrameStart?.Invoke();
 				RunLater();
 				SceneLoader.Progress();
 				keysThisFrame.Clear();
@@ -172,12 +168,9 @@ namespace StandIn
 				Scheduler.ResumeAll();
 				Scheduler.RunInvokes();
 				CallAll("LateUpdate");
-				GUIStart?.Invoke();
 				CallAll("OnGUI");
-				GUIEnd?.Invoke();
 				Scheduler.EndOfFrame();
 				DestroyMarked();
-				FrameEnd?.Invoke();
 				keysThisFrame.Clear();
 			}
 			finally { stepping = false; }

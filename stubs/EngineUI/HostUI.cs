@@ -14,6 +14,9 @@ namespace StandIn
 		/// </summary>
 		public static bool Click(GameObject go) => go != null && Click(go, ScreenPointOf(go));
 
+		/// <summary>The object's own screen position (pixels, y up), where Click(GameObject) taps it.</summary>
+		public static Vector2 ScreenPoint(GameObject go) => ScreenPointOf(go);
+
 		/// <summary>
 		/// A tap on the object at a screen point (pixels, y up). As in Unity the click goes to the nearest object from
 		/// go upwards that has an active and enabled IPointerClickHandler (a Button runs its onClick when it is
