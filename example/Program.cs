@@ -65,8 +65,8 @@ public static class Program
 	// A command the host cannot follow (a wrong name or argument): printed, and the next command is read.
 	class Usage : Exception { public Usage(string message) : base(message) { } }
 
-	// Runs a step of the host. An exception out of the game (a called method) or the stand-in is printed and kept
-	// in Host.exceptions, as the stand-in does for those inside frames; the input goes on.
+	// Runs a step of the host. An exception out of the game (a called method) or the stand-in is printed, as the
+	// stand-in does for those inside frames; the input goes on.
 	static bool Run(Func<bool> action)
 	{
 		try { return action(); }

@@ -16,19 +16,7 @@ namespace UnityEngine
 	{
 		Keyframe[] _keys;
 
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public AnimationCurve() : this(new Keyframe[0]) { }
-
-		public Keyframe[] keys
-		{
-			get => (Keyframe[])_keys.Clone();
-			set
-			{
-				_keys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0];
-				Array.Sort(_keys, (a, b) => a.time.CompareTo(b.time));
-			}
-		}
-		public int length => _keys.Length;
+		public AnimationCurve(params Keyframe[] keys) { _keys = keys; }
 
 		public float Evaluate(float time)
 		{

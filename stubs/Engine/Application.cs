@@ -5,11 +5,11 @@ using StandIn;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1 }
 
 	public static class Application
 	{
-		public static string version => Host.version;
+		public static string version => "1.0";
 		public static int targetFrameRate { get; set; } = -1;
 		public static NetworkReachability internetReachability =>
 			Host.internetReachable ? NetworkReachability.ReachableViaCarrierDataNetwork : NetworkReachability.NotReachable;
@@ -54,7 +54,6 @@ namespace UnityEngine
 		public static void Log(object message) => Host.Print(message?.ToString() ?? "Null");
 		public static void LogWarning(object message) => Host.Print("Warning: " + (message?.ToString() ?? "Null"));
 		public static void LogError(object message) => Host.Print("Error: " + (message?.ToString() ?? "Null"));
-		public static void LogException(Exception e) => Host.ReportException(e);
 	}
 
 	public enum KeyCode
@@ -71,6 +70,5 @@ namespace UnityEngine
 		// Keys the host pressed for this frame (Host.PressKey): down and up within the frame.
 		public static bool GetKeyDown(KeyCode key) => Host.keysThisFrame.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => Host.keysThisFrame.Contains(key);
-		public static bool GetKey(KeyCode key) => Host.keysThisFrame.Contains(key);
 	}
 }

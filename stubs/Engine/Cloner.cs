@@ -29,7 +29,7 @@ namespace StandIn
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-			if (srcGo == null) return CloneAsset(original);
+			if (srcGo == null) throw new ArgumentException("Only game objects and components are copied here.");
 
 			var map = new Dictionary<object, object>(RefEq.I);
 			var copyRoot = CopyTree(srcGo, map);
@@ -94,17 +94,6 @@ namespace StandIn
 			return go;
 		}
 
-		// Assets (ScriptableObject, sprites, materials...): a member-wise copy with its serialized fields copied.
-		static UnityEngine.Object CloneAsset(UnityEngine.Object original)
-		{
-			var map = new Dictionary<object, object>(RefEq.I);
-			var copy = (UnityEngine.Object)NewInstance(original.GetType());
-			map[original] = copy;
-			CopyFields(original, copy, original.GetType(), map);
-			copy.name = original.name + "(Clone)";
-			return copy;
-		}
-
 		static FieldInfo[] CopiedFields(Type type)
 		{
 			if (fieldCache.TryGetValue(type, out var fs)) return fs;
@@ -155,7 +144,6 @@ namespace StandIn
 			Type t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || v is decimal) return v;
 			if (v is UnityEngine.Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
-			if (v is Delegate d) return Rebind(d, map);
 			if (map.TryGetValue(v, out var done)) return done;
 			if (v is Array a)
 			{
@@ -172,13 +160,6 @@ namespace StandIn
 				map[v] = nl;
 				foreach (var e in (IList)v) nl.Add(CopyValue(e, map));
 				return nl;
-			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
-			{
-				var nd = (IDictionary)Activator.CreateInstance(t);
-				map[v] = nd;
-				foreach (DictionaryEntry e in (IDictionary)v) nd[CopyValue(e.Key, map)] = CopyValue(e.Value, map);
-				return nd;
 			}
 			if (t.IsValueType)
 			{
@@ -220,20 +201,6 @@ namespace StandIn
 			}
 			plain[t] = p;
 			return p;
-		}
-
-		// A delegate whose target is copied is bound to the copy (an engine event's listeners within the hierarchy).
-		static Delegate Rebind(Delegate d, Dictionary<object, object> map)
-		{
-			Delegate result = null;
-			foreach (var part in d.GetInvocationList())
-			{
-				Delegate nd = part;
-				if (part.Target is UnityEngine.Object o && map.TryGetValue(o, out var copy))
-					nd = Delegate.CreateDelegate(part.GetType(), copy, part.Method);
-				result = Delegate.Combine(result, nd);
-			}
-			return result;
 		}
 	}
 }

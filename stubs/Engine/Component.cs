@@ -1,6 +1,5 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: not the engine; only the members the game's
 // scripts call. The lifecycle methods (Awake, OnEnable, Start, Update, ...) are found by reflection, private ones too.
-using System;
 using System.Collections;
 using StandIn;
 
@@ -13,16 +12,9 @@ namespace UnityEngine
 		public GameObject gameObject => _go;
 		public Transform transform => _go?._transform;
 		public override string name { get => _go != null ? _go.name : base.name; set { if (_go != null) _go.name = value; else base.name = value; } }
-		public string tag { get => _go.tag; set => _go.tag = value; }
 
 		public T GetComponent<T>() => _go.GetComponent<T>();
-		public Component GetComponent(Type type) => _go.GetComponent(type);
 		public T[] GetComponents<T>() => _go.GetComponents<T>();
-		public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
-
-		public void SendMessage(string methodName) => _go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => _go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => _go.SendMessage(methodName, value, options);
 
 		internal override void DestroyNow()
 		{
@@ -59,14 +51,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) => Scheduler.Start(this, routine);
-		public void StopCoroutine(Coroutine routine) => Scheduler.Stop(this, routine);
-		public void StopCoroutine(IEnumerator routine) => Scheduler.Stop(this, routine);
-		public void StopAllCoroutines() => Scheduler.StopAll(this);
 
-		public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time, -1f);
-		public void CancelInvoke() => Scheduler.CancelInvoke(this, null);
-		public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
-		public bool IsInvoking() => Scheduler.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => Scheduler.IsInvoking(this, methodName);
+		public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time);
 	}
 }

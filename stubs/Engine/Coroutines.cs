@@ -7,12 +7,9 @@ using StandIn;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal object wait;          // what the coroutine waits on (null: the next frame)
@@ -21,25 +18,22 @@ namespace UnityEngine
 		internal Coroutine() { }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
 	// A yield that waits while keepWaiting is true (checked once a frame).
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public virtual void Reset() { }
 	}
 
 	// A scene load in progress: progress rises to 0.9, then to 1 when the scene is built (isDone).
-	public class AsyncOperation : YieldInstruction
+	public class AsyncOperation
 	{
 		Action<AsyncOperation> _completed;
 		internal bool _isDone;
@@ -76,7 +70,7 @@ namespace StandIn
 		static readonly List<Coroutine> running = new List<Coroutine>();
 		static bool inEndOfFrame;
 
-		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double due; public float repeat; }
+		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double due; }
 		static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
 
 		internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine)
@@ -87,7 +81,7 @@ namespace StandIn
 				Debug.LogError("Coroutine couldn't be started because the game object '" + mb.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = mb, routine = routine };
+			var c = new Coroutine { owner = mb };
 			c.stack.Push(routine);
 			running.Add(c);
 			Advance(c);
@@ -99,17 +93,6 @@ namespace StandIn
 			c.done = true;
 			c.stack.Clear();
 			running.Remove(c);
-		}
-
-		internal static void Stop(MonoBehaviour mb, Coroutine c)
-		{
-			if (c != null && c.owner == mb && !c.done) Finish(c);
-		}
-
-		internal static void Stop(MonoBehaviour mb, IEnumerator routine)
-		{
-			foreach (var c in running.ToArray())
-				if (c.owner == mb && c.routine == routine) Finish(c);
 		}
 
 		internal static void StopAll(MonoBehaviour mb)
@@ -131,7 +114,7 @@ namespace StandIn
 				if (c.done) return;
 				if (!moved) { c.stack.Pop(); continue; }
 				object y = top.Current;
-				if (y is IEnumerator nested && !(y is CustomYieldInstruction))
+				if (y is IEnumerator nested)
 				{
 					c.stack.Push(nested);
 					continue;
@@ -196,22 +179,15 @@ namespace StandIn
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
 		{
 			if (mb.destroyed) return;
-			invokes.Add(new InvokeEntry { owner = mb, name = name, due = Time.timeD + Math.Max(0f, time), repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = mb, name = name, due = Time.timeD + Math.Max(0f, time) });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour mb, string name)
+		internal static void CancelInvoke(MonoBehaviour mb)
 		{
-			invokes.RemoveAll(e => ReferenceEquals(e.owner, mb) && (name == null || e.name == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			foreach (var e in invokes)
-				if (ReferenceEquals(e.owner, mb) && (name == null || e.name == name)) return true;
-			return false;
+			invokes.RemoveAll(e => ReferenceEquals(e.owner, mb));
 		}
 
 		internal static void RunInvokes()
@@ -221,7 +197,7 @@ namespace StandIn
 				if (!invokes.Contains(e)) continue;
 				if (e.owner.destroyed) { invokes.Remove(e); continue; }
 				if (!Time.Reached(e.due)) continue;
-				if (e.repeat > 0f) e.due += e.repeat; else invokes.Remove(e);
+				invokes.Remove(e);
 				var m = Lifecycle.Find(e.owner.GetType(), e.name);
 				if (m == null) { Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called."); continue; }
 				Lifecycle.Invoke(e.owner, m, null);

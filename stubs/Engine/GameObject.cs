@@ -117,17 +117,15 @@ namespace UnityEngine
 		}
 
 		// ---- messages ----
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		public void SendMessage(string methodName) => SendMessage(methodName, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			if (destroyed || !activeInHierarchy) return;
 			bool received = false;
 			foreach (var c in components.ToArray())
 			{
 				if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-				if (Lifecycle.CallMessage(mb, methodName, value)) received = true;
+				if (Lifecycle.CallMessage(mb, methodName)) received = true;
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");

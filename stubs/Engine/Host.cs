@@ -9,29 +9,24 @@ namespace StandIn
 	public static partial class Host
 	{
 		// ---- settings ----
-		public static float frameTime = 1f / 60f;
+		const float frameTime = 1f / 60f;
 		public static int screenWidth = 1080, screenHeight = 1920;
-		public static Rect? safeArea;                    // null: the whole screen
-		public static string version = "1.0";
 		public static bool internetReachable = false;
-		public static bool echo = true;                  // Print also writes to the console
 
 		// ---- what the game did ----
 		public static readonly List<string> printed = new List<string>();
 		public static readonly List<string> openedUrls = new List<string>();
-		public static readonly List<Exception> exceptions = new List<Exception>();
 		public static bool quitRequested;
 
 		public static void Print(string line)
 		{
 			printed.Add(line);
-			if (echo) Console.WriteLine(line);
+			Console.WriteLine(line);
 		}
 
-		// An exception thrown by a game callback: printed and kept, and the frame goes on (as in Unity).
+		// An exception thrown by a game callback: printed, and the frame goes on (as in Unity).
 		public static void ReportException(Exception e)
 		{
-			exceptions.Add(e);
 			string where = "";
 			if (e.StackTrace != null)
 			{
@@ -78,18 +73,10 @@ namespace StandIn
 
 		// ---- destroy ----
 		static readonly List<UnityEngine.Object> toDestroy = new List<UnityEngine.Object>();
-		static readonly List<(UnityEngine.Object obj, double time)> destroyLater = new List<(UnityEngine.Object, double)>();
 		internal static void MarkForDestroy(UnityEngine.Object o) => toDestroy.Add(o);
-		internal static void DestroyAfter(UnityEngine.Object o, float seconds) => destroyLater.Add((o, Time.timeD + seconds));
 
 		static void DestroyMarked()
 		{
-			for (int i = destroyLater.Count - 1; i >= 0; i--)
-				if (Time.Reached(destroyLater[i].time))
-				{
-					toDestroy.Add(destroyLater[i].obj);
-					destroyLater.RemoveAt(i);
-				}
 			// OnDestroy may mark more.
 			for (int guard = 0; toDestroy.Count > 0 && guard < 100; guard++)
 			{
@@ -119,7 +106,7 @@ namespace StandIn
 		// ---- keys ----
 		static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
 		internal static readonly HashSet<KeyCode> keysThisFrame = new HashSet<KeyCode>();
-		// The key goes down and up within the next frame: GetKeyDown, GetKey and GetKeyUp are true during it.
+		// The key goes down and up within the next frame: GetKeyDown and GetKeyUp are true during it.
 		public static void PressKey(KeyCode k) => pendingKeys.Add(k);
 
 		// ---- focus and pause ----
@@ -167,7 +154,6 @@ namespace StandIn
 				CallAll("Update");
 				Scheduler.ResumeAll();
 				Scheduler.RunInvokes();
-				CallAll("LateUpdate");
 				CallAll("OnGUI");
 				Scheduler.EndOfFrame();
 				DestroyMarked();

@@ -1,7 +1,6 @@
 // Part of the stand-in for Unity (not the engine): calls the MonoBehaviour messages by reflection, activates and
 // deactivates hierarchies, destroys objects.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -27,13 +26,11 @@ namespace StandIn
 			return m;
 		}
 
-		// Calls a message with no arguments; an IEnumerator result runs as a coroutine (as Unity does for Start).
+		// Calls a message with no arguments.
 		internal static void Call(Behaviour b, string name)
 		{
 			var m = Find(b.GetType(), name);
-			if (m == null) return;
-			object r = Invoke(b, m, null);
-			if (r is IEnumerator e && b is MonoBehaviour mb && !b.destroyed) mb.StartCoroutine(e);
+			if (m != null) Invoke(b, m, null);
 		}
 
 		internal static void CallWith(Behaviour b, string name, object arg)
@@ -60,12 +57,11 @@ namespace StandIn
 		}
 
 		// SendMessage: true when a method by that name was found on this component.
-		internal static bool CallMessage(MonoBehaviour mb, string name, object arg)
+		internal static bool CallMessage(MonoBehaviour mb, string name)
 		{
-			var m = FindOne(mb.GetType(), name, arg);
+			var m = FindOne(mb.GetType(), name, null);
 			if (m == null) return false;
-			object r = Invoke(mb, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
-			if (r is IEnumerator e && !mb.destroyed) mb.StartCoroutine(e);
+			Invoke(mb, m, m.GetParameters().Length == 1 ? new object[] { null } : null);
 			return true;
 		}
 
@@ -131,7 +127,7 @@ namespace StandIn
 			if (b is MonoBehaviour mb)
 			{
 				Scheduler.StopAll(mb);
-				Scheduler.CancelInvoke(mb, null);
+				Scheduler.CancelInvoke(mb);
 			}
 		}
 

@@ -5,21 +5,15 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
-		public const float Deg2Rad = PI / 180f;
-		public const float Rad2Deg = 180f / PI;
-
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
 		public static float Sign(float f) => f >= 0 ? 1f : -1f;
 		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Tan(float f) => (float)Math.Tan(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
@@ -37,7 +31,6 @@ namespace UnityEngine
 		static System.Random rng = new System.Random();
 
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		public static float value => (float)rng.NextDouble();
 		// Both ends included, as Unity's float Range.
 		public static float Range(float min, float max) => min + (max - min) * (float)(rng.Next(0, 16777217) / 16777216.0);
 		// Max excluded (unless equal to min), as Unity's int Range.

@@ -1,7 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object: not the engine; only the members the game's scripts call.
 // An object compares equal to null once destroyed; Destroy acts at the end of the frame.
-using System;
-using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using StandIn;
 
@@ -24,7 +22,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object other)
 		{
 			if (other == null) return destroyed;
@@ -39,12 +36,9 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent);
 
 		// ---- Destroy ----
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t)
+		public static void Destroy(Object obj)
 		{
-			if (IsNull(obj)) return;
-			if (t > 0f) { Host.DestroyAfter(obj, t); return; }
-			if (obj.destroyMarked) return;
+			if (IsNull(obj) || obj.destroyMarked) return;
 			obj.destroyMarked = true;
 			Host.MarkForDestroy(obj);
 		}
@@ -62,19 +56,6 @@ namespace UnityEngine
 			Transform t = go.transform;
 			while (t.parent != null) t = t.parent;
 			t.gameObject.keptOnLoad = true;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var list = new List<T>();
-			foreach (var go in Host.AllObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (go is T g) list.Add(g);
-				foreach (var c in go.components)
-					if (c is T tc && !c.destroyed) list.Add(tc);
-			}
-			return list.ToArray();
 		}
 
 		// The actual destruction: callbacks, unlinking, and the object then compares equal to null.

@@ -1,7 +1,6 @@
 // Stand-in for Unity's PlayerPrefs: not the engine; only the members the game's scripts call.
 // Kept in a plain file under Application.persistentDataPath: one line per key, "type<TAB>key<TAB>value", escaped.
 // Loaded when first used (again if the folder moved), written on Save.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -4,12 +4,13 @@ using System;
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Quaternion : IEquatable<Quaternion>
+	public struct Quaternion
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+		const float Rad2Deg = 180f / (float)Math.PI;
 
 		static Quaternion Axis(Vector3 axis, float degrees)
 		{
@@ -45,7 +46,7 @@ namespace UnityEngine
 					ey = 0;
 					ez = (float)Math.Atan2(-m01, m00);
 				}
-				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
+				return new Vector3(Wrap(ex * Rad2Deg), Wrap(ey * Rad2Deg), Wrap(ez * Rad2Deg));
 			}
 		}
 		static float Wrap(float a) { a %= 360f; if (a < 0) a += 360f; if (a >= 359.9999f) a = 0; return a; }
@@ -62,61 +63,36 @@ namespace UnityEngine
 			Vector3 t = 2f * Vector3.Cross(u, v);
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) => Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-		public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
-		public override bool Equals(object o) => o is Quaternion q && Equals(q);
-		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-		public override string ToString() => string.Format("({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
 	}
 
 	[Serializable]
 	public struct Matrix4x4
 	{
-		// Row r, column c in m[r * 4 + c].
-		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+		// Row r, column c in m[r * 4 + c]; every matrix here is made new, so the array is never shared by two.
+		float[] m;
 
-		public float this[int r, int c]
+		float this[int r, int c]
 		{
-			get
-			{
-				switch (r * 4 + c)
-				{
-					case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
-					case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
-					case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
-					case 12: return m30; case 13: return m31; case 14: return m32; case 15: return m33;
-				}
-				throw new IndexOutOfRangeException();
-			}
-			set
-			{
-				switch (r * 4 + c)
-				{
-					case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
-					case 4: m10 = value; break; case 5: m11 = value; break; case 6: m12 = value; break; case 7: m13 = value; break;
-					case 8: m20 = value; break; case 9: m21 = value; break; case 10: m22 = value; break; case 11: m23 = value; break;
-					case 12: m30 = value; break; case 13: m31 = value; break; case 14: m32 = value; break; case 15: m33 = value; break;
-					default: throw new IndexOutOfRangeException();
-				}
-			}
+			get => m[r * 4 + c];
+			set => m[r * 4 + c] = value;
 		}
+
+		static Matrix4x4 Zero() => new Matrix4x4 { m = new float[16] };
 
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 c0 = q * new Vector3(s.x, 0, 0), c1 = q * new Vector3(0, s.y, 0), c2 = q * new Vector3(0, 0, s.z);
-			var m = new Matrix4x4();
-			m.m00 = c0.x; m.m10 = c0.y; m.m20 = c0.z;
-			m.m01 = c1.x; m.m11 = c1.y; m.m21 = c1.z;
-			m.m02 = c2.x; m.m12 = c2.y; m.m22 = c2.z;
-			m.m03 = pos.x; m.m13 = pos.y; m.m23 = pos.z; m.m33 = 1;
+			var m = Zero();
+			m[0, 0] = c0.x; m[1, 0] = c0.y; m[2, 0] = c0.z;
+			m[0, 1] = c1.x; m[1, 1] = c1.y; m[2, 1] = c1.z;
+			m[0, 2] = c2.x; m[1, 2] = c2.y; m[2, 2] = c2.z;
+			m[0, 3] = pos.x; m[1, 3] = pos.y; m[2, 3] = pos.z; m[3, 3] = 1;
 			return m;
 		}
 
 		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
 		{
-			var m = new Matrix4x4();
+			var m = Zero();
 			for (int r = 0; r < 4; r++)
 				for (int c = 0; c < 4; c++)
 				{
@@ -127,23 +103,15 @@ namespace UnityEngine
 			return m;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-			float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-			float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			if (w != 0 && w != 1) { x /= w; y /= w; z /= w; }
-			return new Vector3(x, y, z);
-		}
-		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
-			m00 * p.x + m01 * p.y + m02 * p.z + m03,
-			m10 * p.x + m11 * p.y + m12 * p.z + m13,
-			m20 * p.x + m21 * p.y + m22 * p.z + m23);
+		// The matrices here are affine (TRS products and their inverses), so no division by w.
+		public Vector3 MultiplyPoint(Vector3 p) => new Vector3(
+			m[0] * p.x + m[1] * p.y + m[2] * p.z + m[3],
+			m[4] * p.x + m[5] * p.y + m[6] * p.z + m[7],
+			m[8] * p.x + m[9] * p.y + m[10] * p.z + m[11]);
 		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-			m00 * v.x + m01 * v.y + m02 * v.z,
-			m10 * v.x + m11 * v.y + m12 * v.z,
-			m20 * v.x + m21 * v.y + m22 * v.z);
+			m[0] * v.x + m[1] * v.y + m[2] * v.z,
+			m[4] * v.x + m[5] * v.y + m[6] * v.z,
+			m[8] * v.x + m[9] * v.y + m[10] * v.z);
 
 		public Matrix4x4 inverse
 		{
@@ -156,7 +124,7 @@ namespace UnityEngine
 				{
 					int piv = col;
 					for (int r = col + 1; r < 4; r++) if (Math.Abs(a[r, col]) > Math.Abs(a[piv, col])) piv = r;
-					if (Math.Abs(a[piv, col]) < 1e-12) return new Matrix4x4();
+					if (Math.Abs(a[piv, col]) < 1e-12) return Zero();
 					if (piv != col) for (int c = 0; c < 8; c++) { double t = a[col, c]; a[col, c] = a[piv, c]; a[piv, c] = t; }
 					double d = a[col, col];
 					for (int c = 0; c < 8; c++) a[col, c] /= d;
@@ -168,7 +136,7 @@ namespace UnityEngine
 						for (int c = 0; c < 8; c++) a[r, c] -= f * a[col, c];
 					}
 				}
-				var m = new Matrix4x4();
+				var m = Zero();
 				for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
 				return m;
 			}

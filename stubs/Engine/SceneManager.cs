@@ -23,13 +23,9 @@ namespace StandIn
 
 	public static partial class Host
 	{
-		internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
+		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 
-		public static void RegisterScene(string name, Action build)
-		{
-			scenes.RemoveAll(s => s.name == name);
-			scenes.Add((name, build));
-		}
+		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 
 		// Loads a scene at once, in single mode (as Unity loads the first scene at start).
 		public static void LoadScene(string name) => SceneLoader.Build(name, LoadSceneMode.Single);
@@ -43,7 +39,7 @@ namespace StandIn
 
 		internal static AsyncOperation Begin(string name, LoadSceneMode mode)
 		{
-			if (Host.scenes.FindIndex(s => s.name == name) < 0)
+			if (!Host.scenes.ContainsKey(name))
 			{
 				Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings");
 				return null;
@@ -72,15 +68,14 @@ namespace StandIn
 
 		internal static void Build(string name, LoadSceneMode mode)
 		{
-			int index = Host.scenes.FindIndex(s => s.name == name);
-			if (index < 0) throw new ArgumentException("No scene registered as '" + name + "'");
+			if (!Host.scenes.TryGetValue(name, out Action build)) throw new ArgumentException("No scene registered as '" + name + "'");
 			if (mode == LoadSceneMode.Single)
 			{
 				foreach (var go in Host.AllObjects())
 					if (!go.destroyed && go._transform._parent == null && !go.keptOnLoad) go.DestroyNow();
 			}
 			Time.LevelLoaded();
-			Host.scenes[index].build();
+			build();
 		}
 	}
 }

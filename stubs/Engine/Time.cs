@@ -13,10 +13,8 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time => (float)timeD;
-		public static float unscaledTime => (float)unscaledTimeD;
-		public static float realtimeSinceStartup => (float)unscaledTimeD;
 		public static float timeSinceLevelLoad => (float)(timeD - levelLoadTime);
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		public static float timeScale { get => _timeScale; set => _timeScale = value < 0 ? 0 : value; }
 
 		internal static void Advance(float frame)
@@ -32,13 +30,13 @@ namespace UnityEngine
 		internal static void LevelLoaded() { levelLoadTime = timeD; }
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
 	public static class Screen
 	{
 		public static int width => Host.screenWidth;
 		public static int height => Host.screenHeight;
-		public static Rect safeArea => Host.safeArea ?? new Rect(0, 0, Host.screenWidth, Host.screenHeight);
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static Rect safeArea => new Rect(0, 0, Host.screenWidth, Host.screenHeight);
+		public static ScreenOrientation orientation => ScreenOrientation.Portrait;
 	}
 }

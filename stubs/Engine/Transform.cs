@@ -1,6 +1,5 @@
 // Stand-in for Unity's Transform and RectTransform: not the engine; only the members the game's scripts call.
 // Position, rotation and scale are kept local and composed through the parent chain.
-using System;
 using System.Collections.Generic;
 using StandIn;
 
@@ -40,11 +39,6 @@ namespace UnityEngine
 		{
 			if (ReferenceEquals(p, null) || p.destroyed) p = null;
 			if (ReferenceEquals(p, _parent)) return;
-			if (p != null && (p == this || p.IsChildOf(this)))
-			{
-				Debug.LogError("SetParent: a transform cannot be its own ancestor.");
-				return;
-			}
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
 			_parent?.children.Remove(this);
@@ -66,11 +60,6 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public bool IsChildOf(Transform p)
-		{
-			for (var t = this; t != null; t = t._parent) if (ReferenceEquals(t, p)) return true;
-			return false;
-		}
 		// A descendant by path "a/b" (Host.Find uses it).
 		internal Transform Find(string path)
 		{
@@ -89,7 +78,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
 		public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
 		public Vector3 localScale { get => _localScale; set => _localScale = value; }
-		public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles { set => _localRotation = Quaternion.Euler(value); }
 
 		// ---- world values through the parent chain ----
 		public Matrix4x4 localToWorldMatrix
@@ -104,18 +93,17 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get => _parent == null ? _localPosition : _parent.localToWorldMatrix.MultiplyPoint3x4(_localPosition);
-			set => _localPosition = _parent == null ? value : _parent.worldToLocalMatrix.MultiplyPoint3x4(value);
+			get => _parent == null ? _localPosition : _parent.localToWorldMatrix.MultiplyPoint(_localPosition);
+			set => _localPosition = _parent == null ? value : _parent.worldToLocalMatrix.MultiplyPoint(value);
 		}
 		public Quaternion rotation
 		{
 			get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
 			set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
 		}
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
-		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
+		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint(p);
 	}
 
 	public sealed class RectTransform : Transform

@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Vector2 : IEquatable<Vector2>
+	public struct Vector2
 	{
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static Vector2 up => new Vector2(0, 1);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
-		public float sqrMagnitude => x * x + y * y;
 
 		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
@@ -24,14 +23,9 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).sqrMagnitude < 1e-10f;
-		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
 
-		public bool Equals(Vector2 o) => x == o.x && y == o.y;
-		public override bool Equals(object o) => o is Vector2 v && Equals(v);
-		public override int GetHashCode() => HashCode.Combine(x, y);
 		public override string ToString() => string.Format("({0:F2}, {1:F2})", x, y);
 	}
 

@@ -3,13 +3,12 @@
 // - UnityPlayer.currentActivity is the app's activity;
 // - activity.getPackageManager() and activity.getContentResolver() give a package manager and a resolver;
 // - packageManager.getLaunchIntentForPackage(name) is null (no other app can be launched);
-// - Settings$Secure.getString(resolver, "android_id") is Host.androidId (16 hex digits drawn once per
-//   run unless the host set one); other settings are null;
+// - Settings$Secure.getString(resolver, "android_id") is 16 hex digits drawn once per run; other
+//   settings are null;
 // - Uri.parse(s) gives a Uri object holding s; Intent.ACTION_VIEW is "android.intent.action.VIEW".
 // Every call is kept in Host.androidCalls as "class.member(args)"; a call the stand-in has no answer for
 // is also printed ("Android: ...") and answers the type's default (null, 0, false).
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using StandIn;
 
@@ -20,27 +19,16 @@ namespace UnityEngine
 		internal readonly string className;
 		internal readonly object value;   // what the Java object holds (a Uri's text), else null
 
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			this.className = className;
-			if (args != null && args.Length > 0)
-				Bridge.Unanswered(className + ".<init>(" + Bridge.Args(args) + ")");
-			else
-				Bridge.Record(className + ".<init>()");
-		}
-
-		internal AndroidJavaObject(string className, object value, bool fromJava)
+		internal AndroidJavaObject(string className, object value = null)
 		{
 			this.className = className;
 			this.value = value;
 		}
 
-		public void Call(string methodName, params object[] args) => Bridge.Call<object>(this, methodName, args, false);
-		public T Call<T>(string methodName, params object[] args) => Bridge.Call<T>(this, methodName, args, false);
-		public void CallStatic(string methodName, params object[] args) => Bridge.Call<object>(this, methodName, args, true);
-		public T CallStatic<T>(string methodName, params object[] args) => Bridge.Call<T>(this, methodName, args, true);
+		public void Call(string methodName, params object[] args) => Bridge.Call<object>(this, methodName, args);
+		public T Call<T>(string methodName, params object[] args) => Bridge.Call<T>(this, methodName, args);
+		public T CallStatic<T>(string methodName, params object[] args) => Bridge.Call<T>(this, methodName, args);
 		public T GetStatic<T>(string fieldName) => Bridge.GetStatic<T>(this, fieldName);
-		public void SetStatic<T>(string fieldName, T val) => Bridge.Unanswered(className + "." + fieldName + " = " + Bridge.Arg(val));
 
 		public void Dispose() { }
 
@@ -49,7 +37,7 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, null, true) { }
+		public AndroidJavaClass(string className) : base(className) { }
 	}
 
 	// The phone's answers (see the top of the file).
@@ -64,34 +52,23 @@ namespace UnityEngine
 		const string SecureSettings = "android.provider.Settings$Secure";
 
 		static AndroidJavaObject activity, packageManager, contentResolver;
-
-		static readonly Dictionary<string, object> staticFields = new Dictionary<string, object>
-		{
-			{ Intent + ".ACTION_VIEW", "android.intent.action.VIEW" },
-		};
-
-		internal static void Record(string call) => Host.androidCalls.Add(call);
-
-		internal static void Unanswered(string call)
-		{
-			Host.androidCalls.Add(call);
-			Host.Print("Android: " + call);
-		}
+		static string androidId;
 
 		internal static T GetStatic<T>(AndroidJavaObject owner, string field)
 		{
 			string call = owner.className + "." + field;
 			object answer = null;
-			bool known = true;
-			if (owner.className == UnityPlayer && field == "currentActivity")
-				answer = activity ?? (activity = new AndroidJavaObject(Activity, null, true));
-			else if (!staticFields.TryGetValue(call, out answer))
-				known = false;
-			if (known) Record(call); else Unanswered(call);
+			if (call == UnityPlayer + ".currentActivity")
+				answer = activity ?? (activity = new AndroidJavaObject(Activity));
+			else if (call == Intent + ".ACTION_VIEW")
+				answer = "android.intent.action.VIEW";
+			else
+				Host.Print("Android: " + call);
+			Host.androidCalls.Add(call);
 			return answer is T t ? t : default(T);
 		}
 
-		internal static T Call<T>(AndroidJavaObject target, string method, object[] args, bool isStatic)
+		internal static T Call<T>(AndroidJavaObject target, string method, object[] args)
 		{
 			args = args ?? new object[0];
 			string call = target.className + "." + method + "(" + Args(args) + ")";
@@ -100,16 +77,16 @@ namespace UnityEngine
 			switch (target.className + "." + method)
 			{
 				case Activity + ".getPackageManager":
-					answer = packageManager ?? (packageManager = new AndroidJavaObject(PackageManager, null, true));
+					answer = packageManager ?? (packageManager = new AndroidJavaObject(PackageManager));
 					break;
 				case Activity + ".getContentResolver":
-					answer = contentResolver ?? (contentResolver = new AndroidJavaObject(ContentResolver, null, true));
+					answer = contentResolver ?? (contentResolver = new AndroidJavaObject(ContentResolver));
 					break;
 				case PackageManager + ".getLaunchIntentForPackage":
 					answer = null;   // no other app is installed
 					break;
 				case Uri + ".parse":
-					answer = new AndroidJavaObject(Uri, args.Length > 0 ? args[0] as string : null, true);
+					answer = new AndroidJavaObject(Uri, args.Length > 0 ? args[0] as string : null);
 					break;
 				case SecureSettings + ".getString":
 					answer = args.Length > 1 && args[1] as string == "android_id" ? AndroidId() : null;
@@ -118,29 +95,30 @@ namespace UnityEngine
 					known = false;
 					break;
 			}
-			if (known) Record(call); else Unanswered(call);
+			if (!known) Host.Print("Android: " + call);
+			Host.androidCalls.Add(call);
 			return answer is T t ? t : default(T);
 		}
 
 		static string AndroidId()
 		{
-			if (string.IsNullOrEmpty(Host.androidId))
+			if (androidId == null)
 			{
 				byte[] b = new byte[8];
 				System.Random.Shared.NextBytes(b);
-				Host.androidId = Convert.ToHexString(b).ToLowerInvariant();
+				androidId = Convert.ToHexString(b).ToLowerInvariant();
 			}
-			return Host.androidId;
+			return androidId;
 		}
 
-		internal static string Args(object[] args)
+		static string Args(object[] args)
 		{
 			var parts = new string[args.Length];
 			for (int i = 0; i < args.Length; i++) parts[i] = Arg(args[i]);
 			return string.Join(", ", parts);
 		}
 
-		internal static string Arg(object a)
+		static string Arg(object a)
 		{
 			switch (a)
 			{

@@ -2,29 +2,22 @@
 // Not the engine; only the members the game's scripts call. Nothing is heard.
 // An AudioSource counts as playing from Play until its clip's length has run (divided by |pitch|),
 // on the stand-in's unscaled clock (sound in Unity ignores Time.timeScale), or for ever when loop is
-// set, until Stop or until the source is disabled (a disabled or inactive source does not play).
+// set, until the source is disabled (a disabled or inactive source does not play).
 // Pause keeps the position, UnPause goes on from it. PlayOneShot plays over the source without touching
-// isPlaying. A source with playOnAwake and a clip plays when it is enabled. Every Play and PlayOneShot
-// is kept in Host.soundsPlayed ("play|oneshot <clip> vol=<v> pitch=<p> loop=<l>"); nothing is printed.
+// isPlaying. A source with playOnAwake and a clip plays when it is enabled. Nothing is printed.
 // A clip is blank: a name and a length in seconds. Data gives it through JSON (see JsonUtility.cs).
-using StandIn;
 using UnityEngine.Audio;
 
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		// Seconds; a clip the data names without a length lasts this long.
-		public const float defaultLength = 1f;
-
-		float _length = defaultLength;
-
-		public AudioClip() { }
-		public AudioClip(string name, float length) { this.name = name; _length = length; }
+		// Seconds; a clip the data names without a length lasts 1 s.
+		float _length = 1f;
 
 		public float length => _length;
 
-		// Sets the length of a blank clip (the JSON reader and the host use it).
+		// Sets the length of a blank clip (the JSON reader uses it).
 		public void SetLength(float seconds) { _length = seconds < 0f ? 0f : seconds; }
 	}
 
@@ -44,7 +37,7 @@ namespace UnityEngine
 		float startedAt;   // clock time the clip would have started at, moved on by pauses
 		float pausedAt;
 
-		static float Clock => Time.unscaledTime;
+		static float Clock => (float)Time.unscaledTimeD;
 
 		public bool isPlaying
 		{
@@ -67,12 +60,9 @@ namespace UnityEngine
 			paused = false;
 			playing = false;
 			if (clip == null || !isActiveAndEnabled) return;
-			Host.soundsPlayed.Add(Describe("play", clip, volume));
 			playing = true;
 			startedAt = Clock;
 		}
-
-		public void Stop() { playing = false; paused = false; }
 
 		public void Pause()
 		{
@@ -88,19 +78,8 @@ namespace UnityEngine
 			startedAt += Clock - pausedAt;
 		}
 
-		public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			if (clip == null) return;
-			Host.soundsPlayed.Add(Describe("oneshot", clip, volume * volumeScale));
-		}
-
-		string Describe(string how, AudioClip c, float vol)
-		{
-			string n = c == null ? "(none)" : c.name;
-			return how + " " + n + " vol=" + vol.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture)
-				+ " pitch=" + pitch.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture) + " loop=" + loop;
-		}
+		// Plays over the source; nothing is heard or kept.
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }
 

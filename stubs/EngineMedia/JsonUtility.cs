@@ -2,9 +2,8 @@
 // (FromJson; FromJsonOverwrite fills Resources' ScriptableObject data).
 // Fields are read as Unity serializes them: instance fields that are public or [SerializeField], not
 // [NonSerialized], const, static or readonly, of the class and its bases (not the engine's own base
-// classes). Values: strings, bools, numbers, enums (as ints; a name is taken too), arrays, List<T>,
-// nested classes and structs marked [Serializable] (and the engine's value types, e.g. Vector3 as
-// {"x":..,"y":..,"z":..}). A key that is missing leaves the field as the constructor set it; unknown
+// classes). Values: strings, bools, numbers, List<T> and nested classes marked [Serializable], the kinds
+// the game's data holds. A key that is missing leaves the field as the constructor set it; unknown
 // keys are ignored; a value of the wrong kind leaves the field alone.
 // References to engine objects (UnityEngine.Object fields, e.g. AudioClip), which Unity keeps as
 // asset references, are written here as the asset's name and give a blank object of the field's type:
@@ -15,7 +14,6 @@
 // Components and GameObjects cannot exist outside a scene, so a reference to one stays null.
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -27,22 +25,16 @@ namespace UnityEngine
 	{
 		public static T FromJson<T>(string json)
 		{
-			if (string.IsNullOrWhiteSpace(json)) return default(T);
-			Type type = typeof(T);
-			if (typeof(Object).IsAssignableFrom(type))
-				throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + "'.");
 			using (JsonDocument doc = Parse(json))
 			{
-				object target = NewInstance(type);
-				ReadObjectInto(doc.RootElement, target, type, new Dictionary<(Type, string), Object>());
+				object target = NewInstance(typeof(T));
+				ReadObjectInto(doc.RootElement, target, typeof(T), new Dictionary<(Type, string), Object>());
 				return (T)target;
 			}
 		}
 
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
-			if (objectToOverwrite == null) throw new ArgumentNullException(nameof(objectToOverwrite));
-			if (string.IsNullOrWhiteSpace(json)) return;
 			using (JsonDocument doc = Parse(json))
 				ReadObjectInto(doc.RootElement, objectToOverwrite, objectToOverwrite.GetType(), new Dictionary<(Type, string), Object>());
 		}
@@ -51,57 +43,32 @@ namespace UnityEngine
 
 		static readonly object Skip = new object();
 		static readonly Assembly engine = typeof(Object).Assembly;
-		static readonly ConcurrentDictionary<Type, FieldInfo[]> fieldsOf = new ConcurrentDictionary<Type, FieldInfo[]>();
 
-		static JsonDocument Parse(string json)
-		{
-			try
-			{
-				JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
-				if (doc.RootElement.ValueKind != JsonValueKind.Object)
-				{
-					doc.Dispose();
-					throw new ArgumentException("JSON must represent an object type.");
-				}
-				return doc;
-			}
-			catch (JsonException e)
-			{
-				throw new ArgumentException("JSON parse error: " + e.Message);
-			}
-		}
+		// The data files start with a comment.
+		static JsonDocument Parse(string json) =>
+			JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
 
 		static object NewInstance(Type type)
 		{
-			if (type.IsValueType) return Activator.CreateInstance(type);
 			try { return Activator.CreateInstance(type, true); }
 			catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(type); }
 		}
 
-		static FieldInfo[] SerializedFields(Type type)
+		static List<FieldInfo> SerializedFields(Type t)
 		{
-			return fieldsOf.GetOrAdd(type, t =>
+			var list = new List<FieldInfo>();
+			for (Type c = t; c != null && c != typeof(object); c = c.BaseType)
 			{
-				var list = new List<FieldInfo>();
-				for (Type c = t; c != null && c != typeof(object) && c != typeof(ValueType); c = c.BaseType)
+				// The engine's own classes (Object, Component, MonoBehaviour ...) hold no data of the game's.
+				if (c.Assembly == engine && typeof(Object).IsAssignableFrom(c)) break;
+				foreach (FieldInfo f in c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					// The engine's own classes (Object, Component, MonoBehaviour ...) hold no data of the game's.
-					if (c.Assembly == engine && typeof(Object).IsAssignableFrom(c)) break;
-					foreach (FieldInfo f in c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
-						if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-						list.Add(f);
-					}
+					if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+					if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+					list.Add(f);
 				}
-				return list.ToArray();
-			});
-		}
-
-		static bool IsSerializableType(Type t)
-		{
-			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.Assembly == engine
-				|| t.IsDefined(typeof(SerializableAttribute), false);
+			}
+			return list;
 		}
 
 		static void ReadObjectInto(JsonElement obj, object target, Type type, Dictionary<(Type, string), Object> named)
@@ -121,50 +88,16 @@ namespace UnityEngine
 				return t.IsValueType ? Skip : null;
 
 			if (t == typeof(string))
-			{
-				switch (v.ValueKind)
-				{
-					case JsonValueKind.String: return v.GetString();
-					case JsonValueKind.Number: case JsonValueKind.True: case JsonValueKind.False: return v.GetRawText();
-					default: return Skip;
-				}
-			}
+				return v.ValueKind == JsonValueKind.String ? v.GetString() : Skip;
 			if (t == typeof(bool))
 			{
 				if (v.ValueKind == JsonValueKind.True) return true;
 				if (v.ValueKind == JsonValueKind.False) return false;
-				if (v.ValueKind == JsonValueKind.Number) return v.GetDouble() != 0.0;
 				return Skip;
 			}
-			if (t.IsEnum)
-			{
-				if (v.ValueKind == JsonValueKind.Number && v.TryGetInt64(out long n)) return Enum.ToObject(t, n);
-				if (v.ValueKind == JsonValueKind.String && Enum.TryParse(t, v.GetString(), true, out object e)) return e;
-				return Skip;
-			}
-			if (t == typeof(char))
-			{
-				if (v.ValueKind == JsonValueKind.String) { string s = v.GetString(); return s.Length > 0 ? s[0] : Skip; }
-				if (v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int c)) return (char)c;
-				return Skip;
-			}
-			if (t.IsPrimitive || t == typeof(decimal))
+			if (t.IsPrimitive)
 				return ReadNumber(v, t);
 
-			if (t.IsArray)
-			{
-				if (v.ValueKind != JsonValueKind.Array || t.GetArrayRank() != 1) return Skip;
-				Type et = t.GetElementType();
-				Array a = Array.CreateInstance(et, v.GetArrayLength());
-				int i = 0;
-				foreach (JsonElement item in v.EnumerateArray())
-				{
-					object x = ReadValue(item, et, named);
-					if (x != Skip) a.SetValue(x, i);
-					i++;
-				}
-				return a;
-			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				if (v.ValueKind != JsonValueKind.Array) return Skip;
@@ -180,8 +113,7 @@ namespace UnityEngine
 			if (typeof(Object).IsAssignableFrom(t))
 				return ReadReference(v, t, named);
 
-			if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t) || !IsSerializableType(t)) return Skip;
-			if (v.ValueKind != JsonValueKind.Object) return Skip;
+			if (!t.IsDefined(typeof(SerializableAttribute), false) || v.ValueKind != JsonValueKind.Object) return Skip;
 			object inner = NewInstance(t);
 			ReadObjectInto(v, inner, t, named);
 			return inner;
@@ -194,9 +126,7 @@ namespace UnityEngine
 			{
 				if (t == typeof(float)) return (float)v.GetDouble();
 				if (t == typeof(double)) return v.GetDouble();
-				if (t == typeof(decimal)) return v.GetDecimal();
 				if (v.TryGetInt64(out long l)) return Convert.ChangeType(l, t);
-				if (t == typeof(ulong) && v.TryGetUInt64(out ulong ul)) return ul;
 				return Convert.ChangeType(Math.Truncate(v.GetDouble()), t);
 			}
 			catch (OverflowException) { return Skip; }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources.Load and TextAsset: not the engine; only the members the game's
-// scripts call. Assets are read from the Resources folder beside the running program (Host.resourcesFolder;
-// the game library's build copies src/Resources/** there). A path has no extension, as in Unity:
-// - a TextAsset (or a plain Object) is the file <path>.txt, .json or .bytes, its text read as UTF-8;
+// scripts call. Assets are read from the Resources folder beside the running program (the game library's
+// build copies src/Resources/** there). A path has no extension, as in Unity:
+// - a TextAsset is the file <path>.txt, its text read as UTF-8;
 // - a ScriptableObject of type T is the file <path>.json, read into a new T with
 //   JsonUtility.FromJsonOverwrite (the JSON shape is the type's serialized fields, see JsonUtility.cs);
 //   then Awake and OnEnable run, as when Unity loads an asset; its name is the file name;
@@ -19,20 +19,15 @@ namespace UnityEngine
 	{
 		readonly string _text;
 
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { _text = text ?? ""; }
+		public TextAsset(string text) { _text = text; }
 
 		public string text => _text;
-
-		public override string ToString() => _text;
 	}
 
 	public static class Resources
 	{
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
-		static readonly string[] textExtensions = { ".txt", ".json", ".bytes" };
-
-		public static Object Load(string path) => Load(path, typeof(Object));
+		static readonly string folder = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
@@ -51,15 +46,10 @@ namespace UnityEngine
 					if (file != null) asset = ReadScriptableObject(file, systemTypeInstance);
 				}
 			}
-			else if (systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+			else if (systemTypeInstance == typeof(TextAsset))
 			{
-				foreach (string ext in textExtensions)
-				{
-					string file = FileFor(key, ext);
-					if (file == null) continue;
-					asset = new TextAsset(File.ReadAllText(file));
-					break;
-				}
+				string file = FileFor(key, ".txt");
+				if (file != null) asset = new TextAsset(File.ReadAllText(file));
 			}
 			if (asset == null) return null;
 			asset.name = Path.GetFileName(key);
@@ -69,7 +59,7 @@ namespace UnityEngine
 
 		static string FileFor(string key, string ext)
 		{
-			string file = Path.Combine(Host.resourcesFolder, key.Replace('/', Path.DirectorySeparatorChar) + ext);
+			string file = Path.Combine(folder, key.Replace('/', Path.DirectorySeparatorChar) + ext);
 			return File.Exists(file) ? file : null;
 		}
 
@@ -93,7 +83,7 @@ namespace UnityEngine
 				MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
 				if (m == null) continue;
 				try { m.Invoke(target, null); }
-				catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+				catch (TargetInvocationException e) { Host.ReportException(e.InnerException); }
 				return;
 			}
 		}

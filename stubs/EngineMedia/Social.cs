@@ -1,10 +1,9 @@
 // Stand-in for Unity's Social API and UnityEngine.SocialPlatforms (the sign-in and leaderboard service):
-// not the engine; only the members the game's scripts call. One local player (Host.socialPlayerId /
-// socialPlayerName): Authenticate signs in when Host.socialSignInSucceeds (else it answers false) and
-// calls back at once. While signed in, ReportScore keeps the best score per leaderboard in
-// Host.socialScores and ReportProgress the highest percent per achievement in Host.socialProgress, and
-// both call back true; signed out they call back false. ShowLeaderboardUI / ShowAchievementsUI print
-// the board ("Social: ...") through Host.Print, as the service's own screen would show it.
+// not the engine; only the members the game's scripts call. One local player ("Player", id
+// "local-player-1"): Authenticate signs in and calls back at once. While signed in, ReportScore keeps
+// the best score per leaderboard and ReportProgress the highest percent per achievement, in memory, and
+// both call back true; signed out they call back false. ShowLeaderboardUI prints the board
+// ("Social: ...") through Host.Print, as the service's own screen would show it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,35 +12,25 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
+	public interface ILocalUser
 	{
-		string userName { get; }
 		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
-	{
 		void Authenticate(Action<bool> callback);
-		void Authenticate(Action<bool, string> callback);
-		bool authenticated { get; }
 	}
 
 	sealed class StandInLocalUser : ILocalUser
 	{
-		bool signedIn;
+		internal const string playerId = "local-player-1", playerName = "Player";
+		internal bool authenticated;
 
-		public bool authenticated => signedIn;
 		// Empty until the player has signed in, as the service knows no one before.
-		public string id => signedIn ? Host.socialPlayerId : "";
-		public string userName => signedIn ? Host.socialPlayerName : "";
+		public string id => authenticated ? playerId : "";
 
-		public void Authenticate(Action<bool> callback) => Authenticate((ok, message) => callback?.Invoke(ok));
-
-		public void Authenticate(Action<bool, string> callback)
+		public void Authenticate(Action<bool> callback)
 		{
-			signedIn = Host.socialSignInSucceeds;
-			Host.Print(signedIn ? "Social: signed in as " + Host.socialPlayerName + " (" + Host.socialPlayerId + ")" : "Social: sign-in failed");
-			callback?.Invoke(signedIn, signedIn ? null : "Authentication failed");
+			authenticated = true;
+			Host.Print("Social: signed in as " + playerName + " (" + playerId + ")");
+			callback?.Invoke(true);
 		}
 	}
 }
@@ -51,6 +40,8 @@ namespace UnityEngine
 	public static class Social
 	{
 		static readonly StandInLocalUser player = new StandInLocalUser();
+		static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
+		static readonly Dictionary<string, double> progresses = new Dictionary<string, double>();
 
 		public static ILocalUser localUser => player;
 
@@ -59,7 +50,7 @@ namespace UnityEngine
 			bool ok = player.authenticated && !string.IsNullOrEmpty(board);
 			if (ok)
 			{
-				if (!Host.socialScores.TryGetValue(board, out long best) || score > best) Host.socialScores[board] = score;
+				if (!scores.TryGetValue(board, out long best) || score > best) scores[board] = score;
 				Host.Print("Social: score " + score + " reported to " + board);
 			}
 			callback?.Invoke(ok);
@@ -70,7 +61,7 @@ namespace UnityEngine
 			bool ok = player.authenticated && !string.IsNullOrEmpty(achievementID);
 			if (ok)
 			{
-				if (!Host.socialProgress.TryGetValue(achievementID, out double had) || progress > had) Host.socialProgress[achievementID] = progress;
+				if (!progresses.TryGetValue(achievementID, out double had) || progress > had) progresses[achievementID] = progress;
 				Host.Print("Social: progress " + progress.ToString("0.##", CultureInfo.InvariantCulture) + "% reported to " + achievementID);
 			}
 			callback?.Invoke(ok);
@@ -79,21 +70,11 @@ namespace UnityEngine
 		public static void ShowLeaderboardUI()
 		{
 			if (!player.authenticated) { Host.Print("Social: leaderboard not shown (not signed in)"); return; }
-			if (Host.socialScores.Count == 0) { Host.Print("Social: leaderboard: no scores"); return; }
-			var boards = new List<string>(Host.socialScores.Keys);
+			if (scores.Count == 0) { Host.Print("Social: leaderboard: no scores"); return; }
+			var boards = new List<string>(scores.Keys);
 			boards.Sort(StringComparer.Ordinal);
 			foreach (string board in boards)
-				Host.Print("Social: leaderboard " + board + ": 1. " + player.userName + " " + Host.socialScores[board]);
-		}
-
-		public static void ShowAchievementsUI()
-		{
-			if (!player.authenticated) { Host.Print("Social: achievements not shown (not signed in)"); return; }
-			if (Host.socialProgress.Count == 0) { Host.Print("Social: achievements: none"); return; }
-			var ids = new List<string>(Host.socialProgress.Keys);
-			ids.Sort(StringComparer.Ordinal);
-			foreach (string a in ids)
-				Host.Print("Social: achievement " + a + ": " + Host.socialProgress[a].ToString("0.##", CultureInfo.InvariantCulture) + "%");
+				Host.Print("Social: leaderboard " + board + ": 1. " + StandInLocalUser.playerName + " " + scores[board]);
 		}
 	}
 }

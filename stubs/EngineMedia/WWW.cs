@@ -1,17 +1,16 @@
 // Stand-in for Unity's WWW (and the UnityEngine.Networking namespace, which the scripts only name in a
 // using): not the engine; only the members the game's scripts call.
 // A WWW is a real HTTP GET with System.Net.Http on a background task, ended after
-// Host.wwwTimeoutSeconds of real time. isDone turns true when it ends; error is null on a 2xx answer,
+// 3 seconds of real time. isDone turns true when it ends; error is null on a 2xx answer,
 // else the status ("404 Not Found") or the failure's message; text is the answer's body ("" on a
 // failure). It is a CustomYieldInstruction, so a coroutine that yields it resumes once it is done.
-// Every URL asked for is kept in Host.wwwRequests. No server answers here, so calls end with an error.
+// No server answers here, so calls end with an error.
 using System;
 using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using StandIn;
 
 namespace UnityEngine
 {
@@ -24,13 +23,9 @@ namespace UnityEngine
 		string _error;
 		byte[] body = new byte[0];
 
-		public readonly string url;
-
 		public WWW(string url)
 		{
-			this.url = url;
-			Host.wwwRequests.Add(url);
-			cancel.CancelAfter(TimeSpan.FromSeconds(Host.wwwTimeoutSeconds));
+			cancel.CancelAfter(TimeSpan.FromSeconds(3));
 			Task.Run(() => Get(url));
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems (UIBehaviour, EventSystem, BaseEventData, PointerEventData and the
+// Stand-in for Unity's UnityEngine.EventSystems (EventSystem, PointerEventData and the
 // handler interfaces) and UnityEngine.RectTransformUtility: not the engine; only the members the game's scripts call.
 // There is no input module: the host sends pointer clicks and drags (Host.Click, Host.Drag in HostUI.cs), and they
 // reach the handlers only while an enabled EventSystem is current, as in Unity.
@@ -6,12 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-	/// <summary>Base of the UI components, as in Unity.</summary>
-	public class UIBehaviour : MonoBehaviour
-	{
-	}
-
-	public class EventSystem : UIBehaviour
+	public class EventSystem : MonoBehaviour
 	{
 		// Enabled event systems, the current one first (Unity keeps the same list).
 		static readonly List<EventSystem> systems = new List<EventSystem>();
@@ -22,15 +17,6 @@ namespace UnityEngine.EventSystems
 			{
 				systems.RemoveAll(s => s == null);
 				return systems.Count > 0 ? systems[0] : null;
-			}
-			set
-			{
-				int i = systems.IndexOf(value);
-				if (i > 0)
-				{
-					systems.RemoveAt(i);
-					systems.Insert(0, value);
-				}
 			}
 		}
 
@@ -51,22 +37,15 @@ namespace UnityEngine.EventSystems
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public enum InputButton { Left = 0 }
 
 		/// <summary>Screen position of the pointer (pixels, y up from the bottom of the screen).</summary>
 		public Vector2 position { get; set; }
 		/// <summary>Movement since the last event of this pointer.</summary>
 		public Vector2 delta { get; set; }
-		public InputButton button { get; set; } = InputButton.Left;
+		public InputButton button => InputButton.Left;
 		/// <summary>The camera of the canvas the press landed on (null for a screen-overlay canvas).</summary>
 		public Camera pressEventCamera { get; internal set; }
 	}

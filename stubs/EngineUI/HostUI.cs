@@ -10,44 +10,38 @@ namespace StandIn
 	{
 		/// <summary>
 		/// A tap on the object at its own screen position (the centre of its transform through its canvas camera, or
-		/// the main camera for an object outside a canvas). See Click(GameObject, Vector2).
+		/// the main camera for an object outside a canvas). As in Unity the click goes to the nearest object from
+		/// go upwards that has an active and enabled IPointerClickHandler (a Button runs its onClick when it is
+		/// interactable), and to all such handlers on it. False, with nothing sent, when no enabled EventSystem is
+		/// current, when go is inactive, or when nothing handles the click.
 		/// </summary>
-		public static bool Click(GameObject go) => go != null && Click(go, ScreenPointOf(go));
+		public static bool Click(GameObject go)
+		{
+			if (!Reachable(go)) return false;
+			GameObject target = HandlerFor<IPointerClickHandler>(go);
+			if (target == null) return false;
+			var data = NewPointer(go, ScreenPointOf(go));
+			Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
+			return true;
+		}
 
 		/// <summary>The object's own screen position (pixels, y up), where Click(GameObject) taps it.</summary>
 		public static Vector2 ScreenPoint(GameObject go) => ScreenPointOf(go);
 
 		/// <summary>
-		/// A tap on the object at a screen point (pixels, y up). As in Unity the click goes to the nearest object from
-		/// go upwards that has an active and enabled IPointerClickHandler (a Button runs its onClick when it is
-		/// interactable), and to all such handlers on it. False, with nothing sent, when no enabled EventSystem is
-		/// current, when go is inactive, when a CanvasGroup above it does not block raycasts, or when nothing
-		/// handles the click.
-		/// </summary>
-		public static bool Click(GameObject go, Vector2 screenPoint)
-		{
-			if (!Reachable(go)) return false;
-			GameObject target = HandlerFor<IPointerClickHandler>(go);
-			if (target == null) return false;
-			var data = NewPointer(go, screenPoint);
-			Send<IPointerClickHandler>(target, h => h.OnPointerClick(data));
-			return true;
-		}
-
-		/// <summary>
-		/// A finger drag on the object from one screen point to another (pixels, y up), one frame per step: each step
+		/// A finger drag on the object from one screen point to another (pixels, y up) in five steps, a frame each: each step
 		/// moves the pointer an equal part of the way, sends OnDrag (OnBeginDrag first, on the first step) with its
 		/// position and delta, and steps a frame; OnEndDrag follows at the end point, with no frame after it. As in
 		/// Unity, the events go to the nearest object from go upwards that has an active and enabled IDragHandler.
 		/// False, with nothing sent, in the cases Click gives. Call it between frames.
 		/// </summary>
-		public static bool Drag(GameObject go, Vector2 from, Vector2 to, int steps = 5)
+		public static bool Drag(GameObject go, Vector2 from, Vector2 to)
 		{
 			if (!Reachable(go)) return false;
 			GameObject target = HandlerFor<IDragHandler>(go);
 			if (target == null) return false;
 			var data = NewPointer(go, from);
-			steps = Math.Max(1, steps);
+			const int steps = 5;
 			Vector2 previous = from;
 			for (int i = 1; i <= steps; i++)
 			{
@@ -88,20 +82,8 @@ namespace StandIn
 			return true;
 		}
 
-		// An event reaches go when an enabled event system is current, go is active and no CanvasGroup above it lets
-		// the pointer through.
-		static bool Reachable(GameObject go)
-		{
-			if (go == null || !go.activeInHierarchy || EventSystem.current == null) return false;
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				var group = t.GetComponent<CanvasGroup>();
-				if (group == null || !group.enabled) continue;
-				if (!group.blocksRaycasts) return false;
-				if (group.ignoreParentGroups) break;
-			}
-			return true;
-		}
+		// An event reaches go when an enabled event system is current and go is active.
+		static bool Reachable(GameObject go) => go != null && go.activeInHierarchy && EventSystem.current != null;
 
 		// Unity sends an event to a component when it is not a Behaviour, or is an active and enabled one.
 		static bool Receives<T>(Component c) => c is T && (!(c is Behaviour b) || b.isActiveAndEnabled);
@@ -126,25 +108,22 @@ namespace StandIn
 
 		static PointerEventData NewPointer(GameObject go, Vector2 position)
 		{
-			var data = new PointerEventData(EventSystem.current);
+			var data = new PointerEventData();
 			data.position = position;
-			data.delta = Vector2.zero;
-			data.button = PointerEventData.InputButton.Left;
-			data.pressEventCamera = EventCamera(go, out _);
+			data.pressEventCamera = EventCamera(go);
 			return data;
 		}
 
 		// The camera that sees go: its canvas's camera (null for an overlay canvas), or the main camera.
-		static Camera EventCamera(GameObject go, out bool onCanvas)
+		static Camera EventCamera(GameObject go)
 		{
 			Canvas canvas = go.GetComponentInParent<Canvas>();
-			onCanvas = canvas != null;
-			return onCanvas ? canvas.worldCamera : Camera.main;
+			return canvas != null ? canvas.worldCamera : Camera.main;
 		}
 
 		static Vector2 ScreenPointOf(GameObject go)
 		{
-			Camera cam = EventCamera(go, out _);
+			Camera cam = EventCamera(go);
 			Vector3 p = go.transform.position;
 			return cam != null ? cam.WorldToScreen(p) : new Vector2(p.x, p.y);
 		}

@@ -12,11 +12,7 @@ namespace UnityEngine
 		/// <summary>Tint of what is drawn next; kept only.</summary>
 		public static Color color { get; set; } = Color.white;
 
-		public static GUISkin skin
-		{
-			get => s_Skin ??= new GUISkin();
-			set => s_Skin = value;
-		}
+		public static GUISkin skin => s_Skin ??= new GUISkin();
 
 		public static bool Button(Rect position, string text) => Button(position, text, skin.button);
 
@@ -26,42 +22,22 @@ namespace UnityEngine
 
 	public class GUISkin : Object
 	{
-		GUIStyle m_box = new GUIStyle { name = "box" };
-		GUIStyle m_button = new GUIStyle { name = "button" };
-		GUIStyle m_label = new GUIStyle { name = "label" };
-
-		public GUIStyle box { get => m_box; set => m_box = value; }
-		public GUIStyle button { get => m_button; set => m_button = value; }
-		public GUIStyle label { get => m_label; set => m_label = value; }
-
-		/// <summary>The style of that name, as GUIStyle's conversion from a string finds it.</summary>
-		public GUIStyle GetStyle(string styleName)
-		{
-			switch (styleName?.ToLowerInvariant())
-			{
-				case "box": return m_box;
-				case "button": return m_button;
-				case "label": return m_label;
-				default: return new GUIStyle { name = styleName ?? "" };
-			}
-		}
+		public GUIStyle button { get; } = new GUIStyle();
 	}
 
 	public class GUIStyle
 	{
 		public GUIStyle() { }
 
-		/// <summary>A copy of another style; new GUIStyle("box") copies the skin's box style, as in Unity.</summary>
+		/// <summary>A copy of another style.</summary>
 		public GUIStyle(GUIStyle other)
 		{
-			if (other == null) return;
-			name = other.name;
-			fontSize = other.fontSize;
+			if (other != null) fontSize = other.fontSize;
 		}
 
-		public static implicit operator GUIStyle(string str) => GUI.skin.GetStyle(str);
+		/// <summary>A style named by a string (new GUIStyle("box")): nothing is drawn, so a default one.</summary>
+		public static implicit operator GUIStyle(string str) => new GUIStyle();
 
-		public string name { get; set; } = "";
 		/// <summary>0 means the font's own size.</summary>
 		public int fontSize { get; set; }
 	}

@@ -1,22 +1,16 @@
-// Stand-in for Unity's rendering components (Camera, Canvas, CanvasGroup, Renderer, SpriteRenderer, Sprite,
+// Stand-in for Unity's rendering components (Camera, Canvas, CanvasGroup, SpriteRenderer, Sprite,
 // Material, ParticleSystem): not the engine; only the members the game's scripts call. Rendering is not rebuilt:
 // they hold their values and draw nothing. A camera maps between screen and world like an orthographic Unity
 // camera, and Render clears its target texture to its background colour (sprites are not drawn).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		[SerializeField] bool m_Orthographic = true;
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] Rect m_NormalizedViewPortRect = new Rect(0f, 0f, 1f, 1f);
 		// Unity's default background colour.
 		[SerializeField] Color m_BackGroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		[SerializeField] RenderTexture m_TargetTexture;
-
-		// Unity's default field of view, used only by a perspective camera.
-		const float fieldOfViewDegrees = 60f;
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera", or null.</summary>
 		public static Camera main
@@ -33,15 +27,11 @@ namespace UnityEngine
 			}
 		}
 
-		public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
-
 		/// <summary>Half the height of the view in world units.</summary>
 		public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 
 		/// <summary>Where on the screen (or target texture) the camera draws, from 0 to 1.</summary>
 		public Rect rect { get => m_NormalizedViewPortRect; set => m_NormalizedViewPortRect = value; }
-
-		public Color backgroundColor { get => m_BackGroundColor; set => m_BackGroundColor = value; }
 
 		public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
 
@@ -60,7 +50,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Width over height of the viewport.</summary>
-		public float aspect
+		float aspect
 		{
 			get
 			{
@@ -79,24 +69,15 @@ namespace UnityEngine
 			Rect p = pixelRect;
 			float vx = p.width > 0 ? (position.x - p.x) / p.width * 2f - 1f : 0f;
 			float vy = p.height > 0 ? (position.y - p.y) / p.height * 2f - 1f : 0f;
-			float halfHeight = m_Orthographic ? m_OrthographicSize : Mathf.Tan(fieldOfViewDegrees * 0.5f * Mathf.Deg2Rad) * position.z;
-			var local = new Vector3(vx * halfHeight * aspect, vy * halfHeight, position.z);
+			var local = new Vector3(vx * m_OrthographicSize * aspect, vy * m_OrthographicSize, position.z);
 			return transform.position + transform.rotation * local;
 		}
 
 		/// <summary>The ray under a screen point, for RectTransformUtility.</summary>
 		internal bool ScreenRay(Vector2 screenPoint, out Vector3 origin, out Vector3 direction)
 		{
-			if (m_Orthographic)
-			{
-				origin = ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
-				direction = transform.rotation * Vector3.forward;
-			}
-			else
-			{
-				origin = transform.position;
-				direction = (ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 1f)) - origin).normalized;
-			}
+			origin = ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0f));
+			direction = transform.rotation * Vector3.forward;
 			return pixelRect.width > 0 && pixelRect.height > 0;
 		}
 
@@ -104,8 +85,7 @@ namespace UnityEngine
 		internal Vector2 WorldToScreen(Vector3 world)
 		{
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-			float halfHeight = m_Orthographic ? m_OrthographicSize : Mathf.Tan(fieldOfViewDegrees * 0.5f * Mathf.Deg2Rad) * local.z;
-			if (halfHeight == 0f) halfHeight = 1f;
+			float halfHeight = m_OrthographicSize != 0f ? m_OrthographicSize : 1f;
 			Rect p = pixelRect;
 			float vx = local.x / (halfHeight * aspect), vy = local.y / halfHeight;
 			return new Vector2(p.x + (vx + 1f) * 0.5f * p.width, p.y + (vy + 1f) * 0.5f * p.height);
@@ -137,33 +117,23 @@ namespace UnityEngine
 	{
 		[SerializeField] float m_Alpha = 1f;
 		[SerializeField] bool m_Interactable = true;
-		[SerializeField] bool m_BlocksRaycasts = true;
-		[SerializeField] bool m_IgnoreParentGroups;
 
 		public float alpha { get => m_Alpha; set => m_Alpha = value; }
 		/// <summary>False turns off the Selectables below it.</summary>
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-		/// <summary>False lets pointer clicks and drags pass through the objects below it (Host.Click drops them).</summary>
-		public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
-		public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
 	}
 
-	public class Renderer : Component
+	public class SpriteRenderer : Component
 	{
 		[SerializeField] bool m_Enabled = true;
 		[SerializeField] string m_SortingLayerName = "Default";
 		[SerializeField] int m_SortingOrder;
+		[SerializeField] Sprite m_Sprite;
+		[SerializeField] Color m_Color = Color.white;
 
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
 		public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value ?? "Default"; }
 		public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-	}
-
-	public class SpriteRenderer : Renderer
-	{
-		[SerializeField] Sprite m_Sprite;
-		[SerializeField] Color m_Color = Color.white;
-
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 		public Color color { get => m_Color; set => m_Color = value; }
 	}
@@ -171,26 +141,18 @@ namespace UnityEngine
 	/// <summary>Art is a blank placeholder: a sprite is only a named object.</summary>
 	public class Sprite : Object
 	{
-		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
 
 	public class Material : Object
 	{
-		Dictionary<string, float> floats = new Dictionary<string, float>();
-
-		public Material() { }
-
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		/// <summary>The value SetFloat last gave the property, or 0.</summary>
-		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+		/// <summary>Nothing is drawn, so the value is not kept.</summary>
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class ParticleSystem : Component
 	{
-		/// <summary>Set by Play; no particles are simulated.</summary>
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
+		/// <summary>No particles are simulated.</summary>
+		public void Play() { }
 	}
 }

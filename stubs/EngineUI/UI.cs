@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI (Graphic, MaskableGraphic, Text, Image, Selectable, Button, ScrollRect,
+// Stand-in for Unity's UnityEngine.UI (Graphic, Text, Image, Selectable, Button, ScrollRect,
 // CanvasScaler): not the engine; only the members the game's scripts call. Nothing is drawn or laid out: the
 // components hold their values; a Button runs its onClick when the host clicks it (Host.Click).
 using System;
@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Graphic : UIBehaviour
+	public class Graphic : MonoBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
 
@@ -18,11 +18,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		[SerializeField] string m_Text = "";
 
@@ -33,7 +29,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] float m_FillAmount = 1f;
@@ -52,62 +48,38 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class Selectable : UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
-		[SerializeField] bool m_Interactable = true;
-
-		public bool interactable
-		{
-			get => m_Interactable;
-			set => m_Interactable = value;
-		}
-
-		/// <summary>Interactable, and no CanvasGroup above it (up to one that ignores its parents) turns it off.</summary>
-		public virtual bool IsInteractable()
-		{
-			if (!m_Interactable) return false;
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				var group = t.GetComponent<CanvasGroup>();
-				if (group == null) continue;
-				if (!group.interactable) return false;
-				if (group.ignoreParentGroups) break;
-			}
-			return true;
-		}
 	}
 
 	public class Button : Selectable, IPointerClickHandler
 	{
-		[Serializable]
-		public class ButtonClickedEvent : UnityEvent { }
-
 		// Not serialized: listeners added from code do not follow a copy, as in Unity.
-		[NonSerialized] ButtonClickedEvent m_OnClick;
+		[NonSerialized] UnityEvent m_OnClick;
 
-		public ButtonClickedEvent onClick
-		{
-			get => m_OnClick ??= new ButtonClickedEvent();
-			set => m_OnClick = value;
-		}
+		public UnityEvent onClick => m_OnClick ??= new UnityEvent();
 
-		public virtual void OnPointerClick(PointerEventData eventData)
+		// Runs onClick unless a CanvasGroup above the button turns it off.
+		public void OnPointerClick(PointerEventData eventData)
 		{
-			if (eventData.button != PointerEventData.InputButton.Left)
+			if (!isActiveAndEnabled)
 				return;
-			if (!isActiveAndEnabled || !IsInteractable())
-				return;
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				var group = t.GetComponent<CanvasGroup>();
+				if (group != null && !group.interactable) return;
+			}
 			onClick.Invoke();
 		}
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : MonoBehaviour
 	{
 		/// <summary>Scrolling speed in units per second; nothing scrolls here, the value is kept.</summary>
 		public Vector2 velocity { get; set; }
 	}
 
-	public class CanvasScaler : UIBehaviour
+	public class CanvasScaler : MonoBehaviour
 	{
 		[SerializeField] Vector2 m_ReferenceResolution = new Vector2(800, 600);
 		[SerializeField] float m_MatchWidthOrHeight;

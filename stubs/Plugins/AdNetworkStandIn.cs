@@ -1,7 +1,7 @@
 // Stand-in for the ad network's SDK (the network behind Belnoren.Publi_IronSource): not the SDK, no network and
 // nothing shown; a plain API of its own for the game's Publi_IronSource to sit on. After Init a rewarded video and
 // an interstitial are ready on the next frame. Showing a video raises opened, rewarded and closed on the next
-// three frames; showing an interstitial raises opened and closed on the next two, and it must then be loaded
+// three frames; showing an interstitial raises closed two frames later, and it must then be loaded
 // again (LoadInterstitial: ready on the next frame). Showing what is not ready raises the show-failed event on
 // the next frame. Everything is printed through Host.Print ("Ad: ...").
 using System;
@@ -10,33 +10,27 @@ using StandIn;
 
 public static class AdNetworkStandIn
 {
-	public static event Action<bool> OnRewardedVideoAvailabilityChanged;
 	public static event Action OnRewardedVideoOpened;
 	public static event Action OnRewardedVideoRewarded;
 	public static event Action OnRewardedVideoClosed;
 	public static event Action<string> OnRewardedVideoShowFailed;
-	public static event Action OnInterstitialReady;
-	public static event Action OnInterstitialOpened;
 	public static event Action OnInterstitialClosed;
 	public static event Action<string> OnInterstitialShowFailed;
 
-	public static bool initialized { get; private set; }
-	public static string appKey { get; private set; }
 	/// What was shown, in order: "video" or "interstitial".
 	public static readonly List<string> shown = new List<string>();
 
-	static bool videoReady, interstitialReady, interstitialLoading, showing;
+	static bool initialized, videoReady, interstitialReady, interstitialLoading, showing;
 
 	public static void Init(string key)
 	{
 		if (initialized)
 			return;
 		initialized = true;
-		appKey = key;
 		Host.Print("Ad: init " + key);
 		Host.Later(() =>
 		{
-			SetVideoReady(true);
+			videoReady = true;
 			LoadInterstitial();
 		}, 1);
 	}
@@ -51,7 +45,7 @@ public static class AdNetworkStandIn
 		return interstitialReady;
 	}
 
-	/// Loads an interstitial; it is ready (OnInterstitialReady) on the next frame.
+	/// Loads an interstitial; it is ready on the next frame.
 	public static void LoadInterstitial()
 	{
 		if (!initialized || interstitialReady || interstitialLoading)
@@ -63,7 +57,6 @@ public static class AdNetworkStandIn
 			interstitialLoading = false;
 			interstitialReady = true;
 			Host.Print("Ad: interstitial ready");
-			OnInterstitialReady?.Invoke();
 		}, 1);
 	}
 
@@ -77,7 +70,7 @@ public static class AdNetworkStandIn
 		}
 		showing = true;
 		shown.Add("video");
-		SetVideoReady(false);
+		videoReady = false;
 		Host.Print("Ad: rewarded video shown");
 		Host.Later(() =>
 		{
@@ -91,7 +84,7 @@ public static class AdNetworkStandIn
 					showing = false;
 					Host.Print("Ad: rewarded video closed");
 					OnRewardedVideoClosed?.Invoke();
-					SetVideoReady(true);
+					videoReady = true;
 				}, 1);
 			}, 1);
 		}, 1);
@@ -111,21 +104,9 @@ public static class AdNetworkStandIn
 		Host.Print("Ad: interstitial shown");
 		Host.Later(() =>
 		{
-			OnInterstitialOpened?.Invoke();
-			Host.Later(() =>
-			{
-				showing = false;
-				Host.Print("Ad: interstitial closed");
-				OnInterstitialClosed?.Invoke();
-			}, 1);
-		}, 1);
-	}
-
-	static void SetVideoReady(bool ready)
-	{
-		if (videoReady == ready)
-			return;
-		videoReady = ready;
-		OnRewardedVideoAvailabilityChanged?.Invoke(ready);
+			showing = false;
+			Host.Print("Ad: interstitial closed");
+			OnInterstitialClosed?.Invoke();
+		}, 2);
 	}
 }

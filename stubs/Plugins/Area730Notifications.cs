@@ -10,21 +10,12 @@ namespace Area730.Notifications
 	/// A built notification, as handed to AndroidNotifications.scheduleNotification.
 	public class Notification
 	{
-		public int id;
-		public string title, body, ticker, smallIcon, largeIcon, sound, group, color;
-		public long[] vibrate;
-		public int defaults;
-		public bool alertOnlyOnce, autoCancel, repeating;
-		public TimeSpan delay, interval;
-		/// When it was scheduled (set by scheduleNotification).
-		public DateTime scheduledAt;
+		internal int id;
+		internal string title, body;
+		internal bool repeating;
+		internal TimeSpan delay, interval;
 
-		public Notification Copy()
-		{
-			Notification c = (Notification)MemberwiseClone();
-			c.vibrate = vibrate == null ? null : (long[])vibrate.Clone();
-			return c;
-		}
+		internal Notification Copy() => (Notification)MemberwiseClone();
 
 		public override string ToString()
 		{
@@ -49,19 +40,20 @@ namespace Area730.Notifications
 		public NotificationBuilder setId(int id) { n.id = id; return this; }
 		public NotificationBuilder setTitle(string title) { n.title = title; return this; }
 		public NotificationBuilder setBody(string body) { n.body = body; return this; }
-		public NotificationBuilder setTicker(string ticker) { n.ticker = ticker; return this; }
+		// What only changes how a notification looks or sounds on the phone is not kept.
+		public NotificationBuilder setTicker(string ticker) => this;
 		public NotificationBuilder setDelay(TimeSpan delay) { n.delay = delay; return this; }
 		public NotificationBuilder setRepeating(bool repeating) { n.repeating = repeating; return this; }
 		public NotificationBuilder setInterval(TimeSpan interval) { n.interval = interval; return this; }
-		public NotificationBuilder setVibrate(long[] pattern) { n.vibrate = pattern; return this; }
-		public NotificationBuilder setDefaults(int defaults) { n.defaults = defaults; return this; }
-		public NotificationBuilder setAlertOnlyOnce(bool once) { n.alertOnlyOnce = once; return this; }
-		public NotificationBuilder setAutoCancel(bool autoCancel) { n.autoCancel = autoCancel; return this; }
-		public NotificationBuilder setSmallIcon(string icon) { n.smallIcon = icon; return this; }
-		public NotificationBuilder setLargeIcon(string icon) { n.largeIcon = icon; return this; }
-		public NotificationBuilder setSound(string sound) { n.sound = sound; return this; }
-		public NotificationBuilder setGroup(string group) { n.group = group; return this; }
-		public NotificationBuilder setColor(string color) { n.color = color; return this; }
+		public NotificationBuilder setVibrate(long[] pattern) => this;
+		public NotificationBuilder setDefaults(int defaults) => this;
+		public NotificationBuilder setAlertOnlyOnce(bool once) => this;
+		public NotificationBuilder setAutoCancel(bool autoCancel) => this;
+		public NotificationBuilder setSmallIcon(string icon) => this;
+		public NotificationBuilder setLargeIcon(string icon) => this;
+		public NotificationBuilder setSound(string sound) => this;
+		public NotificationBuilder setGroup(string group) => this;
+		public NotificationBuilder setColor(string color) => this;
 
 		/// A copy, so the builder may be changed and built again.
 		public Notification build()
@@ -77,7 +69,6 @@ namespace Area730.Notifications
 		public static void scheduleNotification(Notification notification)
 		{
 			scheduled.RemoveAll(x => x.id == notification.id);
-			notification.scheduledAt = DateTime.Now;
 			scheduled.Add(notification);
 			Host.Print("Notification: scheduled " + notification);
 		}

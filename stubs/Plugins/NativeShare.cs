@@ -1,6 +1,6 @@
 // Stand-in for the NativeShare plug-in (the phone's share sheet): not the plug-in; only the members the game's
-// scripts call. Share prints what would be shared through Host.Print and keeps it in NativeShare.shared; then
-// the app loses focus on a later frame and regains it a frame after, as when the share sheet closes.
+// scripts call. Share prints what would be shared through Host.Print; then the app loses focus on a later
+// frame and regains it a frame after, as when the share sheet closes.
 using System.Collections.Generic;
 using System.IO;
 using StandIn;
@@ -8,12 +8,9 @@ using UnityEngine;
 
 public class NativeShare
 {
-	/// Every share made, in order.
-	public static readonly List<NativeShare> shared = new List<NativeShare>();
-
-	public string subject = string.Empty;
-	public string text = string.Empty;
-	public readonly List<string> files = new List<string>();
+	string subject = string.Empty;
+	string text = string.Empty;
+	readonly List<string> files = new List<string>();
 
 	/// Attaches a file; a missing file is left out, as the plug-in does.
 	public NativeShare AddFile(string filePath, string mime = null)
@@ -39,7 +36,6 @@ public class NativeShare
 
 	public void Share()
 	{
-		shared.Add(this);
 		Host.Print("Share: subject=" + subject + ", text=" + text + ", files=" + string.Join(";", files));
 		Host.Later(() =>
 		{

@@ -7,22 +7,20 @@
 // signature is empty, as nothing here can sign. Prints go through Host.Print ("Billing: ...").
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Text;
 using StandIn;
 
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable, NonConsumable }
-	public enum FakeStoreUIMode { Default, StandardUser }
+	public enum FakeStoreUIMode { StandardUser }
 	public enum PurchaseProcessingResult { Complete }
-	public enum PurchaseFailureReason { ExistingPurchasePending, ProductUnavailable, PaymentDeclined }
+	public enum PurchaseFailureReason { PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable, AppNotKnown }
 
 	public interface IStoreListener
 	{
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-		void OnInitializeFailed(InitializationFailureReason error);
 		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product item, PurchaseFailureReason r);
 	}
@@ -33,35 +31,32 @@ namespace UnityEngine.Purchasing
 		void InitiatePurchase(Product product);
 	}
 
-	public interface IStoreExtension { }
 	public interface IExtensionProvider
 	{
-		T GetExtension<T>() where T : IStoreExtension;
+		T GetExtension<T>();
 	}
-	public interface IAppleExtensions : IStoreExtension
+	public interface IAppleExtensions
 	{
 		/// Purchases awaiting a parent's approval (Ask to Buy); none come here.
 		void RegisterPurchaseDeferredListener(Action<Product> callback);
 	}
 
-	public interface IStoreConfiguration { }
-	public interface IMicrosoftConfiguration : IStoreConfiguration
+	public interface IMicrosoftConfiguration
 	{
 		bool useMockBillingSystem { get; set; }
 	}
-	public interface IGooglePlayConfiguration : IStoreConfiguration
+	public interface IGooglePlayConfiguration
 	{
 		void SetPublicKey(string key);
 	}
 
 	public class StandardPurchasingModule
 	{
-		static StandardPurchasingModule instance;
 		public FakeStoreUIMode useFakeStoreUIMode { get; set; }
 
 		public static StandardPurchasingModule Instance()
 		{
-			return instance ??= new StandardPurchasingModule();
+			return new StandardPurchasingModule();
 		}
 	}
 
@@ -75,25 +70,23 @@ namespace UnityEngine.Purchasing
 			return new ConfigurationBuilder();
 		}
 
-		public T Configure<T>() where T : IStoreConfiguration
+		public T Configure<T>()
 		{
 			return (T)(object)configuration;
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			definitions.RemoveAll(d => d.id == id);
 			definitions.Add(new ProductDefinition(id, type));
 			return this;
 		}
 	}
 
-	/// What the game configures; kept, and used for nothing else.
+	/// What the game configures; there is no store to use it.
 	class StandInStoreConfiguration : IMicrosoftConfiguration, IGooglePlayConfiguration
 	{
 		public bool useMockBillingSystem { get; set; }
-		public string publicKey;
-		public void SetPublicKey(string key) { publicKey = key; }
+		public void SetPublicKey(string key) { }
 	}
 
 	public class ProductDefinition
@@ -103,34 +96,26 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
 	}
 
+	/// Every product lists at 0.99 USD.
 	public class ProductMetadata
 	{
-		public readonly string localizedPriceString;
-		public readonly string isoCurrencyCode;
-		public readonly decimal localizedPrice;
-
-		public ProductMetadata(decimal price, string currency)
-		{
-			localizedPrice = price;
-			isoCurrencyCode = currency;
-			localizedPriceString = price.ToString("0.00", CultureInfo.InvariantCulture) + " " + currency;
-		}
+		public readonly string localizedPriceString = "0.99 USD";
+		public readonly string isoCurrencyCode = "USD";
+		public readonly decimal localizedPrice = 0.99m;
 	}
 
 	public class Product
 	{
 		public readonly ProductDefinition definition;
 		public readonly ProductMetadata metadata;
-		public bool availableToPurchase { get; internal set; }
+		public bool availableToPurchase => true;
 		public string receipt { get; internal set; }
-		public string transactionID { get; internal set; }
 		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
 
 		internal Product(ProductDefinition definition, ProductMetadata metadata)
 		{
 			this.definition = definition;
 			this.metadata = metadata;
-			availableToPurchase = true;
 		}
 	}
 
@@ -154,13 +139,10 @@ namespace UnityEngine.Purchasing
 			List<Product> list = new List<Product>();
 			foreach (ProductDefinition d in builder.definitions)
 			{
-				Product p = new Product(d, StandInBilling.MetadataFor(d.id));
+				Product p = new Product(d, new ProductMetadata());
 				// The store remembers what was bought once and for all.
-				if (d.type == ProductType.NonConsumable && StandInBilling.owned.TryGetValue(d.id, out string[] bought))
-				{
-					p.transactionID = bought[0];
-					p.receipt = bought[1];
-				}
+				if (d.type == ProductType.NonConsumable && StandInBilling.owned.TryGetValue(d.id, out string receipt))
+					p.receipt = receipt;
 				list.Add(p);
 			}
 			StandInStoreController controller = new StandInStoreController(listener, list.ToArray());
@@ -177,8 +159,6 @@ namespace UnityEngine.Purchasing
 	{
 		readonly IStoreListener listener;
 		readonly ProductCollection collection;
-		bool purchaseInProgress;
-		Action<Product> deferredListener;
 
 		public StandInStoreController(IStoreListener listener, Product[] products)
 		{
@@ -188,39 +168,18 @@ namespace UnityEngine.Purchasing
 
 		public ProductCollection products { get { return collection; } }
 
-		public T GetExtension<T>() where T : IStoreExtension
-		{
-			if (this is T extension)
-				return extension;
-			throw new NotSupportedException("Billing stand-in: no extension " + typeof(T).Name);
-		}
+		public T GetExtension<T>() => (T)(object)this;
 
-		public void RegisterPurchaseDeferredListener(Action<Product> callback)
-		{
-			deferredListener = callback;
-		}
+		public void RegisterPurchaseDeferredListener(Action<Product> callback) { }
 
+		// The game's products come from this store's collection.
 		public void InitiatePurchase(Product product)
 		{
-			if (product == null || Array.IndexOf(collection.all, product) < 0)
-			{
-				Host.Print("Billing: purchase of an unknown product");
-				Host.Later(() => listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable), 1);
-				return;
-			}
 			string id = product.definition.id;
-			if (purchaseInProgress)
-			{
-				Host.Print("Billing: purchase of " + id + " refused, another is in progress");
-				Host.Later(() => listener.OnPurchaseFailed(product, PurchaseFailureReason.ExistingPurchasePending), 1);
-				return;
-			}
-			purchaseInProgress = true;
 			bool approved = StandInBilling.TakeApproval(id);
 			Host.Print("Billing: purchase of " + id + " started");
 			Host.Later(() =>
 			{
-				purchaseInProgress = false;
 				if (!approved)
 				{
 					Host.Print("Billing: purchase of " + id + " failed: PaymentDeclined");
@@ -228,10 +187,9 @@ namespace UnityEngine.Purchasing
 					return;
 				}
 				string[] bought = StandInBilling.MakeReceipt(id);
-				product.transactionID = bought[0];
 				product.receipt = bought[1];
 				if (product.definition.type == ProductType.NonConsumable)
-					StandInBilling.owned[id] = bought;
+					StandInBilling.owned[id] = bought[1];
 				Host.Print("Billing: purchase of " + id + " paid, transaction " + bought[0]);
 				listener.ProcessPurchase(new PurchaseEventArgs(product));
 			}, 1);
@@ -241,24 +199,18 @@ namespace UnityEngine.Purchasing
 
 namespace UnityEngine.Purchasing.Security
 {
-	/// The namespace the game imports; it calls no receipt validator. A validator here could only refuse.
-	public class IAPSecurityException : Exception
-	{
-		public IAPSecurityException(string message) : base(message) { }
-	}
+	/// The namespace the game imports; it calls no receipt validator.
+	internal static class NamespacePlaceholder { }
 }
 
 namespace StandIn
 {
-	using UnityEngine.Purchasing;
-
 	/// The billing stand-in's own controls, for tests only: nothing in the game or the example calls them.
 	public static class StandInBilling
 	{
 		static readonly List<string> approvals = new List<string>();
-		static readonly Dictionary<string, ProductMetadata> prices = new Dictionary<string, ProductMetadata>();
-		// Non-consumables bought, by id: transaction id and receipt, offered again at the next Initialize.
-		internal static readonly Dictionary<string, string[]> owned = new Dictionary<string, string[]>();
+		// Non-consumables bought, by id: the receipt, offered again at the next Initialize.
+		internal static readonly Dictionary<string, string> owned = new Dictionary<string, string>();
 		static int transactions;
 
 		/// The next purchase of productId is paid (once per call).
@@ -267,28 +219,9 @@ namespace StandIn
 			approvals.Add(productId);
 		}
 
-		/// The price the store lists for a product (0.99 USD when not set); read at Initialize.
-		public static void SetPrice(string productId, decimal price, string currencyCode = "USD")
-		{
-			prices[productId] = new ProductMetadata(price, currencyCode);
-		}
-
-		/// Forgets approvals, prices and what was bought.
-		public static void Reset()
-		{
-			approvals.Clear();
-			prices.Clear();
-			owned.Clear();
-		}
-
 		internal static bool TakeApproval(string productId)
 		{
 			return approvals.Remove(productId);
-		}
-
-		internal static ProductMetadata MetadataFor(string productId)
-		{
-			return prices.TryGetValue(productId, out ProductMetadata m) ? m : new ProductMetadata(0.99m, "USD");
 		}
 
 		/// Transaction id and the unified receipt: {"Store","TransactionID","Payload"}, Payload a JSON string of

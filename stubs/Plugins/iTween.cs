@@ -147,7 +147,7 @@ public class iTween : MonoBehaviour
 	}
 
 	/// The share of the way from "from" to "to" at time t (0..1) for a curve; may leave 0..1 (back, elastic, spring).
-	public static float Evaluate(EaseType ease, float t)
+	static float Evaluate(EaseType ease, float t)
 	{
 		switch (ease)
 		{
