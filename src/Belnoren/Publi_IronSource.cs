@@ -10,7 +10,7 @@ namespace Belnoren
 	{
 		public static readonly Publi_IronSource instance = new Publi_IronSource();
 
-		const string appKey = "kawaiikitchen_android";
+		const string appKey = "android_app_key";
 
 		bool initialized;
 		Action onReward, onShow, onClose;
