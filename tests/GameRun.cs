@@ -8,9 +8,28 @@ using System.IO;
 /// </summary>
 static class GameRun
 {
-	public static string Play(params string[] _commands)
+	/// <summary>A first start plays its round out and closes the receipt and the clients panel: the menu shows.</summary>
+	public const string ToMenu = "wait 70\nclick gameOver/continueButton\nwait 2\nclick clienchefs/continueButton\nwait 2";
+
+	/// <summary>
+	/// From the menu: ten taps on the options' version turn the debug menu on; its DEBUG button shows it, the
+	/// KITCHEN tab opens that section, whose first two buttons give 10000 coins and 10000 gems; CLOSE hides it.
+	/// </summary>
+	public const string Rich = "click options\nwait 1\n" +
+		"click versionText\nclick versionText\nclick versionText\nclick versionText\nclick versionText\n" +
+		"click versionText\nclick versionText\nclick versionText\nclick versionText\nclick versionText\n" +
+		"click optionsPanel/close\nwait 1\ngui 50 1850\ngui 500 300\ngui 100 450\ngui 500 450\ngui 100 50\nwait 1";
+
+	public static string NewPrefs() => Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
+
+	public static string Play(params string[] _commands) => PlayIn(NewPrefs(), _commands);
+
+	/// <summary>Plays on the given prefs folder: a second run on the same folder is a restart.</summary>
+	public static string PlayIn(string _prefs, params string[] _commands) => Start(new[] { "--prefs", _prefs }, _commands);
+
+	/// <summary>Starts the example with these arguments (and the seed), the commands typed in.</summary>
+	public static string Start(string[] _args, params string[] _commands)
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "game-run-" + Guid.NewGuid().ToString("N"));
 		var start = new ProcessStartInfo("dotnet")
 		{
 			WorkingDirectory = AppContext.BaseDirectory,
@@ -18,8 +37,11 @@ static class GameRun
 			RedirectStandardOutput = true,
 			RedirectStandardError = true,
 		};
-		foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Example.dll"), "--prefs", prefs, "--seed", "1" })
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
+		foreach (string arg in _args)
 			start.ArgumentList.Add(arg);
+		start.ArgumentList.Add("--seed");
+		start.ArgumentList.Add("1");
 		using Process game = Process.Start(start);
 		var error = game.StandardError.ReadToEndAsync();
 		var output = game.StandardOutput.ReadToEndAsync();
