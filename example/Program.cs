@@ -22,6 +22,10 @@
 //   gui X Y                  click the immediate-mode GUI at pixel X, Y (y down from the top) and run a frame
 //   focus true|false         the app gains or loses focus
 //   pause true|false         the app is paused (sent to the background) or resumes
+//   set OBJECT FIELD VALUE   set a field of the first component of the object that has it, as the inspector does;
+//                            VALUE is read as the field's type (an object or component is named as OBJECT is)
+//   get OBJECT MEMBER        print a public field or property of each component of the object that has it:
+//                            "get PATH Component.MEMBER: VALUE"
 //   screen                   print every active, enabled Text: "text PATH: TEXT"
 //   quit                     stop
 // OBJECT is a name or a path a/b/c (StandIn.Host.Find: active objects first).
@@ -107,6 +111,8 @@ public static class Program
 				break;
 			case "focus": Host.SendFocus(Bool(w, 1)); break;
 			case "pause": Host.SendPause(Bool(w, 1)); break;
+			case "set": Set(Object(Word(w, 1)), Word(w, 2), Word(w, 3)); break;
+			case "get": Get(Object(Word(w, 1)), Word(w, 2)); break;
 			case "screen": Screen(); break;
 			case "quit": return false;
 			default: throw new Usage("unknown command " + w[0]);
@@ -150,6 +156,36 @@ public static class Program
 		throw new Usage("no component of " + go.name + " has a public " + method + (arg == null ? "()" : "(" + arg + ")"));
 	}
 
+	// As the inspector: a public or [SerializeField] field of the first component that has one of that name.
+	static void Set(GameObject go, string field, string arg)
+	{
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f == null || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+			if (!Parse(arg, f.FieldType, out object v)) throw new Usage("set: " + arg + " is not a " + f.FieldType.Name);
+			f.SetValue(c, v);
+			return;
+		}
+		throw new Usage("no component of " + go.name + " has a field " + field);
+	}
+
+	static void Get(GameObject go, string member)
+	{
+		bool found = false;
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
+			MemberInfo m = (MemberInfo)c.GetType().GetField(member, flags) ?? c.GetType().GetProperty(member, flags);
+			if (m == null) continue;
+			object v = m is FieldInfo f ? f.GetValue(c) : ((PropertyInfo)m).GetValue(c);
+			Console.WriteLine("get " + SceneKit.PathOf(go) + " " + c.GetType().Name + "." + member + ": " +
+				(v is UnityEngine.Object o ? (o == null ? "null" : o.name) : Convert.ToString(v, CultureInfo.InvariantCulture)));
+			found = true;
+		}
+		if (!found) throw new Usage("no component of " + go.name + " has a public " + member);
+	}
+
 	static object[] Defaults(ParameterInfo[] ps)
 	{
 		var values = new object[ps.Length];
@@ -166,6 +202,8 @@ public static class Program
 		else if (t == typeof(bool) && bool.TryParse(s, out bool b)) value = b;
 		else if (t == typeof(string)) value = s;
 		else if (t.IsEnum && Enum.TryParse(t, s, true, out object e)) value = e;
+		else if (t == typeof(GameObject)) value = Host.Find(s);
+		else if (typeof(Component).IsAssignableFrom(t)) value = Host.Find(s)?.GetComponent(t);
 		return value != null;
 	}
 
