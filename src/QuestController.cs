@@ -1728,7 +1728,7 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished)
                     {
-                        if (ordersDone[j].extraAdded > 0)
+                        if (ordersDone[j].extraAdded >= 0)
                             result++;
                     }
                 }
