@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Threading.Tasks;
 
 /// <summary>
 /// Runs the example as its users do: a fresh process on a fresh prefs folder with a fixed seed, typed
@@ -53,5 +55,48 @@ static class GameRun
 			throw new TimeoutException("the game did not stop");
 		}
 		return output.Result + error.Result;
+	}
+
+	/// <summary>
+	/// A game kept open on a prefs folder, for a test that answers what the screen shows: Type sends commands
+	/// and returns what they printed; Dispose ends the game.
+	/// </summary>
+	public sealed class Typist : IDisposable
+	{
+		const string Mark = "frames 0";
+		readonly Process game;
+
+		public Typist(string _prefs)
+		{
+			var start = new ProcessStartInfo("dotnet") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true };
+			foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Example.dll"), "--prefs", _prefs, "--seed", "1" })
+				start.ArgumentList.Add(arg);
+			game = Process.Start(start);
+		}
+
+		/// <summary>Types the commands and returns what they printed, once the game has done them.</summary>
+		public string Type(params string[] _commands)
+		{
+			game.StandardInput.Write(string.Join("\n", _commands) + "\n" + Mark + "\n");
+			game.StandardInput.Flush();
+			var said = new StringBuilder();
+			while (true)
+			{
+				Task<string> line = game.StandardOutput.ReadLineAsync();
+				if (!line.Wait(120000))
+					throw new TimeoutException("the game did not answer");
+				if (line.Result == null || line.Result == "> " + Mark)
+					return said.ToString();
+				said.Append(line.Result).Append('\n');
+			}
+		}
+
+		public void Dispose()
+		{
+			game.StandardInput.Close();
+			if (!game.WaitForExit(20000))
+				game.Kill(true);
+			game.Dispose();
+		}
 	}
 }
