@@ -1,6 +1,8 @@
 // The example's prefabs (the host's part, not the game's): the forty chefs, the ten scenarios with their
-// ingredient prefabs, and the exit popup, built under an inactive root so Instantiate gives active copies.
+// ingredient prefabs, the exit popup and the consent popup, built under an inactive root so Instantiate gives
+// active copies.
 // Each holds only the parts the game's scripts read; the art is blank placeholder sprites.
+using Belnoren;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -156,6 +158,27 @@ public static class Prefabs
 		MakeButton("yes", go, "Yes", -150f);
 		MakeButton("no", go, "No", 150f);
 		return go;
+	}
+
+	// The consent popup Beacon.ShowConsent shows (init scene): a "yes", a "no" and a "minor" button answering Legal.
+	public static GameObject ConsentPopup(Transform root)
+	{
+		GameObject go = Make("Consent", root);
+		go.AddComponent<RectTransform>().sizeDelta = new Vector2(800f, 600f);
+		go.AddComponent<Image>();
+		go.AddComponent<ConsentAnswers>();
+		MakeButton("yes", go, "Yes", -250f);
+		MakeButton("no", go, "No", 0f);
+		MakeButton("minor", go, "Minor", 250f);
+		return go;
+	}
+
+	// Stands for the popup's own script, which the game's scripts lack: each answer goes to Legal and closes the popup.
+	class ConsentAnswers : MonoBehaviour
+	{
+		void Yes() { Legal.HitConsent(); Destroy(gameObject); }
+		void No() { Legal.HitNoConsent(); Destroy(gameObject); }
+		void Minor() { Legal.HitMinor(); Destroy(gameObject); }
 	}
 
 	static void MakeButton(string name, GameObject popup, string method, float x)

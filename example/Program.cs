@@ -3,12 +3,14 @@
 // or from the file named on the command line; at the end of the input (or on quit) the app quits, which writes the
 // saved preferences as Unity does when an app closes.
 //
-//   dotnet run --project example [--prefs DIR] [--seed N] [--online] [commands-file]
+//   dotnet run --project example [--prefs DIR] [--seed N] [--online] [--server DIR|URL] [commands-file]
 //
 //   --prefs DIR   the folder of the saved progress (sets UNITY_PERSISTENT_DATA_PATH; default: a folder under the
 //                 system's temp folder, kept between runs)
 //   --seed N      seeds UnityEngine.Random (default: unseeded)
 //   --online      the phone reports a network (Application.internetReachability; default: none)
+//   --server DIR|URL  the game's web requests (WWW) go to this folder, or to a local server's base URL, instead of
+//                 the hosts the code names (sets UNITY_WWW_SERVER; default: the code's own, which nothing answers)
 //
 // Commands (blank lines and lines starting with # are skipped). Nothing advances between commands unless the
 // command says so; click/drag/key/gui run the frames they need.
@@ -48,6 +50,8 @@ public static class Program
 			if (args[i] == "--prefs" && i + 1 < args.Length) Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.GetFullPath(args[++i]));
 			else if (args[i] == "--seed" && i + 1 < args.Length) UnityEngine.Random.InitState(int.Parse(args[++i], CultureInfo.InvariantCulture));
 			else if (args[i] == "--online") Host.internetReachable = true;
+			else if (args[i] == "--server" && i + 1 < args.Length)
+				Environment.SetEnvironmentVariable("UNITY_WWW_SERVER", args[++i].Contains("://") ? args[i] : new Uri(Path.GetFullPath(args[i])).AbsoluteUri);
 			else file = args[i];
 		}
 		TextReader input = file != null ? new StreamReader(file) : Console.In;

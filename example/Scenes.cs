@@ -50,7 +50,7 @@ public static class Scenes
 		prefabs.gameObject.SetActive(false);
 		Beacon beacon = Add<Beacon>("Beacon", r);
 		beacon.gameAnalyticsPrefab = Make("GameAnalytics", prefabs);
-		beacon.consentPrefab = Make("Consent", prefabs);
+		beacon.consentPrefab = Prefabs.ConsentPopup(prefabs);
 
 		root.SetActive(true);
 	}
@@ -120,6 +120,12 @@ public static class Scenes
 		Transform prefabs = Make("prefabs", r).transform;
 		prefabs.gameObject.SetActive(false);
 		Prefabs.Build(prefabs);
+
+		// The editor tool ChefMerger with its target and template chef, as the inspector sets them; ticking phase1
+		// (`set ChefMerger phase1 true`) runs its copy pass.
+		ChefMerger merger = Add<ChefMerger>("ChefMerger", r);
+		merger.target = Prefabs.chefs[4];
+		merger.stubChef = Prefabs.chefs[0].GetComponent<ChefController>();
 
 		GameControl gc = Add<GameControl>("GameControl", r);
 		gc.scenarios = Prefabs.scenarios;

@@ -270,7 +270,7 @@ public class GameControl : MonoBehaviour {
 	void Start() {
 		Application.targetFrameRate = 60;
 
-		Belnoren.Legal.RefreshConsent(null, null);
+		Belnoren.Legal.RefreshConsent(delegate { if (!Belnoren.Legal.Initialize() && !Belnoren.Legal.hideConsent) Belnoren.Beacon.instance.ShowConsent(); }, gameObject);
 
 		// A save merge can arrive at any time. It only raises a flag, and Update applies the
 		// refresh later while in the main menu.

@@ -4,8 +4,11 @@
 // 3 seconds of real time. isDone turns true when it ends; error is null on a 2xx answer,
 // else the status ("404 Not Found") or the failure's message; text is the answer's body ("" on a
 // failure). It is a CustomYieldInstruction, so a coroutine that yields it resumes once it is done.
-// No server answers here, so calls end with an error.
+// No server answers here, so calls end with an error. The env var UNITY_WWW_SERVER (a base URL) points every
+// request at this machine: its scheme and host are replaced by that base, the path kept. A file:// base is a
+// folder, as Unity's WWW reads file:// URLs: the file of the path's name is the answer (none: an error).
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -33,6 +36,14 @@ namespace UnityEngine
 		{
 			try
 			{
+				string server = Environment.GetEnvironmentVariable("UNITY_WWW_SERVER");
+				if (!string.IsNullOrEmpty(server)) address = server.TrimEnd('/') + new Uri(address).PathAndQuery;
+				Uri uri = new Uri(address);
+				if (uri.IsFile)
+				{
+					body = File.ReadAllBytes(uri.LocalPath);
+					return;
+				}
 				using (HttpResponseMessage answer = await client.GetAsync(address, cancel.Token).ConfigureAwait(false))
 				{
 					body = await answer.Content.ReadAsByteArrayAsync(cancel.Token).ConfigureAwait(false);
