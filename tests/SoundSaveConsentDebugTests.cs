@@ -59,13 +59,14 @@ public class SoundSaveConsentDebugTests
 		const string analytics = "frames 1\nget GameAnalytics(Clone) name";
 
 		string silent = GameRun.Play("wait 8", "get Consent(Clone) name");
-		string first = GameRun.Start(asks, "wait 8", "get Consent(Clone)/no name", "click Consent(Clone)/no");
+		string first = GameRun.Start(asks, "wait 8", "get Consent(Clone)/no name", "click Consent(Clone)/no", analytics);
 		string[] again = GameRun.Start(asks, "wait 8", "get Consent(Clone) name", analytics,
 			"call Beacon ShowConsent\nclick Consent(Clone)/yes", analytics,
 			"call Beacon ShowConsent\nclick Consent(Clone)/no", analytics).Split("> get GameAnalytics(Clone) name");
 
 		Assert.Contains("error: no object named Consent(Clone)\n", silent);
 		Assert.Contains("get Consent(Clone)/no Button.name: no\n", first);
+		Assert.EndsWith("error: no object named GameAnalytics(Clone)\n", first.Split("> quit")[0]);
 		Assert.Contains("error: no object named Consent(Clone)\n", again[0]);
 		Assert.StartsWith("\nerror: no object named GameAnalytics(Clone)\n", again[1]);
 		Assert.StartsWith("\nget GameAnalytics(Clone) Transform.name: GameAnalytics(Clone)\n", again[2]);

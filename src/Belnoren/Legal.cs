@@ -185,7 +185,9 @@ namespace Belnoren
 					delegate(string text) // success
 					{
 						read = true;
+						var before = consented;
 						consentText.SetValue(text);
+						if(onChangedConsent != null && consented != before) { onChangedConsent(); }
 					},
 					delegate(bool success)
 					{
