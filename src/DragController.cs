@@ -26,8 +26,6 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
 
     private void Start()
     {
-        // Starts disabled; the drag callbacks below are called by the event system anyway.
-        enabled = false;
     }
 
     public void OnBeginDrag(PointerEventData eventData)
@@ -112,7 +110,7 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
             }
 
 
-            // activePanel runs from -2 to 2 while the panels array starts at 0, so the panel index
+            // activePanel runs from -1 to 2 while the panels array starts at 0, so the panel index
             // is offset by one.
             var targetPosition = -panels[panel + 1].localPosition.x;
 
@@ -143,8 +141,8 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
 
             var newIndex = isLeftSwipe ? GameControl.activePanel + incOrDec : GameControl.activePanel - incOrDec;
 
-            // Keeps activePanel within -2 to 2.
-            if (newIndex >= -2 && newIndex <= 2)
+            // Keeps activePanel within -1 to 2.
+            if (newIndex >= -1 && newIndex <= 2)
             {
                 GameControl.activePanel = newIndex;
 
@@ -156,11 +154,11 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
             var panelDist = -1;
             var minDist = float.MaxValue;
 
-            // Only panels 0, 1 and 3 are compared, so the nearest panel gives activePanel -2, -1
-            // or 0.
+            // The nearest of the four panels gives activePanel -1 to 2.
             var panelDistances = new[] {
             Vector2.Distance(-content.localPosition, panels[0].localPosition),//cuz is the first panel
             Vector2.Distance(-content.localPosition, panels[1].localPosition),
+            Vector2.Distance(-content.localPosition, panels[2].localPosition),
             Vector2.Distance(-content.localPosition, panels[3].localPosition),//cuz is the last panel
            };
 
@@ -168,7 +166,7 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
             {
                 if (minDist > panelDistances[i])
                 {
-                    panelDist = (i) - 2;
+                    panelDist = (i) - 1;
 
                     minDist = panelDistances[i];
                 }
@@ -182,8 +180,8 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
 
     private void SetPosition(float xPosition)
     {
-        // Keeps content between the x positions of panels 0 and 3.
-        var newXPosition = Mathf.Clamp(xPosition, panels[0].localPosition.x, panels[3].localPosition.x);
+        // Keeps content between the positions that show panels 3 and 0.
+        var newXPosition = Mathf.Clamp(xPosition, -panels[3].localPosition.x, -panels[0].localPosition.x);
         content.localPosition = new Vector2(newXPosition, content.localPosition.y);
     }
 }

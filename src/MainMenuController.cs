@@ -446,7 +446,7 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         }
 
         //Layers
-        float auxPos = pagePos >= 0 ? Mathf.Abs(pagePos - ((int)pagePos)) : 1 - Mathf.Abs(pagePos - ((int)pagePos));
+        float auxPos = pagePos >= 0 ? Mathf.Abs(pagePos - ((int)pagePos)) : (1 - Mathf.Abs(pagePos - ((int)pagePos))) % 1;
 
         //Change screen
         float marginX = 0.1f;

@@ -65,13 +65,21 @@ static class GameRun
 	{
 		const string Mark = "frames 0";
 		readonly Process game;
+		readonly Task<string> error;
 
 		public Typist(string _prefs)
 		{
-			var start = new ProcessStartInfo("dotnet") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true };
+			var start = new ProcessStartInfo("dotnet")
+			{
+				WorkingDirectory = AppContext.BaseDirectory,
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+			};
 			foreach (string arg in new[] { Path.Combine(AppContext.BaseDirectory, "Example.dll"), "--prefs", _prefs, "--seed", "1" })
 				start.ArgumentList.Add(arg);
 			game = Process.Start(start);
+			error = game.StandardError.ReadToEndAsync();
 		}
 
 		/// <summary>Types the commands and returns what they printed, once the game has done them.</summary>
@@ -85,7 +93,9 @@ static class GameRun
 				Task<string> line = game.StandardOutput.ReadLineAsync();
 				if (!line.Wait(120000))
 					throw new TimeoutException("the game did not answer");
-				if (line.Result == null || line.Result == "> " + Mark)
+				if (line.Result == null)
+					throw new InvalidOperationException("the game stopped: " + said + error.Result);
+				if (line.Result == "> " + Mark)
 					return said.ToString();
 				said.Append(line.Result).Append('\n');
 			}
