@@ -63,39 +63,39 @@ public class MenuAndRoundTests
 	}
 
 	// The steps of the order at the counter, waiting for a client to come.
-	static string[] NextOrder(GameRun.Session _game)
+	static string[] NextOrder(GameRun.Typist _game)
 	{
 		for (int i = 0; i < 100; i++)
 		{
-			string[] steps = Last(_game.Send("get sequenceIndicator text"), "sequenceIndicator", "text").Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
+			string[] steps = Last(_game.Type("get sequenceIndicator text"), "sequenceIndicator", "text").Split(' ', System.StringSplitOptions.RemoveEmptyEntries);
 			if (steps.Length > 0)
 				return steps;
-			_game.Send("wait 0.1");
+			_game.Type("wait 0.1");
 		}
 		throw new System.TimeoutException("no client came");
 	}
 
 	// Taps every step of the next order at once; its number of steps.
-	static int Serve(GameRun.Session _game)
+	static int Serve(GameRun.Typist _game)
 	{
 		string[] steps = NextOrder(_game);
-		_game.Send(steps.Select(step => "click " + step).ToArray());
+		_game.Type(steps.Select(step => "click " + step).ToArray());
 		return steps.Length;
 	}
 
 	// Plays the round out: serves every order as the screen shows it and, with _serve false, lets them wait. The
 	// orders served.
-	static List<string> PlayOut(GameRun.Session _game, bool _serve = true)
+	static List<string> PlayOut(GameRun.Typist _game, bool _serve = true)
 	{
 		var served = new List<string>();
-		for (string now; Last(now = _game.Send("get GameControl status", "get sequenceIndicator text"), "GameControl", "status") == "playing";)
+		for (string now; Last(now = _game.Type("get GameControl status", "get sequenceIndicator text"), "GameControl", "status") == "playing";)
 		{
 			string order = Last(now, "sequenceIndicator", "text");
 			if (order.Length == 0 || !_serve)
-				_game.Send("wait 0.5");
+				_game.Type("wait 0.5");
 			else
 			{
-				_game.Send(order.Split(' ').Select(step => "click " + step).ToArray());
+				_game.Type(order.Split(' ').Select(step => "click " + step).ToArray());
 				served.Add(order);
 			}
 		}
@@ -111,16 +111,16 @@ public class MenuAndRoundTests
 
 	// From the receipt to the menu: the receipt's continue, the clients panel's popups closed as they come, its
 	// continue. What the screen showed on the way, and the menu last.
-	static string CloseRound(GameRun.Session _game)
+	static string CloseRound(GameRun.Typist _game)
 	{
-		string seen = _game.Send("wait 3", "screen", "click gameOver/continueButton");
+		string seen = _game.Type("wait 3", "screen", "click gameOver/continueButton");
 		for (int i = 0; i < 20; i++)
 		{
-			string now = _game.Send("wait 3", "screen", "click ingredientPopup/close", "click coinsPopup/niceButton",
+			string now = _game.Type("wait 3", "screen", "click ingredientPopup/close", "click coinsPopup/niceButton",
 				"click skinPopup/close", "click clienchefs/continueButton");
 			seen += now;
 			if (!now.Contains("nothing took the click on clienchefs/continueButton"))
-				return seen + _game.Send("wait 2", "screen");
+				return seen + _game.Type("wait 2", "screen");
 		}
 		throw new System.TimeoutException("the clients panel did not close");
 	}
@@ -130,8 +130,8 @@ public class MenuAndRoundTests
 	[Fact]
 	public void ARoundPaysWhatWasServedThroughTheReceiptAndTheClientsPanel()
 	{
-		using var game = new GameRun.Session(GameRun.NewPrefs());
-		game.Send("wait 8");
+		using var game = new GameRun.Typist(GameRun.NewPrefs());
+		game.Type("wait 8");
 		List<string> served = PlayOut(game);
 		string seen = CloseRound(game);
 
@@ -158,11 +158,11 @@ public class MenuAndRoundTests
 	[Fact]
 	public void PausingFreezesTheRoundAndQuittingPaysNothing()
 	{
-		using var game = new GameRun.Session(GameRun.NewPrefs());
-		game.Send("wait 8");
+		using var game = new GameRun.Typist(GameRun.NewPrefs());
+		game.Type("wait 8");
 		Serve(game);
 		Serve(game);
-		string output = game.Send("wait 2", "get ingameCoins/coinsText text",
+		string output = game.Type("wait 2", "get ingameCoins/coinsText text",
 			"click pauseButton", "get gameTimeText text", "wait 5", "get gameTimeText text",
 			"click shakes", "click resume", "click back", "wait 5", "get gameTimeText text",
 			"click resume", "wait 2", "get gameTimeText text",
@@ -232,21 +232,21 @@ public class MenuAndRoundTests
 	[Fact]
 	public void AWrongTapOrALostClientIsAFailAndBreaksTheStreakWhileThreeQuickServesSetTheFire()
 	{
-		using var game = new GameRun.Session(GameRun.NewPrefs());
-		game.Send("wait 8");
+		using var game = new GameRun.Typist(GameRun.NewPrefs());
+		game.Type("wait 8");
 		int first = Serve(game), second = Serve(game);
 		// Onion is locked in a first round: a wrong tap for any order; the order stays as it was.
 		string[] third = NextOrder(game);
-		string wrong = game.Send("click onion", "get sequenceIndicator text");
+		string wrong = game.Type("click onion", "get sequenceIndicator text");
 		Assert.Equal(string.Join(" ", third), Last(wrong, "sequenceIndicator", "text"));
-		game.Send(third.Select(step => "click " + step).ToArray());
+		game.Type(third.Select(step => "click " + step).ToArray());
 		// The wrong tap broke the streak: the fire comes with the fifth serve, and the sixth is paid into its pool.
 		int normal = Pay(first) + Pay(second) + Pay(third.Length) + Pay(Serve(game)) + Pay(Serve(game));
 		int onFire = Pay(Serve(game));
 		// The next client waits: angry below a quarter of its patience, very angry below a tenth, then gone.
 		NextOrder(game);
 		var states = new List<string>();
-		for (string now; Last(now = game.Send("wait 0.5", "get sequenceIndicator text", "get clientPosition0/chef_0_1(Clone) state",
+		for (string now; Last(now = game.Type("wait 0.5", "get sequenceIndicator text", "get clientPosition0/chef_0_1(Clone) state",
 			"get clientPosition1/chef_0_2(Clone) state", "get clientPosition2/chef_0_3(Clone) state"), "sequenceIndicator", "text").Length > 0;)
 			foreach (string state in Got(now, "(Clone)", "state"))
 				if (state.EndsWith("Angry") && (states.Count == 0 || states.Last() != state))
@@ -270,10 +270,10 @@ public class MenuAndRoundTests
 	{
 		// From the debug menu, 28 times its 10000 coins: the ten gem levels (272500) and three tip levels (4500).
 		string rich = GameRun.Rich.Replace("gui 100 450", string.Join("\n", Enumerable.Repeat("gui 100 450", 28)));
-		using var game = new GameRun.Session(GameRun.NewPrefs());
-		game.Send(GameRun.ToMenu, rich);
-		game.Send(Enumerable.Repeat("click upgrade2/button", 10).Concat(Enumerable.Repeat("click upgrade1/button", 3)).ToArray());
-		string bought = game.Send("wait 1", "get mainHUD/coinsController/coinsText text", "click play", "wait 1");
+		using var game = new GameRun.Typist(GameRun.NewPrefs());
+		game.Type(GameRun.ToMenu, rich);
+		game.Type(Enumerable.Repeat("click upgrade2/button", 10).Concat(Enumerable.Repeat("click upgrade1/button", 3)).ToArray());
+		string bought = game.Type("wait 1", "get mainHUD/coinsController/coinsText text", "click play", "wait 1");
 		Assert.Equal("3000", Last(bought, "coinsController/coinsText", "text"));
 		List<string> served = PlayOut(game);
 		string seen = CloseRound(game);
@@ -290,13 +290,13 @@ public class MenuAndRoundTests
 	[Fact]
 	public void LevelsUnlockTheRestaurantsNextItemsInTurnThenPayTheAlternatePrize()
 	{
-		using var game = new GameRun.Session(GameRun.NewPrefs());
-		game.Send("wait 8");
+		using var game = new GameRun.Typist(GameRun.NewPrefs());
+		game.Type("wait 8");
 		List<string> first = PlayOut(game);
 		CloseRound(game);
 
 		// The second round orders what the first unlocked, and nothing still locked; its level unlocks a shake.
-		game.Send("click play");
+		game.Type("click play");
 		List<string> second = PlayOut(game);
 		string seen = CloseRound(game);
 		string steps = " " + string.Join(" ", second) + " ";
@@ -310,7 +310,7 @@ public class MenuAndRoundTests
 
 		// With everything unlocked (the debug menu's "UnlockIngredients"), the next level pays its alternate prize,
 		// 50 coins at level 4.
-		game.Send(GameRun.Rich.Replace("gui 100 450\ngui 500 450", "gui 900 450"), "click play");
+		game.Type(GameRun.Rich.Replace("gui 100 450\ngui 500 450", "gui 900 450"), "click play");
 		List<string> third = PlayOut(game);
 		seen = CloseRound(game);
 		Assert.Contains("coinsPopup/coinNumberText: 50 coins", seen);
