@@ -105,7 +105,7 @@ public class Purchases : MonoBehaviour, IStoreListener
                     if (i != 0)
                     {
                         QuestController.instance.EvaluateQuests(0, 0, i + QuestController.Objective.CurrentRestaurantStars);
-                        QuestController.instance.GetTutorialQuestWithID(51 + i).progress.SetValue(1); 
+                        QuestController.instance.questsTutorial[i - 1].progress.SetValue(1); 
                     }
                 }
                 QuestController.instance.LoadQuests();
@@ -138,7 +138,7 @@ public class Purchases : MonoBehaviour, IStoreListener
                     if (i != 0)
                     {
                         QuestController.instance.EvaluateQuests(0, 0, i + QuestController.Objective.CurrentRestaurantStars);
-                        QuestController.instance.GetTutorialQuestWithID(51 + i).progress.SetValue(1); 
+                        QuestController.instance.questsTutorial[i - 1].progress.SetValue(1); 
                     }
                 }
                 QuestController.instance.LoadQuests();
