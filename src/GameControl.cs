@@ -876,6 +876,7 @@ public class GameControl : MonoBehaviour {
 				timeAddedText.text = "";
 			}
 		}
+		NotificationsManager.Update(Time.deltaTime);
 	}
 
 	public void RefreshLockedPanels() {
