@@ -55,10 +55,6 @@ public static class Program
 			else file = args[i];
 		}
 		TextReader input = file != null ? new StreamReader(file) : Console.In;
-		// For tests only: a test that approves a purchase sets STANDIN_TEST_APPROVE (product ids, comma-separated) for
-		// this process; each is one StandInBilling.ApproveNextPurchase call. No argument, command or option sets it.
-		foreach (string id in (Environment.GetEnvironmentVariable("STANDIN_TEST_APPROVE") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries))
-			StandInBilling.ApproveNextPurchase(id);
 
 		Scenes.Register();
 		Run(() => Host.LoadScene("init"));

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -55,6 +57,39 @@ static class GameRun
 			throw new TimeoutException("the game did not stop");
 		}
 		return output.Result + error.Result;
+	}
+
+	/// <summary>
+	/// Plays in this process after the test's own call approves the next purchase of _product through the billing
+	/// stand-in. The game, the stand-in and the example are loaded afresh in a context of their own, which keeps their
+	/// static state apart from the other tests'; the example runs the commands as a file.
+	/// </summary>
+	public static string PlayApproving(string _product, string _prefs, params string[] _commands)
+	{
+		var game = new GameContext();
+		game.LoadFromAssemblyName(new AssemblyName("Stubs")).GetType("StandIn.StandInBilling").GetMethod("ApproveNextPurchase").Invoke(null, new object[] { _product });
+		string commands = _prefs + "-commands.txt";
+		File.WriteAllText(commands, string.Join("\n", _commands) + "\n");
+		string dataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+		TextWriter console = Console.Out;
+		var output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			game.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Program").GetMethod("Main").Invoke(null, new object[] { new[] { "--prefs", _prefs, "--seed", "1", commands } });
+		}
+		finally
+		{
+			Console.SetOut(console);
+			Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dataPath);
+		}
+		return output.ToString();
+	}
+
+	class GameContext : AssemblyLoadContext
+	{
+		protected override Assembly Load(AssemblyName _name) =>
+			_name.Name is "Stubs" or "Assembly-CSharp" or "Example" ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, _name.Name + ".dll")) : null;
 	}
 
 	/// <summary>

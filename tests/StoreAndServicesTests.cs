@@ -17,20 +17,11 @@ public class StoreAndServicesTests
 
 	static string Last(string _output, string _text) => Regex.Matches(_output, "(?m)" + _text + ": (.*)$").Last().Groups[1].Value;
 
-	// The billing stand-in approves the next purchase of _product only when a test's own call asks: the example reads
-	// STANDIN_TEST_APPROVE (for tests only), which this process passes to the game it starts and then clears.
-	static string PlayApproving(string _product, string _prefs, params string[] _commands)
-	{
-		Environment.SetEnvironmentVariable("STANDIN_TEST_APPROVE", _product);
-		try { return GameRun.PlayIn(_prefs, _commands); }
-		finally { Environment.SetEnvironmentVariable("STANDIN_TEST_APPROVE", null); }
-	}
-
 	[Fact]
 	public void StoreFreePacksPayAnUnpaidPackGrantsNothingAndTheApprovedRestaurantPackUnlocksEachWithItsOwnQuest()
 	{
 		string prefs = GameRun.NewPrefs();
-		string output = PlayApproving("kawaiikitchen.scenariopack", prefs, Menu, "click store\nwait 1",
+		string output = GameRun.PlayApproving("kawaiikitchen.scenariopack", prefs, Menu, "click store\nwait 1",
 			"click freePackAButton\nwait 2\nclick freePackBButton\nwait 2\nscreen",
 			"click pack0\nwait 1\nscreen", "click banner\nwait 1\nscreen");
 		string[] screens = output.Split("> screen");

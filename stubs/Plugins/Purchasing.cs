@@ -205,8 +205,7 @@ namespace UnityEngine.Purchasing.Security
 
 namespace StandIn
 {
-	/// The billing stand-in's own controls, for tests only: nothing in the game calls them, and the example only for the
-	/// ids a test passes it in STANDIN_TEST_APPROVE.
+	/// The billing stand-in's own controls, for tests only: nothing in the game or the example calls them.
 	public static class StandInBilling
 	{
 		static readonly List<string> approvals = new List<string>();
