@@ -189,7 +189,7 @@ public class MilestoneShakeTests
 {
 	public static IEnumerable<object[]> Shakes => Enumerable.Range(0, Cooking.milestonesShake.Length).Select(i => new object[] { i });
 
-	static QuestController.QuestInstance Quest(QuestController.Objective _objective, int _extraInfo)
+	internal static QuestController.QuestInstance Quest(QuestController.Objective _objective, int _extraInfo)
 	{
 		return new QuestController.QuestInstance
 		{

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
-using static TestSetup;
-using MT = Pref.MergeType;
 
 /// <summary>Daily quests, the chest and the reset panel (job 6), achievements (job 7), the monthly event (job 12).</summary>
 public class QuestTests
@@ -192,19 +190,8 @@ public class QuestObjectiveTests
 		{
 			QuestController quests = go.AddComponent<QuestController>();
 			Cooking cooking = go.AddComponent<Cooking>();
-			quests.easyDailies = new QuestController.DailyQuestTemplate[1];
-			quests.activeQuests = new QuestController.QuestInstance[3];
-			for (int i = 0; i < 3; i++)
-				quests.activeQuests[i] = new QuestController.QuestInstance
-				{
-					index = new PrefInt(Key("quest_index"), MT.Local, 0),
-					objective = i == 0 ? QuestController.Objective.Extra : QuestController.Objective.Order,
-					qty = 15,
-					progress = new PrefInt(Key("quest_progress"), MT.Local, 0),
-					claimed = new PrefBool(Key("quest_claimed"), MT.Local, false),
-					extraInfo = new PrefInt(Key("quest_extra"), MT.Local, -1),
-					questAttempts = new PrefInt(Key("quest_attempts"), MT.Local, 0),
-				};
+			quests.mediumDailies = new QuestController.DailyQuestTemplate[1];
+			quests.activeQuests = new[] { MilestoneShakeTests.Quest(QuestController.Objective.Extra, -1), MilestoneShakeTests.Quest(QuestController.Objective.Order, -1), MilestoneShakeTests.Quest(QuestController.Objective.Order, -1) };
 			foreach (var (extra, finished) in new[] { (0, true), (0, true), (1, true), (2, true), (-1, true), (0, false), (2, false) })
 				cooking.GetLastOrders().Add(new Cooking.Order { extraAdded = extra, finished = finished });
 
