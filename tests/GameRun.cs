@@ -15,6 +15,9 @@ static class GameRun
 	/// <summary>A first start plays its round out and closes the receipt and the clients panel: the menu shows.</summary>
 	public const string ToMenu = "wait 70\nclick gameOver/continueButton\nwait 2\nclick clienchefs/continueButton\nwait 2";
 
+	/// <summary>A first start's round left through its pause menu, which pays nothing: the menu shows.</summary>
+	public const string LeaveFirstRound = "click pauseButton\nwait 1\nclick quit\nwait 2";
+
 	/// <summary>
 	/// From the menu: ten taps on the options' version turn the debug menu on; its DEBUG button shows it, the
 	/// KITCHEN tab opens that section, whose first two buttons give 10000 coins and 10000 gems; CLOSE hides it.

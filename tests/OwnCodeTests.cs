@@ -189,7 +189,7 @@ public class MilestoneShakeTests
 {
 	public static IEnumerable<object[]> Shakes => Enumerable.Range(0, Cooking.milestonesShake.Length).Select(i => new object[] { i });
 
-	internal static QuestController.QuestInstance Quest(QuestController.Objective _objective, int _extraInfo)
+	static QuestController.QuestInstance Quest(QuestController.Objective _objective, int _extraInfo)
 	{
 		return new QuestController.QuestInstance
 		{
@@ -204,11 +204,11 @@ public class MilestoneShakeTests
 		};
 	}
 
-	// A finished order with shake i's colours, in the order Cooking fills them, counts once for the
-	// Color quest of shake i.
-	[Theory]
-	[MemberData(nameof(Shakes))]
-	public void TheColorQuestOfAShakeCountsAnOrderOfItsColours(int _shake)
+	/// <summary>
+	/// The progress a round's orders give a quest of the objective (in the first of three slots, the others Order
+	/// quests), counted by QuestController over Cooking's last orders.
+	/// </summary>
+	internal static int Count(QuestController.Objective _objective, int _extraInfo, params Cooking.Order[] _orders)
 	{
 		QuestController questsBefore = QuestController.instance;
 		Cooking cookingBefore = Cooking.instance;
@@ -218,20 +218,11 @@ public class MilestoneShakeTests
 			QuestController quests = go.AddComponent<QuestController>();
 			Cooking cooking = go.AddComponent<Cooking>();
 			quests.mediumDailies = new QuestController.DailyQuestTemplate[1];
-			quests.activeQuests = new[] { Quest(QuestController.Objective.Color, _shake), Quest(QuestController.Objective.Order, -1), Quest(QuestController.Objective.Order, -1) };
+			quests.activeQuests = new[] { Quest(_objective, _extraInfo), Quest(QuestController.Objective.Order, -1), Quest(QuestController.Objective.Order, -1) };
+			cooking.GetLastOrders().AddRange(_orders);
 
-			List<int> colors = Cooking.milestonesShake[_shake];
-			cooking.GetLastOrders().Add(new Cooking.Order
-			{
-				finished = true,
-				color1 = colors.Count > 0 ? colors[0] : -1,
-				color2 = colors.Count > 1 ? colors[1] : -1,
-				color3 = colors.Count > 2 ? colors[2] : -1,
-				color4 = colors.Count > 3 ? colors[3] : -1,
-			});
-
-			quests.EvaluateQuests(0, 0, QuestController.Objective.Color);
-			Assert.Equal(1, quests.activeQuests[0].progress.content);
+			quests.EvaluateQuests(0, 0, _objective);
+			return quests.activeQuests[0].progress.content;
 		}
 		finally
 		{
@@ -239,5 +230,22 @@ public class MilestoneShakeTests
 			QuestController.instance = questsBefore;
 			Cooking.instance = cookingBefore;
 		}
+	}
+
+	// A finished order with shake i's colours, in the order Cooking fills them, counts once for the
+	// Color quest of shake i.
+	[Theory]
+	[MemberData(nameof(Shakes))]
+	public void TheColorQuestOfAShakeCountsAnOrderOfItsColours(int _shake)
+	{
+		List<int> colors = Cooking.milestonesShake[_shake];
+		Assert.Equal(1, Count(QuestController.Objective.Color, _shake, new Cooking.Order
+		{
+			finished = true,
+			color1 = colors.Count > 0 ? colors[0] : -1,
+			color2 = colors.Count > 1 ? colors[1] : -1,
+			color3 = colors.Count > 2 ? colors[2] : -1,
+			color4 = colors.Count > 3 ? colors[3] : -1,
+		}));
 	}
 }

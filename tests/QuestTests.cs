@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 
 /// <summary>Daily quests, the chest and the reset panel (job 6), achievements (job 7), the monthly event (job 12).</summary>
@@ -183,26 +182,8 @@ public class QuestObjectiveTests
 	[Fact]
 	public void ServedExtrasCountNuggetsIceCreamAndMuffins()
 	{
-		QuestController questsBefore = QuestController.instance;
-		Cooking cookingBefore = Cooking.instance;
-		var go = new GameObject("quests");
-		try
-		{
-			QuestController quests = go.AddComponent<QuestController>();
-			Cooking cooking = go.AddComponent<Cooking>();
-			quests.mediumDailies = new QuestController.DailyQuestTemplate[1];
-			quests.activeQuests = new[] { MilestoneShakeTests.Quest(QuestController.Objective.Extra, -1), MilestoneShakeTests.Quest(QuestController.Objective.Order, -1), MilestoneShakeTests.Quest(QuestController.Objective.Order, -1) };
-			foreach (var (extra, finished) in new[] { (0, true), (0, true), (1, true), (2, true), (-1, true), (0, false), (2, false) })
-				cooking.GetLastOrders().Add(new Cooking.Order { extraAdded = extra, finished = finished });
-
-			quests.EvaluateQuests(0, 0, QuestController.Objective.Extra);
-			Assert.Equal(4, quests.activeQuests[0].progress.content);
-		}
-		finally
-		{
-			Object.DestroyImmediate(go);
-			QuestController.instance = questsBefore;
-			Cooking.instance = cookingBefore;
-		}
+		var orders = new[] { (0, true), (0, true), (1, true), (2, true), (-1, true), (0, false), (2, false) }
+			.Select(o => new Cooking.Order { extraAdded = o.Item1, finished = o.Item2 }).ToArray();
+		Assert.Equal(4, MilestoneShakeTests.Count(QuestController.Objective.Extra, -1, orders));
 	}
 }

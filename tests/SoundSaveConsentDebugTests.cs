@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Jobs 16 to 19 through the example: sound, saved progress, consent, the debug tools.</summary>
 public class SoundSaveConsentDebugTests
 {
-	// The first-time round left by its pause menu: the menu shows.
-	const string QuitFirstRound = "click pauseButton\nwait 1\nclick quit\nwait 2";
 	const string Music = "get MelvovexSound clip\nget MelvovexSound isPlaying\nget MelvovexSound volume";
 	// The debug menu's DEBUG button, KITCHEN tab, its two first buttons (10000 coins, 10000 gems), CLOSE.
 	const string KitchenCoins = "gui 50 1850\ngui 500 300\ngui 100 450\ngui 500 450\ngui 100 50\nwait 1\nscreen";
@@ -16,7 +14,7 @@ public class SoundSaveConsentDebugTests
 	[Fact]
 	public void TheRoundsMusicPlaysItsClipAndAtVolumeZeroWithMusicOff()
 	{
-		string[] runs = GameRun.Play("wait 8", Music, QuitFirstRound,
+		string[] runs = GameRun.Play("wait 8", Music, GameRun.LeaveFirstRound,
 			"click options\nwait 1\nclick music1\nclick optionsPanel/close\nwait 1\nclick play\nwait 3", Music).Split("> click play");
 
 		Assert.Contains("MelvovexSound AudioSource.clip: ingame_music\n", runs[0]);
@@ -77,7 +75,7 @@ public class SoundSaveConsentDebugTests
 	[Fact]
 	public void TenTapsOnTheVersionTurnTheDebugMenuOnItsKitchenGivesCoinsAndChefMergerCopiesTheTargetsParts()
 	{
-		string[] screens = GameRun.Play("wait 8", QuitFirstRound, "click options\nwait 1", Taps("versionText", 9), "click optionsPanel/close\nwait 1",
+		string[] screens = GameRun.Play("wait 8", GameRun.LeaveFirstRound, "click options\nwait 1", Taps("versionText", 9), "click optionsPanel/close\nwait 1",
 			KitchenCoins, "click options\nwait 1\nclick versionText\nclick optionsPanel/close\nwait 1", KitchenCoins,
 			"set ChefMerger phase1 true\nframes 1\nget chef_0_0(Clone) index\nget chef_0_0(Clone)/mouth sprite\nget chef_0_0/mouth sprite").Split("> screen");
 

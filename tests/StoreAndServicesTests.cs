@@ -11,7 +11,7 @@ using MT = Pref.MergeType;
 public class StoreAndServicesTests
 {
 	// A first start puts the player in a round: pause and quit it to reach the menu at once.
-	const string Menu = "wait 8\nclick pauseButton\nclick quit\nwait 2";
+	const string Menu = "wait 8\n" + GameRun.LeaveFirstRound;
 
 	static string Prefs(string _dir) => File.ReadAllText(Path.Combine(_dir, "playerprefs.txt"));
 
