@@ -166,19 +166,11 @@ public static class Prefabs
 		GameObject go = Make("Consent", root);
 		go.AddComponent<RectTransform>().sizeDelta = new Vector2(800f, 600f);
 		go.AddComponent<Image>();
-		go.AddComponent<ConsentAnswers>();
+		go.AddComponent<ConsentPopup>();
 		MakeButton("yes", go, "Yes", -250f);
 		MakeButton("no", go, "No", 0f);
 		MakeButton("minor", go, "Minor", 250f);
 		return go;
-	}
-
-	// Stands for the popup's own script, which the game's scripts lack: each answer goes to Legal and closes the popup.
-	class ConsentAnswers : MonoBehaviour
-	{
-		void Yes() { Legal.HitConsent(); Destroy(gameObject); }
-		void No() { Legal.HitNoConsent(); Destroy(gameObject); }
-		void Minor() { Legal.HitMinor(); Destroy(gameObject); }
 	}
 
 	static void MakeButton(string name, GameObject popup, string method, float x)
