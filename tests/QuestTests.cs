@@ -124,35 +124,25 @@ public class QuestTests
 		Assert.Equal("20", Shown(screens[2], "resetQuestsPrice"));
 	}
 
-	[Fact]
-	public void AReachedAchievementTierPaysItsGemsAndAnUnreachedOneNothing()
-	{
-		using var game = new GameRun.Typist(GameRun.NewPrefs());
-		string menu = game.Type(GameRun.ToMenu, GameRun.Rich, "click achievements", "wait 1", "screen");
-		Assert.Equal(10000, Gems(menu));
-		string coins = Achievement(menu, "Earn 25000 coins"), gems = Achievement(menu, "Earn 50 gems");
-
-		Assert.Equal(10000, Gems(game.Type("click " + coins + "/claimButton", "wait 2", "screen")));
-		string paid = game.Type("click " + gems + "/claimButton", "wait 2", "screen");
-		Assert.Equal(10001, Gems(paid));
-		Assert.Equal("Earn 100 gems", Shown(paid, gems + "/description"));
-	}
-
-	// Tier by tier: 1, 3 and 5 gems, each only once reached, and nothing past the last.
+	// Tier by tier: 1, 3 and 5 gems, each only once reached, and nothing past the last; a claim shows the next tier.
 	[Fact]
 	public void TheTiersPayOneThreeAndFiveGems()
 	{
 		using var game = new GameRun.Typist(GameRun.NewPrefs());
 		game.Type(GameRun.ToMenu, Debug, "click achievements", "wait 1");
 		var gems = new List<int>();
+		var descriptions = new List<string>();
 		// Complete Bronzes, Silver and Gold, with a second claim after the first tier and after the last.
 		foreach (string step in new[] { "gui 50 1850\ngui 100 1250\ngui 100 50", "", "gui 50 1850\ngui 500 1250\ngui 100 50", "gui 50 1850\ngui 900 1250\ngui 100 50", "" })
 		{
 			string menu = game.Type(step, "wait 1", "screen");
 			string burgers = Achievement(menu, @"Serve \d+ burgers");
-			gems.Add(Gems(game.Type("click " + burgers + "/claimButton", "wait 2", "screen")));
+			string claimed = game.Type("click " + burgers + "/claimButton", "wait 2", "screen");
+			gems.Add(Gems(claimed));
+			descriptions.Add(Shown(claimed, burgers + "/description"));
 		}
 		Assert.Equal(new[] { 1, 1, 4, 9, 9 }, gems);
+		Assert.Equal("Serve 500 burgers", descriptions[0]);
 	}
 
 	[Fact]

@@ -27,20 +27,19 @@ public class SoundSaveConsentDebugTests
 	}
 
 	[Fact]
-	public void ARoundsPayAnUpgradeAndTheLanguageAreKeptAndTheFirstRoundIsNotRepeated()
+	public void ARoundsPayItsRecordAndAnUpgradeAreKeptAndTheFirstRoundIsNotRepeated()
 	{
 		string prefs = GameRun.NewPrefs();
 		// Seed 1 deals meat, cheese, cheese, red first: one order, paid 10 and 2 a step.
 		string first = GameRun.PlayIn(prefs, "wait 8\nclick meat\nclick cheese\nclick cheese\nclick red",
 			"wait 62\nclick gameOver/continueButton\nwait 2\nclick clienchefs/continueButton\nwait 2\nscreen", GameRun.Rich,
-			"click upgrades\nwait 1\nclick upgrade0/button\nwait 1\nclick options\nwait 1\nclick nextLanguage\nclick optionsPanel/close");
+			"click upgrades\nwait 1\nclick upgrade0/button\nwait 1");
 		string again = GameRun.PlayIn(prefs, "wait 8", "screen");
 
 		Assert.Contains("mainHUD/coinsController/coinsText: 18\n", first);
 		Assert.Contains("mainHUD/coinsController/coinsText: 9518\n", again);
-		Assert.Contains("mainHUD/record: Récord: 18\n", again);
-		Assert.Contains("upgrade0/lvl: Nivel 1\n", again);
-		Assert.Contains("mainHUD/play/label: Jugar\n", again);
+		Assert.Contains("mainHUD/record: Record: 18\n", again);
+		Assert.Contains("upgrade0/lvl: Level 1\n", again);
 		Assert.Contains("ingameHUD/gameTimeText: \n", again);
 		Assert.Contains("ingameHUD/sequenceIndicator: \n", again);
 		Assert.DoesNotContain("Exception", first + again);

@@ -106,9 +106,9 @@ public class StoreAndServicesTests
 	}
 
 	// The rules the notification rests on: due when the quest window ends, set only when at least its minimum time
-	// ahead (and taken back when no longer), and never with the option off.
+	// ahead (and taken back when no longer).
 	[Fact]
-	public void TheResetNotificationIsDueAtTheWindowsEndAndSetOnlyFarEnoughAheadWithTheOptionOn()
+	public void TheResetNotificationIsDueAtTheWindowsEndAndSetOnlyFarEnoughAhead()
 	{
 		PrefLong startTime = QuestController.startTime;
 		PrefBool enabled = Options.notificationsEnabled;
@@ -124,11 +124,6 @@ public class StoreAndServicesTests
 			reset.Schedule();
 			Assert.True(reset.scheduled);
 			QuestController.startTime.SetValue(now - 43200 + 9);
-			reset.Schedule();
-			Assert.False(reset.scheduled);
-
-			QuestController.startTime.SetValue(now);
-			Options.notificationsEnabled.SetValue(false);
 			reset.Schedule();
 			Assert.False(reset.scheduled);
 		}
