@@ -131,7 +131,7 @@ public class QuestTests
 		using var game = new GameRun.Typist(GameRun.NewPrefs());
 		game.Type(GameRun.ToMenu, Debug, "click achievements", "wait 1");
 		var gems = new List<int>();
-		var descriptions = new List<string>();
+		string next = null;
 		// Complete Bronzes, Silver and Gold, with a second claim after the first tier and after the last.
 		foreach (string step in new[] { "gui 50 1850\ngui 100 1250\ngui 100 50", "", "gui 50 1850\ngui 500 1250\ngui 100 50", "gui 50 1850\ngui 900 1250\ngui 100 50", "" })
 		{
@@ -139,10 +139,10 @@ public class QuestTests
 			string burgers = Achievement(menu, @"Serve \d+ burgers");
 			string claimed = game.Type("click " + burgers + "/claimButton", "wait 2", "screen");
 			gems.Add(Gems(claimed));
-			descriptions.Add(Shown(claimed, burgers + "/description"));
+			next ??= Shown(claimed, burgers + "/description");
 		}
 		Assert.Equal(new[] { 1, 1, 4, 9, 9 }, gems);
-		Assert.Equal("Serve 500 burgers", descriptions[0]);
+		Assert.Equal("Serve 500 burgers", next);
 	}
 
 	[Fact]
