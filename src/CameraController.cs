@@ -20,10 +20,11 @@ public class CameraController : MonoBehaviour
     public float cameraSize2 = 6f;
     /// <summary>
     /// Ratios are stored as width and height. Landscape reads x/y and portrait reads y/x, so the
-    /// portrait range is 9/19.5 ≈ 0.46 to 0.75, with the 16:9 limit at 0.5625.
+    /// landscape range is 4/3 ≈ 1.33 to 19.5/9 ≈ 2.17 and the portrait range is 9/19.5 ≈ 0.46 to
+    /// 0.75, with the 16:9 limit at 0.5625.
     /// </summary>
-    Vector2 landscapeMinAspectRatio = new Vector2(3, 4); //16:9 = 1.778. 4:3=1.33
-    Vector2 landscapeMaxAspectRatio = new Vector2(9, 19.5f); //16:9 = 1.778. 4:3=1.33
+    Vector2 landscapeMinAspectRatio = new Vector2(4, 3); //16:9 = 1.778. 4:3=1.33
+    Vector2 landscapeMaxAspectRatio = new Vector2(19.5f, 9); //16:9 = 1.778. 4:3=1.33
     Vector2 portraitMinAspectRatio = new Vector2(19.5f, 9); //16:9 = 1.778. 4:3=1.33
     Vector2 portraitLimitMinAspectRatio = new Vector2(16, 9); //16:9 = 1.778. 4:3=1.33
     Vector2 portraitMaxAspectRatio = new Vector2(4, 3); //16:9 = 1.778. 4:3=1.33

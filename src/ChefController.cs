@@ -257,9 +257,9 @@ public class ChefController : MonoBehaviour
         {
             if (part != null)
             {
-                // Starts from the renderer's current state, so a part hidden by one skin stays
-                // hidden when a later skin does not list it.
-                bool enabled = part.rend.enabled;
+                // Starts shown, so a part hidden by one skin shows again when a later skin does
+                // not list it.
+                bool enabled = true;
                 for (int i = 0; i < part.hideInSkins.Length; ++i)
                 {
                     if (part.hideInSkins[i] == _index)

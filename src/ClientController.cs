@@ -80,6 +80,8 @@ public class ClientController : MonoBehaviour
     {
         if (visible)
         {
+            // A TweenIn still waiting from Show would slide the hidden client back in.
+            CancelInvoke("TweenIn");
             iTween.Stop(this.gameObject);
             TweenOut();
             visible = false;

@@ -101,6 +101,7 @@ public class Curtain : MonoBehaviour
         {
 
             step++;
+            time = endAnimTime + 0.1f;
             tex.color = new Color(1, 1, 1, 0f);
             // With no orders completed yet, the first-time flow starts when the curtain begins to
             // lift.
@@ -135,7 +136,7 @@ public class Curtain : MonoBehaviour
         time -= Time.deltaTime;
 
 
-        transform.position = new Vector3(0, Mathf.Lerp(0, 10.32f, startCurve.Evaluate(endAnimTimer / endAnimTime)), 0);
+        transform.position = new Vector3(0, Mathf.Lerp(0, 10.32f, endCurve.Evaluate(endAnimTimer / endAnimTime)), 0);
 
         endAnimTimer += Time.deltaTime;
 

@@ -151,14 +151,14 @@ public class GameOverUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing when no advert is ready. The reward is granted by PubliCallback.
+	/// Does nothing when no advert is ready. The advert's reward calls PubliCallback.
 	/// </summary>
 	public void MultiplyButton()
 	{
 		MelvovexAudio.WEvent("button", 0f, 1f, 1f);
 		if (Belnoren.Publi.ready)
 		{
-			this.PubliCallback();
+			Belnoren.Publi.ShowRewardedAd(this.PubliCallback);
 		}
 	}
 

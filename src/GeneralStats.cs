@@ -321,8 +321,7 @@ public static class GeneralStats {
 			questsParent.Register(tmpParent);
 
 			// Each slot's Prefs are created unregistered and then registered under the slot's
-			// parent "0", "1" or "2". questAttempts is assigned to the quest but not registered
-			// here, unlike the other five.
+			// parent "0", "1" or "2".
 			PrefInt tmpCompare = new PrefInt("index", Pref.MergeType.Local, -1, false);
 			QuestController.instance.activeQuests[i] = new QuestController.QuestInstance();
 			QuestController.instance.activeQuests[i].index = tmpCompare;
@@ -340,6 +339,7 @@ public static class GeneralStats {
 
 			tmpParent.Register(tmpCompare);
 			tmpParent.Register(tmpProgress);
+			tmpParent.Register(tmpQuestAttempts);
 			tmpParent.Register(tmpClaimed);
 			tmpParent.Register(tmpExtra);
 			tmpParent.Register(tmpReadyToChange);

@@ -394,14 +394,14 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         //Destroy unused Menus
         for (int i = 0; i < spawnedCharacters.Count; i++)
         {
-            // After a removal, i is clamped at zero, so the item that moves into index 0 is
-            // checked again.
+            // After a removal, i steps back, so the item that moves into index i is checked
+            // next.
             if (!orderedSpawnedCharacters.Contains(spawnedCharacters[i]))
             {
                 Destroy(spawnedCharacters[i].Item2.gameObject);
                 spawnedCharacters.Remove(spawnedCharacters[i]);
                 i--;
-                i = Mathf.Max(i, 0);
+                i = Mathf.Max(i, -1);
             }
         }
 
@@ -522,8 +522,8 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
                 }
                 else if (i == 4)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = characterPositions[0].localPosition;
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = characterPositions[0].localScale;
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = characterPositions[4].localPosition;
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = characterPositions[4].localScale;
                 }
                 else if (i == 2)
                 {

@@ -49,6 +49,7 @@ public class MelvovexAudioInstance : MonoBehaviour
 
 		this.fadeout = 0f;
 		this.fadein = 0f;
+		this.delay = 0f;
 		canceled = false;
 
         // a la hora de configurar la instancia se configura tambien el fade

@@ -170,7 +170,8 @@ public static class NotificationsManager
     {
         ClearAll();
         CancelAll();
-        foreach (NotificationInstance noti in notifs)
+        // A copy, since a passed NotificationDate removes itself from notifs while scheduling.
+        foreach (NotificationInstance noti in notifs.ToArray())
         {
             noti.Schedule();
         }

@@ -20,14 +20,14 @@ public class Pause : MonoBehaviour {
 		pauseMenu.SetActive(true);
 		MelvovexAudioSound ws=MelvovexAudio.instance.data.sounds[1];
 		// The last matching entry wins; if none matches, entry keeps its previous value, which is
-		// null on the first pause.
+		// null on the first pause, and no sound is paused.
 		for (int i=0;i<MelvovexAudio.instance.sounds.Count;i++){
 			if(MelvovexAudio.instance.sounds[i].template==ws){
 				this.entry=MelvovexAudio.instance.sounds[i];
 			}
 		}
 
-		if (entry.instances.Count > 0)
+		if (entry != null && entry.instances.Count > 0)
 		{
 			entry.instances[0].Pause();
 		}
@@ -60,7 +60,7 @@ public class Pause : MonoBehaviour {
 		Time.timeScale = 1;
 		gameObject.SetActive(false);
 		// Resumes the same sound instance that PauseButton paused.
-		if (entry.instances.Count > 0)
+		if (entry != null && entry.instances.Count > 0)
 		{
 			entry.instances[0].UnPause();
 		}

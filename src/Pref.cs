@@ -89,6 +89,7 @@ public class Pref
             // The dirty flag lives in plain PlayerPrefs under key + "_mod", without the prefix,
             // while the value uses the secure store.
             modified = PlayerPrefs.GetInt(key + "_mod", 0) != 0;
+            modifiedLoaded = true;
         }
         return modified;
     }
@@ -115,6 +116,8 @@ public class Pref
 
     public virtual void SetDirty(bool _value, bool _deferred)
     {
+        // Loads the stored flag first; from here the in-memory flag is the one GetDirty reports.
+        GetDirty();
         if (modified != _value)
         {
             modified = _value;

@@ -85,11 +85,13 @@ public class PrefString : Pref
         }
         else
         {
-            if(merge != MergeType.Local)
+            // Local takes the server's value only when it has none; UploadChanges only when not
+            // changed since the last upload.
+            if((merge != MergeType.Local || !HasKey()) && (merge != MergeType.UploadChanges || !GetDirty()))
                 SetValue(server_content, true);
         }
 
-        SetDirty(false, false);
+        SetDirty(server_content != m_content, false);
         return 2;
     }
 

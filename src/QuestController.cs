@@ -647,7 +647,7 @@ public class QuestController : MonoBehaviour
                     }
 
                     activeQuests[i].extraInfo.SetValue(daily_extra_info);
-                    StaticAnalytics.NQuest(activeQuests[i].objective.ToString(), i, "Assigned");
+                    StaticAnalytics.NQuest(dailyQuestTemplate.objective.ToString(), i, "Assigned");
                 }
             }
 

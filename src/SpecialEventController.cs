@@ -230,9 +230,8 @@ public class SpecialEventController : MonoBehaviour
         if(timer < 0f)
         {
             int nextMonthYear = DateTime.Now.Month == 12 ? DateTime.Now.Year + 1 : DateTime.Now.Year;
-            // The target is local midnight on the 1st of next month, and the subtraction uses the
-            // UTC now. On a UTC+2 device, 10:00 local on the 31st gives about 16 h left, not 14 h.
-            TimeSpan time = (new DateTime(nextMonthYear, (DateTime.Now.Month % 12) + 1, 1, 0, 0, 0, 0) - DateTime.Now.ToUniversalTime());
+            // The target is local midnight on the 1st of next month, counted from the local now.
+            TimeSpan time = (new DateTime(nextMonthYear, (DateTime.Now.Month % 12) + 1, 1, 0, 0, 0, 0) - DateTime.Now);
             timeLeft.text = QuestController.TimeLeftToStringLong((long)time.TotalSeconds);
             timer = 1f;
         }

@@ -70,8 +70,8 @@ public static class StaticAnalytics
     }
 
     /// <summary>
-    /// The session timer is set before ReturnedApplication. That makes the gap look like 0, so a
-    /// later new session is only counted after 300 s away.
+    /// ReturnedApplication measures the gap from the saved session timer, so a start after 300 s
+    /// away (or the first one) counts a new session.
     /// </summary>
     public static void Initialize()
     {
@@ -85,8 +85,8 @@ public static class StaticAnalytics
 
             // Once initialized is true, the guards in LeftApplication and ReturnedApplication
             // pass.
-            timerSession.SetValue(Belnoren.Tools.NowSeconds());
             ReturnedApplication();
+            timerSession.SetValue(Belnoren.Tools.NowSeconds());
         }
     }
 

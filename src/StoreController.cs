@@ -77,7 +77,7 @@ public class StoreController : MonoBehaviour
 
             var _unlockedSkinsQty = QuestController.instance.GetLockedNormalSkins();
             // -1 means there is no skin left to offer; SkinButton checks for it before indexing.
-            GeneralStats.storeSkin.SetValue(_unlockedSkinsQty.Count > 0 ? Random.Range(0, _unlockedSkinsQty.Count) : -1);
+            GeneralStats.storeSkin.SetValue(_unlockedSkinsQty.Count > 0 ? _unlockedSkinsQty[Random.Range(0, _unlockedSkinsQty.Count)] : -1);
         }
         RefreshSkinPanel();
 
@@ -172,6 +172,9 @@ public class StoreController : MonoBehaviour
         StaticAnalytics.SeenVideo("free_gems", 0);
         StaticAnalytics.Got("Market", "video", GeneralStats.TotalOrders());
         GeneralStats.AddHardCoins(packAQty);
+        GeneralStats.packAAvailable.SetValue(false);
+        freePackAButton.SetActive(false);
+        freePackACheck.enabled = true;
 
         QuestController.instance.EvaluateAchievements();
         QuestController.instance.RefreshAchievementsPanel();
@@ -186,6 +189,9 @@ public class StoreController : MonoBehaviour
         // Pays whatever amount is currently selected; the same index sets the animation count
         // below.
         GeneralStats.AddCoins(packBQtys[GeneralStats.packBselected.content]);
+        GeneralStats.packBAvailable.SetValue(false);
+        freePackBButton.SetActive(false);
+        freePackBCheck.enabled = true;
 
         QuestController.instance.EvaluateAchievements();
         QuestController.instance.RefreshAchievementsPanel();

@@ -133,10 +133,14 @@ public class MenuAndRoundTests
 		using var game = new GameRun.Typist(GameRun.NewPrefs());
 		game.Type("wait 8");
 		List<string> served = PlayOut(game);
+		// Double by video: the video shows, and its reward pays the round's coins once more.
+		string video = game.Type("wait 3", "click gameOver/multiplyButton", "get mainHUD/coinsController/coinsText text");
 		string seen = CloseRound(game);
 
 		// The receipt: the pay of the orders served, in the normal and the on-fire pool; the steps; no fails.
 		int pay = Pay(served);
+		Assert.Contains("Ad: rewarded video shown", video);
+		Assert.Equal(pay.ToString(), Last(video, "coinsController/coinsText", "text"));
 		Assert.Equal(pay, Number(Shown(seen, "gameOver/coinsWonNormal")) + Number(Shown(seen, "gameOver/coinsWonOnFire")));
 		Assert.True(Number(Shown(seen, "gameOver/coinsWonOnFire")) > 0);
 		Assert.Equal(served.Sum(order => order.Split(' ').Length).ToString(), Shown(seen, "gameOver/ordersServed"));
@@ -148,8 +152,8 @@ public class MenuAndRoundTests
 		Assert.InRange(served.Count, 30, 59);
 		Assert.Contains("ingredientPopup/ingredientName: Tomato!", seen);
 		Assert.Contains("ingredientPopup/ingredientName: Lettuce!", seen);
-		// The menu: the pay in the coins, the new record and level.
-		Assert.Equal(pay.ToString(), Shown(seen, "mainHUD/coinsController/coinsText"));
+		// The menu: the doubled pay in the coins, the new record and level.
+		Assert.Equal((2 * pay).ToString(), Shown(seen, "mainHUD/coinsController/coinsText"));
 		Assert.Equal("Record: " + pay, Shown(seen, "mainHUD/record"));
 		Assert.Equal("3", Shown(seen, "lvlBarObject/lvl"));
 		Assert.DoesNotContain("Exception", seen);
@@ -235,6 +239,10 @@ public class MenuAndRoundTests
 		using var game = new GameRun.Typist(GameRun.NewPrefs());
 		game.Type("wait 8");
 		int first = Serve(game), second = Serve(game);
+		// The second client, served as soon as it came, leaves and does not slide back in.
+		string gone = game.Type("wait 0.8", "get clientPosition0/chef_0_1(Clone) position",
+			"get clientPosition1/chef_0_2(Clone) position", "get clientPosition2/chef_0_3(Clone) position");
+		Assert.Single(Got(gone, "(Clone)", "position").Select(p => p.Split(", ")[1]).Distinct());
 		// Onion is locked in a first round: a wrong tap for any order; the order stays as it was.
 		string[] third = NextOrder(game);
 		string wrong = game.Type("click onion", "get sequenceIndicator text");

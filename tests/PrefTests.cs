@@ -44,10 +44,13 @@ public class PrefTests
 	{
 		var local = new PrefInt(Key("local"), MT.Local, 0);
 		var changes = new PrefInt(Key("changes"), MT.UploadChanges, 0);
+		var text = new PrefString(Key("text"), MT.Local, "");
 		local.Merge(9L, SS.Same);
 		changes.Merge(9L, SS.Same);
+		text.Merge("b", SS.Same);
 		Assert.Equal(9, local.content);
 		Assert.Equal(9, changes.content);
+		Assert.Equal("b", text.content);
 
 		var greater = new PrefInt(Key("override"), MT.Greater, 0);
 		greater.SetValue(5);
@@ -109,6 +112,19 @@ public class PrefTests
 		pref.SetValue(_local);
 		pref.Merge(_server, SS.Same);
 		Assert.Equal(_expected, pref.content);
+	}
+
+	[Theory]
+	[InlineData(MT.Server, "a", "b", "b")]
+	[InlineData(MT.Local, "a", "b", "a")]
+	[InlineData(MT.UploadChanges, "a", "b", "a")]
+	public void PrefStringMergeFollowsItsType(MT _merge, string _local, string _server, string _expected)
+	{
+		var pref = new PrefString(Key("string"), _merge, "");
+		pref.SetValue(_local);
+		pref.Merge(_server, SS.Same);
+		Assert.Equal(_expected, pref.content);
+		Assert.Equal(_expected != _server, pref.GetDirty());
 	}
 
 	[Theory]
@@ -192,6 +208,7 @@ public class PrefTests
 		var deferred = new PrefInt(d, MT.Local, 0);
 		deferred.SetValue(7, true);
 		Assert.Equal(7, deferred.content);
+		Assert.True(deferred.GetDirty());
 		Assert.Equal(0, new PrefInt(d, MT.Local, 0).content);
 		Assert.Equal(0, PlayerPrefs.GetInt(d + "_mod", 0));
 		deferred.Save();

@@ -145,11 +145,25 @@ public class QuestTests
 		Assert.Equal("Serve 500 burgers", next);
 	}
 
+	// The time left until local midnight on the first of next month, on a device 12 hours ahead of UTC.
+	static string EventTimeLeft()
+	{
+		System.DateTime now = System.TimeZoneInfo.ConvertTimeFromUtc(System.DateTime.UtcNow, System.TimeZoneInfo.FindSystemTimeZoneById("Etc/GMT-12"));
+		return QuestController.TimeLeftToStringLong((long)(new System.DateTime(now.Year, now.Month, 1).AddMonths(1) - now).TotalSeconds);
+	}
+
 	[Fact]
 	public void AnEventCollectPaysTheNextPrizeAndAnUnpaidCollectAllNothing()
 	{
+		string zone = System.Environment.GetEnvironmentVariable("TZ");
+		System.Environment.SetEnvironmentVariable("TZ", "Etc/GMT-12");
 		using var game = new GameRun.Typist(GameRun.NewPrefs());
-		string first = game.Type(GameRun.ToMenu, "click event", "wait 1", "click collect", "wait 2", "screen");
+		System.Environment.SetEnvironmentVariable("TZ", zone);
+		game.Type(GameRun.ToMenu);
+		string before = EventTimeLeft();
+		string open = game.Type("click event", "wait 1", "screen");
+		Assert.Contains(Shown(open, "specialEvent/timeLeft"), new[] { before, EventTimeLeft() });
+		string first = game.Type("click collect", "wait 2", "screen");
 		Assert.Equal("100 coins", Shown(first, "coinsPopup/coinNumberText"));
 		Assert.Equal("100", Shown(first, "coinsPopup/coinsController/coinsText"));
 

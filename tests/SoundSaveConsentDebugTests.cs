@@ -42,6 +42,8 @@ public class SoundSaveConsentDebugTests
 		Assert.Contains("upgrade0/lvl: Level 1\n", again);
 		Assert.Contains("ingameHUD/gameTimeText: \n", again);
 		Assert.Contains("ingameHUD/sequenceIndicator: \n", again);
+		// The first start counted a session; the restart, moments later, goes on with it.
+		Assert.Contains("\tanalytics_total_sessions\t1\n", File.ReadAllText(Path.Combine(prefs, "playerprefs.txt")));
 		Assert.DoesNotContain("Exception", first + again);
 	}
 

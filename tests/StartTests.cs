@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -6,10 +7,12 @@ public class StartTests
 	[Fact]
 	public void AFirstTimePlayerSeesTheLoadingThenTheMenuAndIsPutInARound()
 	{
-		string output = GameRun.Play("wait 2.05", "screen", "wait 6", "screen");
+		string output = GameRun.Play("wait 2.05", "screen", string.Concat(Enumerable.Repeat("wait 0.25\nget Curtain position\n", 24)), "screen");
 		string[] screens = output.Split("> screen");
 
 		Assert.Matches(@"text init/loadingCanvas/tex: Loading\.\.\. \d+%", screens[1]);
+		// Once it starts to lift, the curtain is gone a little after its lift's second.
+		Assert.InRange(Regex.Matches(output, @"Curtain Transform\.position: \(0\.00, [1-9]").Count, 1, 5);
 		string menu = screens[2];
 		Assert.DoesNotContain("text init/", menu);
 		Assert.Contains("/coinsText: 0\n", menu);

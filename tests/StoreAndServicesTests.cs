@@ -18,11 +18,11 @@ public class StoreAndServicesTests
 	static string Last(string _output, string _text) => Regex.Matches(_output, "(?m)" + _text + ": (.*)$").Last().Groups[1].Value;
 
 	[Fact]
-	public void StoreFreePacksPayAnUnpaidPackGrantsNothingAndTheApprovedRestaurantPackUnlocksEachWithItsOwnQuest()
+	public void StoreFreePacksPayOnceAnUnpaidPackGrantsNothingAndTheApprovedRestaurantPackUnlocksEachWithItsOwnQuest()
 	{
 		string prefs = GameRun.NewPrefs();
 		string output = GameRun.PlayApproving("kawaiikitchen.scenariopack", prefs, Menu, "click store\nwait 1",
-			"click freePackAButton\nwait 2\nclick freePackBButton\nwait 2\nscreen",
+			"click freePackAButton\nwait 2\nclick freePackBButton\nwait 2\nclick freePackAButton\nclick freePackBButton\nwait 2\nscreen",
 			"click pack0\nwait 1\nscreen", "click banner\nwait 1\nscreen");
 		string[] screens = output.Split("> screen");
 
@@ -106,12 +106,13 @@ public class StoreAndServicesTests
 	}
 
 	// The rules the notification rests on: due when the quest window ends, set only when at least its minimum time
-	// ahead (and taken back when no longer).
+	// ahead (and taken back when no longer); a remake drops a date notification that has passed and sets the rest.
 	[Fact]
 	public void TheResetNotificationIsDueAtTheWindowsEndAndSetOnlyFarEnoughAhead()
 	{
 		PrefLong startTime = QuestController.startTime;
 		PrefBool enabled = Options.notificationsEnabled;
+		var notifs = NotificationsManager.notifs;
 		try
 		{
 			QuestController.startTime = new PrefLong(Key("startTime"), MT.Local, -1);
@@ -126,11 +127,18 @@ public class StoreAndServicesTests
 			QuestController.startTime.SetValue(now - 43200 + 9);
 			reset.Schedule();
 			Assert.False(reset.scheduled);
+
+			QuestController.startTime.SetValue(now - 43200 + 60);
+			NotificationsManager.notifs = new System.Collections.Generic.List<NotificationInstance> { new NotificationDate(7, 10, now - 5), reset };
+			NotificationsManager.Remake();
+			Assert.Same(reset, Assert.Single(NotificationsManager.notifs));
+			Assert.True(reset.scheduled);
 		}
 		finally
 		{
 			QuestController.startTime = startTime;
 			Options.notificationsEnabled = enabled;
+			NotificationsManager.notifs = notifs;
 		}
 	}
 }

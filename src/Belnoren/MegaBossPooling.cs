@@ -14,6 +14,7 @@ namespace Belnoren
 		public PoolItem (T _instance, bool _active = true)
 		{
 			this.instance = _instance;
+			this.poolActive = _active;
 		}
 	}
 

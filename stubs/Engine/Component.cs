@@ -53,5 +53,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Scheduler.Start(this, routine);
 
 		public void Invoke(string methodName, float time) => Scheduler.AddInvoke(this, methodName, time);
+
+		public void CancelInvoke(string methodName) => Scheduler.CancelInvoke(this, methodName);
 	}
 }

@@ -190,6 +190,11 @@ namespace StandIn
 			invokes.RemoveAll(e => ReferenceEquals(e.owner, mb));
 		}
 
+		internal static void CancelInvoke(MonoBehaviour mb, string name)
+		{
+			invokes.RemoveAll(e => ReferenceEquals(e.owner, mb) && e.name == name);
+		}
+
 		internal static void RunInvokes()
 		{
 			foreach (var e in invokes.ToArray())
