@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Daily quests, the chest and the reset panel (job 6), achievements (job 7), the monthly event (job 12).</summary>
+/// <summary>Daily quests, the chest and the reset panel, achievements, the monthly event.</summary>
 public class QuestTests
 {
 	// From the menu: ten taps on the options' version turn the debug menu on; DEBUG shows it, KITCHEN opens that

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-/// <summary>Jobs 16 to 19 through the example: sound, saved progress, consent, the debug tools.</summary>
+/// <summary>Sound, saved progress, consent and the debug tools, through the example.</summary>
 public class SoundSaveConsentDebugTests
 {
 	const string Music = "get MelvovexSound clip\nget MelvovexSound isPlaying\nget MelvovexSound volume";

@@ -7,7 +7,7 @@ using Xunit;
 using static TestSetup;
 using MT = Pref.MergeType;
 
-/// <summary>Store, options, share, leaderboard and notifications (jobs 10, 11, 13, 14, 15).</summary>
+/// <summary>Store, options, share, leaderboard and notifications.</summary>
 public class StoreAndServicesTests
 {
 	// A first start puts the player in a round: pause and quit it to reach the menu at once.
