@@ -69,7 +69,7 @@ public class CameraController : MonoBehaviour
         // below 16:9.
         if (forceCameraSize)
         {
-            float screenAspect = (float)Screen.width / (float)Screen.height;
+            float screenAspect = (float)Screen.width / Screen.height;
             ComputeCameraAspect(screenAspect);
             cam.orthographicSize = Mathf.Lerp(cameraSize, cameraSize2, afterLimitProportion);
         }
@@ -195,7 +195,7 @@ public class CameraController : MonoBehaviour
 
     void OnAspectChanged()
     {
-        float screenAspect = (float)prevScreenWidth / (float)prevScreenHeight;
+        float screenAspect = (float)prevScreenWidth / prevScreenHeight;
 
 
         ComputeCameraAspect(screenAspect);
@@ -241,21 +241,21 @@ public class CameraController : MonoBehaviour
 
         if (isLandscape)
         {
-            float minAspect = landscapeMinAspectRatio.x / (float)landscapeMinAspectRatio.y;
-            float maxAspect = landscapeMaxAspectRatio.x / (float)landscapeMaxAspectRatio.y;
+            float minAspect = landscapeMinAspectRatio.x / landscapeMinAspectRatio.y;
+            float maxAspect = landscapeMaxAspectRatio.x / landscapeMaxAspectRatio.y;
             camAspect = Mathf.Clamp(screenAspect, minAspect, maxAspect);
         }
         else
         {
-            float minAspect = portraitMinAspectRatio.y / (float)portraitMinAspectRatio.x;
-            float maxAspect = portraitMaxAspectRatio.y / (float)portraitMaxAspectRatio.x;
-            float minLimitAspect = portraitLimitMinAspectRatio.y / (float)portraitLimitMinAspectRatio.x;
+            float minAspect = portraitMinAspectRatio.y / portraitMinAspectRatio.x;
+            float maxAspect = portraitMaxAspectRatio.y / portraitMaxAspectRatio.x;
+            float minLimitAspect = portraitLimitMinAspectRatio.y / portraitLimitMinAspectRatio.x;
             camAspect = Mathf.Clamp(screenAspect, minAspect, maxAspect);
             // Below 16:9 the height grows by 0.5625/camAspect: camAspect 0.5 gives 1.125 and
             // afterLimitProportion ≈ 0.62.
-            if(camAspect < portraitLimitMinAspectRatio.y / (float)portraitLimitMinAspectRatio.x)
+            if(camAspect < portraitLimitMinAspectRatio.y / portraitLimitMinAspectRatio.x)
             {
-                heightMultiplier = (portraitLimitMinAspectRatio.y / camAspect) / (float)portraitLimitMinAspectRatio.x;
+                heightMultiplier = (portraitLimitMinAspectRatio.y / camAspect) / portraitLimitMinAspectRatio.x;
                 afterLimitProportion = Mathf.InverseLerp(minLimitAspect, minAspect, camAspect);
                 afterLimitProportionDone = true;
             }
