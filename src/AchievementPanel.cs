@@ -60,14 +60,13 @@ public class AchievementPanel : MonoBehaviour
 
         // Shown progress is capped at the tier target: 37 against a target of 25 reads "25/25".
         progressionText.text = Mathf.Clamp(achievement.progression.content,0, achievement.qty[logroStatus]).ToString() + "/" + achievement.qty[logroStatus];
-        var prevTextle = Localization.GetText("quests_achievements_new", achievement.localizationIndex.Item1);
+        var descriptionText = Localization.GetText("quests_achievements_new", achievement.localizationIndex.Item1);
         // Item2 of -1 means the text has no {y} part to fill.
         if (achievement.localizationIndex.Item2 != -1)
         {
-            var myOrder = QuestController.GetLocalizationIndex(achievement.objective);
-            prevTextle = prevTextle.Replace("{y}", Localization.GetText(myOrder, achievement.localizationIndex.Item2));
+            descriptionText = descriptionText.Replace("{y}", Localization.GetText(QuestController.GetLocalizationIndex(achievement.objective), achievement.localizationIndex.Item2));
         }
-        description.text = prevTextle.Replace("{x}", achievement.qty[logroStatus] + string.Empty);
+        description.text = descriptionText.Replace("{x}", achievement.qty[logroStatus] + string.Empty);
 
 
         // Statuses 0..2 index logoBackgrounds and logoNumbers directly. Any higher status shows
@@ -76,7 +75,7 @@ public class AchievementPanel : MonoBehaviour
         {
             // Fill is capped progress over target, 10 of 25 gives 0.4. A zero target gives a
             // non-finite fill.
-            progressionBar.fillAmount = (float)(Mathf.Clamp(achievement.progression.content, 0, achievement.qty[logroStatus]))/ (float)achievement.qty[logroStatus];
+            progressionBar.fillAmount = (float)(Mathf.Clamp(achievement.progression.content, 0, achievement.qty[logroStatus]))/ achievement.qty[logroStatus];
             logoBackground.sprite = logoBackgrounds[achievement.claimedStatus.content];
             logoNumber.enabled = true;
             logoNumber.sprite = logoNumbers[achievement.claimedStatus.content];
