@@ -22,27 +22,27 @@ public class AspectRatioCorrector : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float currentScreen = (float) Screen.width / (float) Screen.height;
-        float starting = (float)startingWidth / (float)startingLength;
-        float inflex = (float)inflexWidth / (float)inflexLength;
+        float screenAspect = (float) Screen.width / Screen.height;
+        float startingAspect = (float)startingWidth / startingLength;
+        float inflexAspect = (float)inflexWidth / inflexLength;
 
-        Mathf.Clamp(currentScreen, starting, inflex);
+        Mathf.Clamp(screenAspect, startingAspect, inflexAspect);
 
-        // 0 at the starting aspect, 1 at the inflex aspect. With starting 0.5, inflex 0.75 and a
-        // 0.625 screen it is 0.5, giving the midpoint size. Lerp clamps to the two sizes. inflex
-        // must differ from starting.
-        float evaluateValue = (currentScreen - starting) / (inflex - starting);
+        // 0 at the starting aspect, 1 at the inflex aspect. With startingAspect 0.5, inflexAspect 0.75 and a
+        // 0.625 screen it is 0.5, giving the midpoint size. Lerp clamps to the two sizes. inflexAspect
+        // must differ from startingAspect.
+        float evaluateValue = (screenAspect - startingAspect) / (inflexAspect - startingAspect);
         float newCameraSize = Mathf.Lerp(referenceSize, inflexSize, evaluateValue);
 
         // Camera and scaler change only when the size differs. At exactly the inflex aspect the
         // match value is left as it was.
         if (cam.orthographicSize != newCameraSize)
         {
-            if (currentScreen > inflex)
+            if (screenAspect > inflexAspect)
             {
                 canvasScaler.matchWidthOrHeight = 1;
             }
-            else if (currentScreen < inflex)
+            else if (screenAspect < inflexAspect)
             {
                 canvasScaler.matchWidthOrHeight = 0;
             }
