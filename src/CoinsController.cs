@@ -45,15 +45,15 @@ public class CoinsController : MonoBehaviour
     {
         if (coinsAnim == null) coinsAnim = new List<Coin>();
 
-        float val = 1;
+        float valuePerCoin = 1;
         int coinsQty = _qty;
         // At most 50 coins fly; above that each carries qty/50, e.g. 120 gives 50 coins worth 2.4.
         if (_qty > 50)
         {
-            val = _qty / 50f;
+            valuePerCoin = _qty / 50f;
             coinsQty = 50;
         }
-        coinsAnim.AddRange(CoinsPool.instance.NewCoins(coinsQty, val, _coinType, _origin, _forceCenter, 0.01f, layer, order));
+        coinsAnim.AddRange(CoinsPool.instance.NewCoins(coinsQty, valuePerCoin, _coinType, _origin, _forceCenter, 0.01f, layer, order));
     }
 
     private void Update()

@@ -32,7 +32,7 @@ public class CoinsPool : MonoBehaviour
     {
         List<Coin> newCoins = new List<Coin>(qty);
         int added = 0;
-        int sort = 0;
+        int launchIndex = 0;
         // Inactive pooled coins are reused first; new ones are created only for the shortfall.
         for (int i = 0; i < pool.Count && added < qty; i++)
         {
@@ -50,7 +50,7 @@ public class CoinsPool : MonoBehaviour
                 coin.type = type;
                 coin.value = value;
                 // Staggers launches; with delay 0.01 the 10th coin waits 0.09 s.
-                coin.delay = delay * sort++;
+                coin.delay = delay * launchIndex++;
                 coin.spriteRenderer.sortingLayerName = sortingLayer;
                 coin.spriteRenderer.sortingOrder = sortingOrder;
             }
@@ -70,7 +70,7 @@ public class CoinsPool : MonoBehaviour
             coin.origin = origin + (forceCenter ? Vector3.zero : new Vector3(Random.Range(-randomOriginRadius, randomOriginRadius), Random.Range(-randomOriginRadius, randomOriginRadius), 1f));
             coin.type = type;
             coin.value = value;
-            coin.delay = delay * sort++;
+            coin.delay = delay * launchIndex++;
             coin.spriteRenderer.sortingLayerName = sortingLayer;
             coin.spriteRenderer.sortingOrder = sortingOrder;
             newCoins.Add(coin);
