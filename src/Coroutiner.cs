@@ -12,8 +12,7 @@ public class Coroutiner : MonoBehaviour
             // one is made after the old one is destroyed.
             if (m_instance == null)
             {
-                GameObject obj = new GameObject();
-                m_instance = obj.AddComponent<Coroutiner>();
+                m_instance = new GameObject().AddComponent<Coroutiner>();
             }
             return m_instance;
         }

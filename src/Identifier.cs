@@ -10,11 +10,10 @@ public static class Identifier
         get
         {
             AndroidJavaObject currentActivity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject call = currentActivity.Call<AndroidJavaObject>("getContentResolver", new object[0]);
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("android.provider.Settings$Secure");
-            return androidJavaClass.CallStatic<string>("getString", new object[]
+            AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver", new object[0]);
+            return new AndroidJavaClass("android.provider.Settings$Secure").CallStatic<string>("getString", new object[]
             {
-    call,
+    contentResolver,
     "android_id"
             });
         }
