@@ -8,8 +8,8 @@ public class InitEntry : MonoBehaviour
 	public Text tex;
 	float time = 1.5f;
 	private bool doneRef, doneShow;
-	private AsyncOperation async = null;
-	private float preProg = -1f;
+	private AsyncOperation loadOperation = null;
+	private float previousProgress = -1f;
 	/// <summary>
 	/// Loading starts from Awake, with no wait for anything else.
 	/// </summary>
@@ -26,12 +26,12 @@ public class InitEntry : MonoBehaviour
 	{
 		// Sets the frame-rate cap every frame.
 		Application.targetFrameRate = 60;
-		if (async != null && preProg != async.progress) 
+		if (loadOperation != null && previousProgress != loadOperation.progress) 
 		{
 			// Unity's async progress stops at 0.9 until activation, so +9 shows 99% at most; 0.5
 			// shows 59%.
-			tex.text = "Loading... " + Mathf.Clamp(Mathf.FloorToInt (async.progress * 100) + 9, 0, 99) + "%";
-			preProg = async.progress;
+			tex.text = "Loading... " + Mathf.Clamp(Mathf.FloorToInt (loadOperation.progress * 100) + 9, 0, 99) + "%";
+			previousProgress = loadOperation.progress;
 		}
 	}
 	private void Proceed()
@@ -39,10 +39,10 @@ public class InitEntry : MonoBehaviour
 		// The main scene loads only after the curtain's launch callback, and is added on top of
 		// this scene.
 		curtain.Launch (delegate {
-			async = SceneManager.LoadSceneAsync("main", LoadSceneMode.Additive);
+			loadOperation = SceneManager.LoadSceneAsync("main", LoadSceneMode.Additive);
 			// When the load completes, this loader is destroyed and the curtain is marked
 			// finished.
-			async.completed += delegate {
+			loadOperation.completed += delegate {
 				Destroy(gameObject);
 				Curtain.finished = true;
 			};
