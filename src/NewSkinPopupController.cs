@@ -83,13 +83,13 @@ public class NewSkinPopupController : MonoBehaviour {
 		coinsController.gameObject.SetActive (!GeneralStats.dailyShareGemClaimed.content);
 	}
 
-	public void PrepareForChef(int nindex)
+	public void PrepareForChef(int index)
 	{
 		this.skin = false;
 
 		ConfetiController.instance.Play();
 
-		this.actualIndex = nindex;
+		this.actualIndex = index;
 
 		if (!popup.activeSelf)
 			popup.SetActive (true);
@@ -103,7 +103,7 @@ public class NewSkinPopupController : MonoBehaviour {
 		}
 
 		if (chef == null) {
-			this.chef = Instantiate (GameControl.instance.characterPrefs [nindex]).GetComponent<ChefController>();
+			this.chef = Instantiate (GameControl.instance.characterPrefs [index]).GetComponent<ChefController>();
 			chef.ActivateFire (false);
 			chef.SetLocked (false);
 			chef.SetLayer ("PopupSpriteRenderers");
@@ -147,7 +147,7 @@ public class NewSkinPopupController : MonoBehaviour {
 		// callback gives nothing more.
 		if (!GeneralStats.dailyShareGemClaimed.content) {
 			GeneralStats.dailyShareGemClaimed.SetValue (true, false);
-			coinsController.StartAnim (1, shareGem.transform.position, 1, true);
+			coinsController.StartAnim (HardCurrency.COIN, shareGem.transform.position, 1, true);
 			GeneralStats.AddHardCoins (1);
 			GameControl.instance.RefreshHardCoins ();
 			shareGem.enabled = false;
