@@ -30,26 +30,26 @@ public class Tabulizer : MonoBehaviour
         // Adds the slot first so the index recordsCount.content is valid in records, then bumps
         // the count.
         records.Add(new PrefString("records_" + recordsCount.content, Pref.MergeType.Local, "empty"));
-        var r = recordsCount.content + "\t";
+        var record = recordsCount.content + "\t";
         for (int i = 0; i < list.Length; i++)
         {
             // Each argument is followed by a tab and the line ends in "\n"; a null argument throws
             // here.
-            r += list[i].ToString() + "\t";
+            record += list[i].ToString() + "\t";
         }
-        r += "\n";
-        records[recordsCount.content].SetValue(r);
+        record += "\n";
+        records[recordsCount.content].SetValue(record);
         recordsCount.Add(1);
     }
 
     public void Share()
     {
-        var _t = string.Empty;
+        var allRecords = string.Empty;
         for (int i = 0; i < recordsCount.content; i++)
         {
-            _t += records[i].content;
+            allRecords += records[i].content;
         }
 
-        HShare.ShareA(_t);
+        HShare.ShareA(allRecords);
     }
 }
