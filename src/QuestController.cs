@@ -53,8 +53,8 @@ public class QuestController : MonoBehaviour
         instance = this;
     }
 
-    static long auxStartTime = 0;
-    static long aux24HTime = 0;
+    static long windowStartTime = 0;
+    static long dayStartTime = 0;
     /// <summary>
     /// -1 means never set. Both prefs hold Unix seconds of a window start.
     /// </summary>
@@ -236,19 +236,19 @@ public class QuestController : MonoBehaviour
         // 11 and noon for hours 12 to 23. The value is Unix seconds, so comparing it with the
         // stored startTime shows whether a new window has begun since quests were last dealt.
         if (DateTime.Now.Hour >= 0 && DateTime.Now.Hour < 12)
-            auxStartTime = StartTimeInSeconds(0);
+            windowStartTime = StartTimeInSeconds(0);
         else
-            auxStartTime = StartTimeInSeconds(12);
+            windowStartTime = StartTimeInSeconds(12);
 
-        aux24HTime = StartTimeInSeconds(0);
-        // The daily flag resets on a new local day (aux24HTime later than the stored value). It
+        dayStartTime = StartTimeInSeconds(0);
+        // The daily flag resets on a new local day (dayStartTime later than the stored value). It
         // also resets when the stored value lies more than a day, 86400 s, in the future. That
         // happens when the device clock has been moved back, and without this check the stored day
         // would never be reached again.
-        if (force || start24HTime.content - aux24HTime > 86400 || aux24HTime > start24HTime.content)
+        if (force || start24HTime.content - dayStartTime > 86400 || dayStartTime > start24HTime.content)
         {
             Reset24HBehaviour(true);
-            start24HTime.SetValue(aux24HTime);
+            start24HTime.SetValue(dayStartTime);
         }
         else
             Reset24HBehaviour(false);
@@ -256,16 +256,16 @@ public class QuestController : MonoBehaviour
         // Same guard for the twelve-hour window. A stored start more than 43200 s ahead of the
         // current window can only come from a clock moved back, so quests are dealt again instead
         // of staying frozen until that future time.
-        if (startTime.content - auxStartTime > 43200) force = true;
+        if (startTime.content - windowStartTime > 43200) force = true;
 
         // The new window must be written to startTime before LoadQuests runs. Otherwise the next
         // per-second check in Update would see the old value and deal quests again.
-        if (force || auxStartTime > startTime.content)
+        if (force || windowStartTime > startTime.content)
         {
             // ResetQuests only marks the three slots with readyToChange. LoadQuests further down
             // is what actually replaces them, so these two calls must stay in this order.
             instance.ResetQuests();
-            startTime.SetValue(auxStartTime);
+            startTime.SetValue(windowStartTime);
             GeneralStats.questsRestartCycle.SetValue(0);
             GeneralStats.questsVideoRestartAvailable.SetValue(true);
             GeneralStats.rateUsShowed.SetValue(false);
@@ -297,21 +297,21 @@ public class QuestController : MonoBehaviour
     public static long StartTimeInSeconds(int hours) // 0 or 12
     {
         //Save the start time (12 am or 12 pm).
-        System.DateTime start_time = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
+        System.DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0, 0);
 
-        System.DateTime now = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, hours, 0, 0, 0);
+        System.DateTime todayAtHour = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, System.DateTime.Now.Day, hours, 0, 0, 0);
 
-        return (long)((now.ToUniversalTime() - start_time).TotalSeconds);
+        return (long)((todayAtHour.ToUniversalTime() - epoch).TotalSeconds);
     }
 
     /// <summary>
     /// Only stores the flag, and only when it changes.
     /// </summary>
-    public static void Reset24HBehaviour(bool _doit)
+    public static void Reset24HBehaviour(bool _reset)
     {
-        if (reset24HBehaviour != _doit)
+        if (reset24HBehaviour != _reset)
         {
-            reset24HBehaviour = _doit;
+            reset24HBehaviour = _reset;
         }
     }
 
@@ -368,11 +368,11 @@ public class QuestController : MonoBehaviour
     public DailyQuestTemplate[] mediumDailies;
     public DailyQuestTemplate[] hardDailies;
 
-    public void EvaluateQuests(int totalcoins, int totalGems, Objective quest = Objective.All)
+    public void EvaluateQuests(int totalcoins, int totalGems, Objective objective = Objective.All)
     {
         for (int i = 0; i < activeQuests.Length; i++)
         {
-            if (quest == Objective.All || activeQuests[i].objective == quest)
+            if (objective == Objective.All || activeQuests[i].objective == objective)
             {
                 // The animation state for this slot is cleared before the new evaluation. A change
                 // from an earlier game that was never shown is therefore dropped, and only the
@@ -381,13 +381,13 @@ public class QuestController : MonoBehaviour
                 questsAnimOnProgress[i] = false;
                 questsAnimTimer[i] = questAnimTime;
 
-                int ino = 0;
+                int counted = 0;
                 if (!activeQuests[i].claimed.content)
                 {
-                    // Claimed or already full quests are not recounted, so ino stays 0 for them
+                    // Claimed or already full quests are not recounted, so counted stays 0 for them
                     // and their progress is left alone.
                     if (activeQuests[i].progress.content < activeQuests[i].qty)
-                        ino = CalculateObjective(activeQuests[i].objective, activeQuests[i].extraInfo.content, totalcoins, totalGems);
+                        counted = CalculateObjective(activeQuests[i].objective, activeQuests[i].extraInfo.content, totalcoins, totalGems);
                 }
 
                 if (!activeQuests[i].claimed.content)
@@ -401,14 +401,14 @@ public class QuestController : MonoBehaviour
                 // The looked-up table entry is not used further down in this method.
                 // GetQuestWithID still indexes the table, so index and level must be valid for
                 // every active slot.
-                DailyQuestTemplate table = GetQuestWithID(activeQuests[i].index.content, activeQuests[i].level);
+                DailyQuestTemplate template = GetQuestWithID(activeQuests[i].index.content, activeQuests[i].level);
 
                 // Comprobamos si se ha cumplido la quest según el número de veces que ha sucedido
-                if (!activeQuests[i].oneRound || ino >= activeQuests[i].qty)
+                if (!activeQuests[i].oneRound || counted >= activeQuests[i].qty)
                 {
                     int previousProgress = activeQuests[i].progress.content;
                     // terminar quest si el hecho se ha producido 1 o más veces
-                    activeQuests[i].progress.SetValue(Mathf.Min(activeQuests[i].progress.content + ino, activeQuests[i].qty));
+                    activeQuests[i].progress.SetValue(Mathf.Min(activeQuests[i].progress.content + counted, activeQuests[i].qty));
 
                     // The completion event fires only on the evaluation that crosses qty. Later
                     // evaluations of an already full quest do not send it again.
@@ -441,12 +441,12 @@ public class QuestController : MonoBehaviour
         // Hacemos el chequeo de los logros
         for (int i = 0; i < achievements.Count; i++)
         {
-            int temp = 0;
-            // Achievements whose top tier, qty[2], is already reached are not counted again. temp
+            int counted = 0;
+            // Achievements whose top tier, qty[2], is already reached are not counted again. counted
             // stays 0 for them.
             if (achievements[i].qty[2] > achievements[i].progression.content)
             {
-                temp = CalculateObjective(achievements[i].objective);
+                counted = CalculateObjective(achievements[i].objective);
             }
 
             // level is the number of thresholds already reached, from 0 to 3. For example,
@@ -462,17 +462,17 @@ public class QuestController : MonoBehaviour
             // such as unlocked restaurants or lifetime coins, are already cumulative.
             if (achievements[i].oneRound)
             {
-                if (temp > achievements[i].progression.content)
-                    achievements[i].progression.SetValue(temp);
+                if (counted > achievements[i].progression.content)
+                    achievements[i].progression.SetValue(counted);
             }
 
             // level 3 means every tier is reached, and qty[3] would be out of range, so the level
             // <= 2 test must stay first. For summed achievements progress is capped at the next
-            // threshold, so a big game cannot skip a tier. For example, progression 90, temp 50
+            // threshold, so a big game cannot skip a tier. For example, progression 90, counted 50
             // and threshold 100 stores 100, not 140.
-            if (level <= 2 && (!achievements[i].oneRound || temp >= achievements[i].qty[level]))
+            if (level <= 2 && (!achievements[i].oneRound || counted >= achievements[i].qty[level]))
             {
-                if(!achievements[i].oneRound) achievements[i].progression.SetValue(Mathf.Min(achievements[i].progression.content + temp, achievements[i].qty[level]));
+                if(!achievements[i].oneRound) achievements[i].progression.SetValue(Mathf.Min(achievements[i].progression.content + counted, achievements[i].qty[level]));
             }
 
         }
@@ -591,32 +591,32 @@ public class QuestController : MonoBehaviour
                 if (activeQuests[i].index.content < 0 || activeQuests[i].readyToChange.content)
                 {
                     activeQuests[i].readyToChange.SetValue(false);
-                    DailyQuestTemplate[] _t = null;
+                    DailyQuestTemplate[] dailies = null;
                     // Slot position decides difficulty: 0 takes easy, 1 medium and 2 hard.
                     // GetQuestWithID is later called with the same position as its level.
                     switch (i)
                     {
                         case 0:
-                            _t = easyDailies;
+                            dailies = easyDailies;
                             break;
                         case 1:
-                            _t = mediumDailies;
+                            dailies = mediumDailies;
                             break;
                         case 2:
-                            _t = hardDailies;
+                            dailies = hardDailies;
                             break;
                     }
 
                     // Generamos la lista de daily quest disponibles
-                    List<Tuple<int, DailyQuestTemplate>> list = new List<Tuple<int, DailyQuestTemplate>>(3);
-                    for (int j = 0; j < _t.Length; j++)
+                    List<Tuple<int, DailyQuestTemplate>> candidates = new List<Tuple<int, DailyQuestTemplate>>(3);
+                    for (int j = 0; j < dailies.Length; j++)
                     {
                         // A template with a dependence pref is offered only once that pref is
                         // above zero. The cream and chocolate tasks in the medium table depend on
                         // unlocked shake states 12 and 13. Quests with no dependence are always
                         // offered.
-                        if (_t[j].dependencePref == null || _t[j].dependencePref.content > 0)
-                            list.Add(new Tuple<int, DailyQuestTemplate>(j, _t[j]));
+                        if (dailies[j].dependencePref == null || dailies[j].dependencePref.content > 0)
+                            candidates.Add(new Tuple<int, DailyQuestTemplate>(j, dailies[j]));
                     }
 
                     // Seleccionamos cuál de manean es la asignada
@@ -627,10 +627,10 @@ public class QuestController : MonoBehaviour
                     // still be drawn again. The excluded value is an index into the full table,
                     // not a position in the list, so it only lines up while no earlier entry has
                     // been filtered out.
-                    selection = GameControl.GiveMeANumber(0, list.Count - 1, new HashSet<int> { list.Count <= 1 ? -1 : activeQuests[i].index.content });
-                    DailyQuestTemplate dailyQuestTemplate = list[selection].Item2;
+                    selection = GameControl.GiveMeANumber(0, candidates.Count - 1, new HashSet<int> { candidates.Count <= 1 ? -1 : activeQuests[i].index.content });
+                    DailyQuestTemplate dailyQuestTemplate = candidates[selection].Item2;
 
-                    activeQuests[i].index.SetValue(list[selection].Item1);
+                    activeQuests[i].index.SetValue(candidates[selection].Item1);
                     // A freshly dealt quest starts with zero progress and zero attempts and is
                     // unclaimed, even if the same index was drawn again.
                     activeQuests[i].progress.SetValue(0);
@@ -642,8 +642,8 @@ public class QuestController : MonoBehaviour
                     {
                         // The shake for a Color quest is picked at random from those unlocked, so
                         // its bar and text always show a shake the player has.
-                        List<int> list2 = Cooking.instance.UnlockedShakesIndex();
-                        daily_extra_info = list2[UnityEngine.Random.Range(0, list2.Count)];
+                        List<int> unlockedShakes = Cooking.instance.UnlockedShakesIndex();
+                        daily_extra_info = unlockedShakes[UnityEngine.Random.Range(0, unlockedShakes.Count)];
                     }
 
                     activeQuests[i].extraInfo.SetValue(daily_extra_info);
@@ -655,24 +655,24 @@ public class QuestController : MonoBehaviour
             // every slot on each load, including slots that kept their quest.
             for (int i = 0; i < 3; i++)
             {
-                int dailyQuest = activeQuests[i].index.content;
-                if (dailyQuest >= 0)
+                int questIndex = activeQuests[i].index.content;
+                if (questIndex >= 0)
                 {
-                    DailyQuestTemplate template = GetQuestWithID(dailyQuest, i);
+                    DailyQuestTemplate template = GetQuestWithID(questIndex, i);
                     // Leemos la descripción de la quest
-                    string aux = Localization.GetText("quests_achievements_new", template.localizationIndex.Item1, false);
+                    string description = Localization.GetText("quests_achievements_new", template.localizationIndex.Item1, false);
 
                     // Si tiene objetivo (pe. Comprobar un sabor de shake), se pone el nombre del objetivo
                     if (template.localizationIndex.Item2 != -1)
                     {
 
                         string localizationIndex = GetLocalizationIndex(template.objective);
-                        aux = aux.Replace("{y}", Localization.GetText(localizationIndex, template.localizationIndex.Item2, false));
+                        description = description.Replace("{y}", Localization.GetText(localizationIndex, template.localizationIndex.Item2, false));
                     }
 
                     // We set data
                     activeQuests[i].objective = template.objective;
-                    activeQuests[i].description = aux;
+                    activeQuests[i].description = description;
                     activeQuests[i].oneRound = template.oneRound;
                     activeQuests[i].level = i; 
                     activeQuests[i].qty = template.qty;
@@ -1025,59 +1025,59 @@ public class QuestController : MonoBehaviour
 
     int CalculateObjective(Objective _objective, int extraInfo = -1, int totalCoins = 0, int totalGems = 0)
     {
-        Objective temp = _objective;
+        Objective countedObjective = _objective;
         // A Color quest stores its shake as an index in extraInfo. The index is mapped here to the
         // colour objective it counts, and these indexes follow the same order as
-        // Cooking.milestonesShake. An index outside 0..14 leaves temp as Color, which has no case
+        // Cooking.milestonesShake. An index outside 0..14 leaves countedObjective as Color, which has no case
         // below, so the result is 0.
         if (_objective == Objective.Color)
         {
             switch (extraInfo)
             {
                 case 0:
-                    temp = Objective.Red;
+                    countedObjective = Objective.Red;
                     break;
                 case 1:
-                    temp = Objective.Yellow;
+                    countedObjective = Objective.Yellow;
                     break;
                 case 2:
-                    temp = Objective.Blue;
+                    countedObjective = Objective.Blue;
                     break;
                 case 3:
-                    temp = Objective.Orange;
+                    countedObjective = Objective.Orange;
                     break;
                 case 4:
-                    temp = Objective.Green;
+                    countedObjective = Objective.Green;
                     break;
                 case 5:
-                    temp = Objective.Purple;
+                    countedObjective = Objective.Purple;
                     break;
                 case 6:
-                    temp = Objective.Brown;
+                    countedObjective = Objective.Brown;
                     break;
                 case 7:
-                    temp = Objective.WhiteRed;
+                    countedObjective = Objective.WhiteRed;
                     break;
                 case 8:
-                    temp = Objective.WhiteYellow;
+                    countedObjective = Objective.WhiteYellow;
                     break;
                 case 9:
-                    temp = Objective.WhiteBlue;
+                    countedObjective = Objective.WhiteBlue;
                     break;
                 case 10:
-                    temp = Objective.WhiteOrange;
+                    countedObjective = Objective.WhiteOrange;
                     break;
                 case 11:
-                    temp = Objective.WhiteGreen;
+                    countedObjective = Objective.WhiteGreen;
                     break;
                 case 12:
-                    temp = Objective.WhitePurple;
+                    countedObjective = Objective.WhitePurple;
                     break;
                 case 13:
-                    temp = Objective.WhiteBrown;
+                    countedObjective = Objective.WhiteBrown;
                     break;
                 case 14:
-                    temp = Objective.White;
+                    countedObjective = Objective.White;
                     break;
             }
         }
@@ -1086,7 +1086,7 @@ public class QuestController : MonoBehaviour
         // Every order-based objective reads the last game's orders. EndGame evaluates quests and
         // achievements before Cooking erases those orders, and that order must not change.
         List<Cooking.Order> ordersDone = Cooking.instance.GetLastOrders();
-        switch (temp)
+        switch (countedObjective)
         {
             case Objective.Order:
                 for (int j = 0; j < ordersDone.Count; j++)
@@ -1111,15 +1111,15 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        // ret stops the scan at the first matching layer. An order counts once,
+                        bool found = false;
+                        // found stops the scan at the first matching layer. An order counts once,
                         // however many times the ingredient appears in its burger. The same
                         // pattern is used for every ingredient case below.
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 7)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -1131,12 +1131,12 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        bool found = false;
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 6)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -1148,12 +1148,12 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        bool found = false;
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 4)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -1165,12 +1165,12 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        bool found = false;
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 3)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -1464,12 +1464,12 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        bool found = false;
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 2)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -1481,12 +1481,12 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        bool found = false;
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 5)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -1498,12 +1498,12 @@ public class QuestController : MonoBehaviour
                 {
                     if (ordersDone[j].finished && ordersDone[j].burguerSequence.Count > 0)
                     {
-                        bool ret = false;
-                        for (int k = 0; !ret && k < ordersDone[j].burguerSequence.Count; k++)
+                        bool found = false;
+                        for (int k = 0; !found && k < ordersDone[j].burguerSequence.Count; k++)
                         {
                             if (ordersDone[j].burguerSequence[k] == 8)
                             {
-                                ret = true;
+                                found = true;
                                 result++;
                             }
                         }
@@ -2180,9 +2180,9 @@ public class QuestController : MonoBehaviour
         // RefreshMissionsPanel set.
         notification.enabled = (timeLeft < 3600 && !GeneralStats.chestClaimed.content) || notification.enabled;
 
-        string text = TimeLeftToString(timeLeft);
-        resetText.text = Localization.GetText("quests_panel", 1, false) + " " + text;
-        resetTextClaimed.text = text;
+        string timeLeftText = TimeLeftToString(timeLeft);
+        resetText.text = Localization.GetText("quests_panel", 1, false) + " " + timeLeftText;
+        resetTextClaimed.text = timeLeftText;
 
         // The chest rocks only while the claim button is shown. Otherwise its rotation is reset to
         // zero.
@@ -2197,7 +2197,7 @@ public class QuestController : MonoBehaviour
             SetNewStartTimeAndCheckIfMustUpdateQuests();
         }
 
-        bool doing;
+        bool timerMoved;
         for (int i = 0; i < 3; i++)
         {
             // Only slots that are full and unclaimed pulse. All other claim buttons are held at
@@ -2205,7 +2205,7 @@ public class QuestController : MonoBehaviour
             missionPanels[i].claimButton.transform.localScale = Vector3.one * (!questRdy[i] ? 1 : Mathf.Lerp(0.9f, 1.1f, Mathf.PingPong(Time.timeSinceLevelLoad * 2, 1)));
         }
 
-        doing = false;
+        timerMoved = false;
         for (int i = 0; i < questsAnimOnProgress.Length; i++)
         {
             if (questsAnimOnProgress[i])
@@ -2216,12 +2216,12 @@ public class QuestController : MonoBehaviour
                 // 4 with half of questAnimTime left leaves 2 to fill. Once it reaches zero or
                 // below, the bar snaps to the exact value.
                 questsAnimProgress[i] = questsAnimProgressTotal[i] * questsAnimTimer[i] / questAnimTime;
-                // doing lets only the first animating slot move its timer in a frame. With several
+                // timerMoved lets only the first animating slot move its timer in a frame. With several
                 // slots queued, their animations run one after another, in slot order, instead of
                 // all at once.
-                if (!doing && questsAnimOnProgress[i])
+                if (!timerMoved && questsAnimOnProgress[i])
                 {
-                    doing = true;
+                    timerMoved = true;
                     questsAnimTimer[i] -= Time.deltaTime;
                     if (questsAnimProgress[i] <= 0)
                     {
