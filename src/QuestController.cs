@@ -653,7 +653,7 @@ public class QuestController : MonoBehaviour
 
             // Fills in the display fields that are not saved, such as objective, text and qty, for
             // every slot on each load, including slots that kept their quest.
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < activeQuests.Length; i++)
             {
                 int questIndex = activeQuests[i].index.content;
                 if (questIndex >= 0)
@@ -762,12 +762,12 @@ public class QuestController : MonoBehaviour
     {
         bool alltaskcompleted = true;
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < activeQuests.Length; i++)
         {
             if (!activeQuests[i].claimed.content)
             {
                 // Float division, so a quest at 3 of 5 fills 0.6 of the bar instead of 0.
-                missionPanels[i].progressionBar.fillAmount = (float)activeQuests[i].progress.content / (float)activeQuests[i].qty;
+                missionPanels[i].progressionBar.fillAmount = (float)activeQuests[i].progress.content / activeQuests[i].qty;
                 missionPanels[i].progressionText.text = activeQuests[i].progress.content + " / " + activeQuests[i].qty;
                 missionPanels[i].prizeText.text = questsPrize[i] + "";
                 missionPanels[i].background.color = Color.white;
@@ -967,8 +967,7 @@ public class QuestController : MonoBehaviour
     {
         // Returns a fresh list on each call. It is always empty here, so ClaimChest never takes
         // its skin branch.
-        List<int> aux = new List<int>();
-        return aux;
+        return new List<int>();
     }
 
     public void ClaimChest()
@@ -1573,7 +1572,7 @@ public class QuestController : MonoBehaviour
                         list2.Add(1);
                         list2.Add(3);
                         list2.Add(-1);
-                        list2.Add((-1));
+                        list2.Add(-1);
                         if (ListCompare(list1, list2))
                         {
                             result++;
@@ -1993,7 +1992,7 @@ public class QuestController : MonoBehaviour
 
     internal void PrepareAnim()
     {
-        for(int i = 0; i < 3; i++)
+        for(int i = 0; i < questsAnimPrepared.Length; i++)
         {
             if(missionPanels[i].gameObject.activeSelf && questsAnimPrepared[i])
             {
@@ -2040,7 +2039,7 @@ public class QuestController : MonoBehaviour
 
     internal void DoAnim()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < questsAnimPrepared.Length; i++)
         {
             if (missionPanels[i].gameObject.activeSelf && questsAnimPrepared[i])
             {
@@ -2198,7 +2197,7 @@ public class QuestController : MonoBehaviour
         }
 
         bool timerMoved;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < questRdy.Length; i++)
         {
             // Only slots that are full and unclaimed pulse. All other claim buttons are held at
             // scale 1.
@@ -2225,7 +2224,7 @@ public class QuestController : MonoBehaviour
                     questsAnimTimer[i] -= Time.deltaTime;
                     if (questsAnimProgress[i] <= 0)
                     {
-                        missionPanels[i].progressionBar.fillAmount = (float)activeQuests[i].progress.content / (float)activeQuests[i].qty;
+                        missionPanels[i].progressionBar.fillAmount = (float)activeQuests[i].progress.content / activeQuests[i].qty;
                         missionPanels[i].progressionText.text = Mathf.RoundToInt(activeQuests[i].progress.content) + " / " + activeQuests[i].qty;
 
                         questsAnimOnProgress[i] = false;
