@@ -233,21 +233,18 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         if (isSwipe)
         {
             Debug.Log("is swipe");
-            float velocityAbs = Mathf.Abs(velocity.x);
-            float velocityAbs2 = Mathf.Abs(velocity.y);
+            float velocityAbsX = Mathf.Abs(velocity.x);
+            float velocityAbsY = Mathf.Abs(velocity.y);
             bool increase = velocity.x < 0;
 
-            int skip = CanSkipScreen(velocityAbs, increase) ? 2 : 1;
+            int skip = CanSkipScreen(velocityAbsX, increase) ? 2 : 1;
 
-            int newPos = !increase ? selectedPage - skip : selectedPage + skip;
-            
-            selectedPage = newPos;
+            selectedPage = !increase ? selectedPage - skip : selectedPage + skip;
         }
         else
         {
             Debug.Log("is not swipe");
-            int newPos = Mathf.RoundToInt(pagePos);
-            selectedPage = newPos;
+            selectedPage = Mathf.RoundToInt(pagePos);
         }
     }
 
@@ -291,9 +288,9 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
     {
         velocity = currentPosition - dragStartPos;
         bool timeok = Time.time - startTime < swipeTime;
-        float velocityAbs = Mathf.Abs(velocity.x);
-        float velocityAbs2 = Mathf.Abs(velocity.y);
-        bool velocityOk = velocityAbs > velocityAbs2 && velocityAbs > swipeVelocityThreshold;
+        float velocityAbsX = Mathf.Abs(velocity.x);
+        float velocityAbsY = Mathf.Abs(velocity.y);
+        bool velocityOk = velocityAbsX > velocityAbsY && velocityAbsX > swipeVelocityThreshold;
 
         // The slot spacing is taken as the absolute x of slot 0, so the layout must keep slot 0
         // one spacing from the container origin.
@@ -313,13 +310,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
 
         localCursor = Camera.main.ScreenToWorldPoint(eventData.position);
 
-        float chars_distance = Mathf.Abs(characterPositions[0].position.x);
+        float slotSpacing = Mathf.Abs(characterPositions[0].position.x);
 
         // Negated so that dragging left increases the page. For example, a cursor moving 2 units
         // left with a spacing of 4 adds 0.5 to the page.
         float distX = (localCursor.x - pointerStartLocalCursor.x) * -1;
 
-        pagePos = selectedPage + distX / chars_distance;
+        pagePos = selectedPage + distX / slotSpacing;
         SetContentAnchoredPosition(pagePos);
     }
 
@@ -446,7 +443,7 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         }
 
         //Layers
-        float auxPos = pagePos >= 0 ? Mathf.Abs(pagePos - ((int)pagePos)) : (1 - Mathf.Abs(pagePos - ((int)pagePos))) % 1;
+        float pageFraction = pagePos >= 0 ? Mathf.Abs(pagePos - ((int)pagePos)) : (1 - Mathf.Abs(pagePos - ((int)pagePos))) % 1;
 
         //Change screen
         float marginX = 0.1f;
@@ -465,7 +462,7 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
 
 
         //Lets set the pos of every menu
-        if (auxPos < 0.5f)
+        if (pageFraction < 0.5f)
         {
              
 
@@ -474,13 +471,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
                 orderedSpawnedCharacters[i].Item2.SetLayerSoft(i == 2 ? "PlayerFront" : "PlayerBack");
                 if (i == 2)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[2].localPosition, characterPositions[1].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[2].localScale, characterPositions[1].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[2].localPosition, characterPositions[1].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[2].localScale, characterPositions[1].localScale, pageFraction);
                 }
                 else if (i == 1)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[1].localPosition, characterPositions[0].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[1].localScale, characterPositions[0].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[1].localPosition, characterPositions[0].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[1].localScale, characterPositions[0].localScale, pageFraction);
                 }
                 else if (i == 0)
                 {
@@ -489,13 +486,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
                 }
                 else if (i == 3)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[3].localPosition, characterPositions[2].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[3].localScale, characterPositions[2].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[3].localPosition, characterPositions[2].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[3].localScale, characterPositions[2].localScale, pageFraction);
                 }
                 else if (i == 4)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[4].localPosition, characterPositions[3].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[4].localScale, characterPositions[3].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[4].localPosition, characterPositions[3].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[4].localScale, characterPositions[3].localScale, pageFraction);
                 }
                 else
                 {
@@ -512,13 +509,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
                 orderedSpawnedCharacters[i].Item2.SetLayerSoft(i == 2 ? "PlayerFront" : "PlayerBack");
                 if (i == 1)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[2].localPosition, characterPositions[1].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[2].localScale, characterPositions[1].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[2].localPosition, characterPositions[1].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[2].localScale, characterPositions[1].localScale, pageFraction);
                 }
                 else if (i == 0)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[1].localPosition, characterPositions[0].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[1].localScale, characterPositions[0].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[1].localPosition, characterPositions[0].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[1].localScale, characterPositions[0].localScale, pageFraction);
                 }
                 else if (i == 4)
                 {
@@ -527,13 +524,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
                 }
                 else if (i == 2)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[3].localPosition, characterPositions[2].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[3].localScale, characterPositions[2].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[3].localPosition, characterPositions[2].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[3].localScale, characterPositions[2].localScale, pageFraction);
                 }
                 else if (i == 3)
                 {
-                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[4].localPosition, characterPositions[3].localPosition, auxPos);
-                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[4].localScale, characterPositions[3].localScale, auxPos);
+                    orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[4].localPosition, characterPositions[3].localPosition, pageFraction);
+                    orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[4].localScale, characterPositions[3].localScale, pageFraction);
                 }
                 else
                 {
@@ -571,16 +568,16 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
     /// </summary>
     public void ChangedChef(int _index)
     {
-        int i = 2;
+        int slot = 2;
         for (int j = 0; j < spawnedCharacters.Count; j++)
         {
             if (spawnedCharacters[j].Item2.index == _index)
-                i = j;
+                slot = j;
         }
 
-        ChefController prevItem = spawnedCharacters[i].Item2;
+        ChefController prevItem = spawnedCharacters[slot].Item2;
         ChefController newItem = Instantiate(GameControl.instance.characterPrefs[GeneralStats.GetChef(_index)], chefsContainer).GetComponent<ChefController>();
-        spawnedCharacters[i] = new Tuple<int, ChefController>(_index, newItem);
+        spawnedCharacters[slot] = new Tuple<int, ChefController>(_index, newItem);
         newItem.SetLayerSoft(spawnedCharacters.Count == 3 ? "PlayerFront" : "PlayerBack");
         newItem.ActivateFire(false);
         newItem.SetLocked(!GeneralStats.chefs[GeneralStats.GetChef(_index)].Unlocked() || !GeneralStats.unlockedRestaurants.prefs[newItem.index].content);
@@ -651,8 +648,8 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
     /// </summary>
     float mod(float x, float m)
     {
-        float mod = x % m;
-        return mod < 0 ? mod + m : mod;
+        float remainder = x % m;
+        return remainder < 0 ? remainder + m : remainder;
     }
 
     /// <summary>
