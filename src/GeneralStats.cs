@@ -109,17 +109,17 @@ public static class GeneralStats {
 	public static int[] gemsUpgradesPrice = new int[] { 0, 2500, 5000, 10000, 15000, 20000, 25000, 30000, 40000, 50000, 75000 };
 
 	public static void AddCoins(int _qty) {
-		bool[] anyNotified = new bool[]{ false, false, false};
+		bool[] wasAffordable = new bool[]{ false, false, false};
 		// Each flag records whether that upgrade's next level was already affordable before the
 		// deposit. Only a threshold newly crossed by this deposit clears
 		// GameControl.upgradeNotified, so the notice is not re-raised for an upgrade the player
 		// could already buy.
 		if(timeUpgradeLvl.content + 1 < timeUpgradesPrice.Length && timeUpgradesPrice[timeUpgradeLvl.content + 1] <= coins.content)
-			anyNotified[0] = true;
+			wasAffordable[0] = true;
 		if(tipsUpgradeLvl.content + 1 < tipsUpgradesPrice.Length && tipsUpgradesPrice[tipsUpgradeLvl.content + 1] <= coins.content)
-			anyNotified[1] = true;
+			wasAffordable[1] = true;
 		if(gemsUpgradeLvl.content + 1 < gemsUpgradesPrice.Length && gemsUpgradesPrice[gemsUpgradeLvl.content + 1] <= coins.content)
-			anyNotified[2] = true;
+			wasAffordable[2] = true;
 		
 		StaticAnalytics.AddCoins(_qty);
 		// coins and totalCoins grow together; only coins is meant to be spent, totalCoins keeps
@@ -128,11 +128,11 @@ public static class GeneralStats {
 		totalCoins.Add(_qty);
 		// The Length guard stops at the last level: with timeUpgradeLvl at 15, level 16 does not
 		// exist and no notice is raised.
-		if(timeUpgradeLvl.content + 1 < timeUpgradesPrice.Length && timeUpgradesPrice[timeUpgradeLvl.content + 1] <= coins.content && anyNotified[0] == false)
+		if(timeUpgradeLvl.content + 1 < timeUpgradesPrice.Length && timeUpgradesPrice[timeUpgradeLvl.content + 1] <= coins.content && wasAffordable[0] == false)
 			GameControl.upgradeNotified = false;
-		if(tipsUpgradeLvl.content + 1 < tipsUpgradesPrice.Length && tipsUpgradesPrice[tipsUpgradeLvl.content + 1] <= coins.content && anyNotified[1] == false)
+		if(tipsUpgradeLvl.content + 1 < tipsUpgradesPrice.Length && tipsUpgradesPrice[tipsUpgradeLvl.content + 1] <= coins.content && wasAffordable[1] == false)
 			GameControl.upgradeNotified = false;
-		if(gemsUpgradeLvl.content + 1 < gemsUpgradesPrice.Length && gemsUpgradesPrice[gemsUpgradeLvl.content + 1] <= coins.content && anyNotified[2] == false)
+		if(gemsUpgradeLvl.content + 1 < gemsUpgradesPrice.Length && gemsUpgradesPrice[gemsUpgradeLvl.content + 1] <= coins.content && wasAffordable[2] == false)
 			GameControl.upgradeNotified = false;
 	}
 
@@ -322,9 +322,9 @@ public static class GeneralStats {
 
 			// Each slot's Prefs are created unregistered and then registered under the slot's
 			// parent "0", "1" or "2".
-			PrefInt tmpCompare = new PrefInt("index", Pref.MergeType.Local, -1, false);
+			PrefInt tmpIndex = new PrefInt("index", Pref.MergeType.Local, -1, false);
 			QuestController.instance.activeQuests[i] = new QuestController.QuestInstance();
-			QuestController.instance.activeQuests[i].index = tmpCompare;
+			QuestController.instance.activeQuests[i].index = tmpIndex;
 
 			PrefBool tmpReadyToChange = new PrefBool("readyToChange", Pref.MergeType.Lower, true, false);
 			QuestController.instance.activeQuests[i].readyToChange = tmpReadyToChange;
@@ -337,7 +337,7 @@ public static class GeneralStats {
 			PrefInt tmpExtra = new PrefInt("extraInfo", Pref.MergeType.Local, -1, false);
 			QuestController.instance.activeQuests[i].extraInfo = tmpExtra;
 
-			tmpParent.Register(tmpCompare);
+			tmpParent.Register(tmpIndex);
 			tmpParent.Register(tmpProgress);
 			tmpParent.Register(tmpQuestAttempts);
 			tmpParent.Register(tmpClaimed);
