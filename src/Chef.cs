@@ -12,7 +12,7 @@ public class Chef
         this.progress = _progress;
         this.maxProgress = _maxProgress;
         // Indices 0, 4, 8 and so on are main chefs: always unlocked and reported at full progress.
-        this.m_mainChef = index % 4 == 0;
+        this.m_mainChef = index % GeneralStats.chefsPerRestaurant == 0;
         this.state = _state;
     }
 
@@ -87,7 +87,7 @@ public class Chef
             }
             else
             {
-                return ((float)progress.content) / ((float)maxProgress.content);
+                return ((float)progress.content) / maxProgress.content;
             }
         }
     }

@@ -40,7 +40,7 @@ public class ChefPopup : MonoBehaviour
 
         progress.text = GeneralStats.chefs[index].Progress().ToString() + "/" + GeneralStats.chefs[index].MaxProgress().ToString();
         // MaxProgress of zero would give a division by zero here.
-        clientBar.fillAmount = (float)GeneralStats.chefs[index].Progress()/(float)GeneralStats.chefs[index].MaxProgress();
+        clientBar.fillAmount = (float)GeneralStats.chefs[index].Progress()/GeneralStats.chefs[index].MaxProgress();
     }
 
     public void Close()
