@@ -27,7 +27,7 @@ public class ChefsUI : MonoBehaviour
     void Awake()
     {
         if (instances == null)
-            instances = new ChefsUI[4];
+            instances = new ChefsUI[GeneralStats.chefsPerRestaurant];
 
         instances[index] = this;
     }
@@ -48,25 +48,25 @@ public class ChefsUI : MonoBehaviour
         MelvovexAudio.WEvent("button");
 
         // Cooks are stored four per scenario, so scenario 2 slot 1 is cook 9.
-        int cheff = GeneralStats.actualScenario.content * 4 + index;
+        int chefIndex = GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + index;
 
-        if (GeneralStats.chefs[cheff].Unlocked())
+        if (GeneralStats.chefs[chefIndex].Unlocked())
         {
-            GeneralStats.chefs[cheff].SetNew(false);
+            GeneralStats.chefs[chefIndex].SetNew(false);
             // Stores the slot of this cook as the equipped choice for the currently selected chef.
             GeneralStats.chefsEquipped.prefs[MainMenuController.instance.ActualSelectedChef().index].SetValue(index, false);
             MainMenuController.instance.ChangedChef(MainMenuController.instance.ActualSelectedChef().index);
         }
         else
         {
-            GameControl.instance.chefPopup.PrepareForSkin(GeneralStats.actualScenario.content * 4 + index);
+            GameControl.instance.chefPopup.PrepareForSkin(GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + index);
         }
         RefreshAll(GeneralStats.actualScenario.content);
     }
 
     public void Refresh(int _scenario)
     {
-        int id = _scenario * 4 + index;
+        int id = _scenario * GeneralStats.chefsPerRestaurant + index;
 
         // The cook instance and texts are rebuilt only when the scenario changes; the unlock and
         // selection state below is refreshed every time.
@@ -86,10 +86,10 @@ public class ChefsUI : MonoBehaviour
             chef.transform.localScale = Vector3.one;
             chef.transform.localPosition = Vector3.zero;
             
-            ChefController _chef = chef.GetComponent<ChefController>();
-            _chef.SetLayerSoft("InGameInterfaceSpriteRenderers");
-            _chef.ResetExpression();
-            _chef.SetLocked(false);
+            ChefController chefController = chef.GetComponent<ChefController>();
+            chefController.SetLayerSoft("InGameInterfaceSpriteRenderers");
+            chefController.ResetExpression();
+            chefController.SetLocked(false);
         }
 
         Chef chefPref = GeneralStats.chefs[id];
