@@ -259,13 +259,13 @@ public class ChefController : MonoBehaviour
             {
                 // Starts shown, so a part hidden by one skin shows again when a later skin does
                 // not list it.
-                bool enabled = true;
+                bool shown = true;
                 for (int i = 0; i < part.hideInSkins.Length; ++i)
                 {
                     if (part.hideInSkins[i] == _index)
-                        enabled = false;
+                        shown = false;
                 }
-                part.rend.enabled = enabled;
+                part.rend.enabled = shown;
             }
         }
     }
