@@ -18,7 +18,7 @@ public class ClientController : MonoBehaviour
     /// Tweens the parameter t between initialPos (0) and endPos (1); iTween needs a method name on
     /// completion, hence the empty Null.
     /// </summary>
-    void TweenPage(float to, iTween.EaseType easeType, string onEnd = null)
+    void TweenPosition(float to, iTween.EaseType easeType, string onEnd = null)
     {
         iTween.ValueTo(this.gameObject, iTween.Hash
         (
@@ -38,16 +38,16 @@ public class ClientController : MonoBehaviour
     public void TweenOutIn()
     {
         // Slides out, then back in through the TweenIn callback.
-        TweenPage(0, iTween.EaseType.easeInBack, "TweenIn");
+        TweenPosition(0, iTween.EaseType.easeInBack, "TweenIn");
     }
 
     public void TweenIn()
     {
-        TweenPage(1, iTween.EaseType.easeOutBack);
+        TweenPosition(1, iTween.EaseType.easeOutBack);
     }
     public void TweenOut()
     {
-        TweenPage(0, iTween.EaseType.easeInBack);
+        TweenPosition(0, iTween.EaseType.easeInBack);
     }
 
     private void Awake()
