@@ -60,7 +60,7 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
     {
         // Converts the screen delta into world units and then into local space, so the content
         // follows the finger at any camera scale.
-        SetPosition(content.localPosition.x + transform.worldToLocalMatrix.MultiplyVector(Camera.main.ScreenToWorldPoint((Vector3)eventData.delta) - Camera.main.ScreenToWorldPoint(Vector2.zero)).x);
+        SetPosition(content.localPosition.x + transform.worldToLocalMatrix.MultiplyVector(Camera.main.ScreenToWorldPoint(eventData.delta) - Camera.main.ScreenToWorldPoint(Vector2.zero)).x);
     }
 
     /// <summary>
@@ -151,7 +151,7 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
         }
         else
         {
-            var panelDist = -1;
+            var nearestPanel = -1;
             var minDist = float.MaxValue;
 
             // The nearest of the four panels gives activePanel -1 to 2.
@@ -166,13 +166,13 @@ public class DragController : MonoBehaviour, IDragHandler, IEventSystemHandler, 
             {
                 if (minDist > panelDistances[i])
                 {
-                    panelDist = (i) - 1;
+                    nearestPanel = i - 1;
 
                     minDist = panelDistances[i];
                 }
             }
 
-            GameControl.activePanel = panelDist;
+            GameControl.activePanel = nearestPanel;
 
             GameControl.instance.RefreshNotified();
         }
