@@ -26,30 +26,30 @@ public class IngredientPopup : MonoBehaviour
         this.ingredientSpriteRenderer.sprite = GameControl.instance.scenarios[zone].GetComponent<ScenarioContoller>().burguerIngredientPrefabs[ingredient].GetComponent<Ingredient>().spriteRenterer.sprite;
         this.extraSpriteRenderer.sprite = null;
         shake.Reset();
-        string s = string.Empty;
+        string localizationKey = string.Empty;
         // Ingredients not listed leave the key empty before localization.
         switch (ingredient)
         {
             case (int)QuestController.Ingredient.Egg:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.Egg);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.Egg);
                 break;
             case (int)QuestController.Ingredient.Meat:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.Letuce);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.Letuce);
                 break;
             case (int)QuestController.Ingredient.Beacon:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.Beacon);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.Beacon);
                 break;
             case (int)QuestController.Ingredient.Ketchup:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.Tomato);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.Tomato);
                 break;
             case (int)QuestController.Ingredient.Cheese:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.Onion);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.Onion);
                 break;
             default:
                 break;
         }
 
-        ingredientName.text = Localization.GetText(s, zone, false) + "!";
+        ingredientName.text = Localization.GetText(localizationKey, zone, false) + "!";
         ingredientName.text = FirstLetterToUpperCaseOrConvertNullToEmptyString(ingredientName.text);
 
         ConfetiController.instance.Play();
@@ -71,21 +71,21 @@ public class IngredientPopup : MonoBehaviour
             GameControl.instance.actualScenario.extraSprites[extra] :
             GameControl.instance.scenarios[zone].GetComponent<ScenarioContoller>().extraSprites[extra];
         shake.Reset();
-        string s = string.Empty;
+        string localizationKey = string.Empty;
         switch (extra)
         {
             case (int)QuestController.Extra.Nugget:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.NuggetsExtra);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.NuggetsExtra);
                 break;
             // Ice cream sets no key, so its name comes from an empty key.
             case (int)QuestController.Extra.Ice_Cream:
                 break;
             case (int)QuestController.Extra.Muffin:
-                s = QuestController.GetLocalizationIndex(QuestController.Objective.MuffinExtra);
+                localizationKey = QuestController.GetLocalizationIndex(QuestController.Objective.MuffinExtra);
                 break;
         }
 
-        ingredientName.text = Localization.GetText(s, zone, false) + "!";
+        ingredientName.text = Localization.GetText(localizationKey, zone, false) + "!";
         ingredientName.text = FirstLetterToUpperCaseOrConvertNullToEmptyString(ingredientName.text);
 
         ConfetiController.instance.Play();
@@ -106,13 +106,13 @@ public class IngredientPopup : MonoBehaviour
         shake.Reset();
 
         // Missing flavor slots stay -1; more than four colors would overflow this array.
-        int[] c = new int[] { -1, -1, -1, -1 };
+        int[] colorSlots = new int[] { -1, -1, -1, -1 };
         for (int i = 0; i < colors.Count; i++)
         {
-            c[i] = colors[i];
+            colorSlots[i] = colors[i];
         }
 
-        shake.DoColor(c[0], c[1], c[2], c[3]);
+        shake.DoColor(colorSlots[0], colorSlots[1], colorSlots[2], colorSlots[3]);
         if (sirup)
         {
             shake.DoSirup(0);
@@ -150,11 +150,11 @@ public class IngredientPopup : MonoBehaviour
             return string.Empty;
         }
         // Convert to char array.
-        var a = s.ToCharArray();
+        var chars = s.ToCharArray();
         // Upper case first char.
-        a[0] = char.ToUpper(a[0]);
+        chars[0] = char.ToUpper(chars[0]);
         // Return new string.
-        return new string(a);
+        return new string(chars);
     }
     /// <summary>
     /// Hiding the canvas and notifying the game-over controller happen even when the popup was
