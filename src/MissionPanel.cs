@@ -63,13 +63,13 @@ public class MissionPanel : MonoBehaviour
         shake.Reset();
 
         // Unused colour slots stay at -1. More than four colours would overrun this array.
-        int[] array = new int[] { -1, -1, -1, -1 };
+        int[] colorSlots = new int[] { -1, -1, -1, -1 };
 
         for (int i = 0; i < colors.Count; i++)
         {
-            array[i] = colors[i];
+            colorSlots[i] = colors[i];
         }
-        shake.DoColor(array[0], array[1], array[2], array[3]);
+        shake.DoColor(colorSlots[0], colorSlots[1], colorSlots[2], colorSlots[3]);
 
         if (sirup)
         {
@@ -122,7 +122,7 @@ public class MissionPanel : MonoBehaviour
             Destroy(chef.gameObject);
 
         // The chef prefab is picked through GetChef from the restaurant index, as in the carousel.
-        chef = (Instantiate(GameControl.instance.characterPrefs[GeneralStats.GetChef(index)], chefTransform).GetComponent<ChefController>());
+        chef = Instantiate(GameControl.instance.characterPrefs[GeneralStats.GetChef(index)], chefTransform).GetComponent<ChefController>();
 
         // Put on the interface layer so it renders inside the panel.
         chef.SetLayer("InGameInterfaceSpriteRenderers");
