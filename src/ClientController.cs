@@ -103,10 +103,10 @@ public class ClientController : MonoBehaviour
         transform.position = Vector2.LerpUnclamped(initialPos, endPos, t);
     }
 
-    void ToggleAngryEyes(bool _mode)
+    void ToggleAngryEyes(bool _on)
     {
-        character.fireEyes[0].enabled = _mode;
-        character.fireEyes[1].enabled = _mode;
+        character.fireEyes[0].enabled = _on;
+        character.fireEyes[1].enabled = _on;
         // Extra flame eyes beyond the first two are switched off whenever they are on.
         if (character.fireEyes[2].enabled)
         {
@@ -170,17 +170,17 @@ public class ClientController : MonoBehaviour
             for (int i = 0; i < character.armsRend.Length; i++)
             {
                 // timer % 1 loops the curve once per unit of scaled time.
-                Vector3 pos = Vector3.LerpUnclamped(Vector3.zero, Vector3.up * AnimationsController.instance.angryHandsScaler, AnimationsController.instance.angryHands.Evaluate(timer % 1));
-                character.armsRend[0].transform.localPosition = armPos0 + pos;
-                character.armsRend[1].transform.localPosition = armPos1 + pos;
+                Vector3 wobble = Vector3.LerpUnclamped(Vector3.zero, Vector3.up * AnimationsController.instance.angryHandsScaler, AnimationsController.instance.angryHands.Evaluate(timer % 1));
+                character.armsRend[0].transform.localPosition = armPos0 + wobble;
+                character.armsRend[1].transform.localPosition = armPos1 + wobble;
             }
             timer += Time.deltaTime * AnimationsController.instance.angryHandsTimeScaler;
         }
         else if (state == ClientState.VeryAngry)
         {
-            Vector3 pos = Vector3.LerpUnclamped(Vector3.zero, Vector3.up * AnimationsController.instance.angryHandsScaler, AnimationsController.instance.angryHands.Evaluate(timer % 1));
-            character.armsRend[0].transform.localPosition = armPos0 + pos;
-            character.armsRend[1].transform.localPosition = armPos1 + pos;
+            Vector3 wobble = Vector3.LerpUnclamped(Vector3.zero, Vector3.up * AnimationsController.instance.angryHandsScaler, AnimationsController.instance.angryHands.Evaluate(timer % 1));
+            character.armsRend[0].transform.localPosition = armPos0 + wobble;
+            character.armsRend[1].transform.localPosition = armPos1 + wobble;
             timer += Time.deltaTime * AnimationsController.instance.veryAngryHandsTimeScaler;
         }
         else if (state == ClientState.ToNormal)
