@@ -14,7 +14,7 @@ public class ChefPopup : MonoBehaviour
     /// <summary>
     /// Replaces any previously shown cook with a fresh instance of the prefab for this index.
     /// </summary>
-    public void PrepareForSkin(int index)
+    public void PrepareForChef(int index)
     {
         if (!popup.activeSelf)
             popup.SetActive(true);

@@ -59,7 +59,7 @@ public class ChefsUI : MonoBehaviour
         }
         else
         {
-            GameControl.instance.chefPopup.PrepareForSkin(GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + index);
+            GameControl.instance.chefPopup.PrepareForChef(GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + index);
         }
         RefreshAll(GeneralStats.actualScenario.content);
     }
