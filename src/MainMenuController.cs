@@ -333,7 +333,7 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         SetContentAnchoredPosition(selectedPage);
     }
 
-    public void ResetPos2()
+    public void ResetToLastPos()
     {
         SetContentAnchoredPosition(lastPos);
     }
@@ -584,7 +584,7 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         Skin currentSkin = GeneralStats.skinsEquipped.prefs[newItem.index].content;
 
         Destroy(prevItem.gameObject);
-        ResetPos2();
+        ResetToLastPos();
     }
 
     public void GoToScreen(int screenNumber)
