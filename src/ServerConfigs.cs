@@ -45,8 +45,8 @@ public static class ServerConfigs
     private static Action onProcessed;
 
     public static void Initialize() {
-        foreach(ServerProvider ij in providers) {
-            ij.Initialize();
+        foreach(ServerProvider serverProvider in providers) {
+            serverProvider.Initialize();
         }
     }
 
@@ -108,16 +108,16 @@ public static class ServerConfigs
     /// </summary>
     public static void RegisterCallback(Action _callback) {
         onProcessed += _callback;
-        foreach (ServerProvider pr in providers) {
-            if (pr.getFirst) {
+        foreach (ServerProvider serverProvider in providers) {
+            if (serverProvider.getFirst) {
                 _callback.Invoke();
             }
         }
     }
 
     public static void TryConnect() {
-        foreach (ServerProvider pr in providers) {
-            pr.TryConnect();
+        foreach (ServerProvider serverProvider in providers) {
+            serverProvider.TryConnect();
         }
     }
 

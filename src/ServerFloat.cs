@@ -17,20 +17,20 @@ public class ServerFloat : ServerVar
         providerContent = new PrefFloat[ServerConfigs.providers.Count];
         provider = _type;
         ServerConfigs.RegisterVar(this);
-        foreach(ServerProvider ij in ServerConfigs.providers) {
+        foreach(ServerProvider serverProvider in ServerConfigs.providers) {
             // Cached values persist locally under keys such as "cache_firebase_speed", so a
             // previous session's fetch survives a restart.
-            providerContent[(int)ij.provider] = new PrefFloat("cache_"+ij.Name()+"_"+key, Pref.MergeType.Local, defaultContent, false);
-            providerReady[(int)ij.provider] = new PrefBool("cacheR_"+ij.Name()+"_"+key, Pref.MergeType.Local, false, false);
+            providerContent[(int)serverProvider.provider] = new PrefFloat("cache_"+serverProvider.Name()+"_"+key, Pref.MergeType.Local, defaultContent, false);
+            providerReady[(int)serverProvider.provider] = new PrefBool("cacheR_"+serverProvider.Name()+"_"+key, Pref.MergeType.Local, false, false);
             // Only providers this variable accepts are read at construction; a provider without
             // the key has its cache cleared back to the default.
-            if (provider == ServerConfigs.ProviderType.Any || provider == ij.provider) {
-                if (ij.getFirst) {
-                    if (ij.HasValue(key)) {
-                        providerContent[(int)ij.provider].SetValue(ij.GetFloat(key, defaultContent), false);
-                        providerReady[(int)ij.provider].SetValue(true, false);
+            if (provider == ServerConfigs.ProviderType.Any || provider == serverProvider.provider) {
+                if (serverProvider.getFirst) {
+                    if (serverProvider.HasValue(key)) {
+                        providerContent[(int)serverProvider.provider].SetValue(serverProvider.GetFloat(key, defaultContent), false);
+                        providerReady[(int)serverProvider.provider].SetValue(true, false);
                     } else {
-                        Reset(ij.provider);
+                        Reset(serverProvider.provider);
                     }
                 }
             }
@@ -43,11 +43,11 @@ public class ServerFloat : ServerVar
     /// </summary>
     public float content {
         get {
-            foreach(ServerProvider ij in ServerConfigs.providers) {
-                if (ij.Enabled()) {
-                    if (provider == ServerConfigs.ProviderType.Any || provider == ij.provider) {
-                        if (providerReady[(int)ij.provider].content) {
-                            return providerContent[(int)ij.provider].content;
+            foreach(ServerProvider serverProvider in ServerConfigs.providers) {
+                if (serverProvider.Enabled()) {
+                    if (provider == ServerConfigs.ProviderType.Any || provider == serverProvider.provider) {
+                        if (providerReady[(int)serverProvider.provider].content) {
+                            return providerContent[(int)serverProvider.provider].content;
                         }
                     }
                 }

@@ -16,20 +16,20 @@ public class ServerString : ServerVar
         providerContent = new PrefString[ServerConfigs.providers.Count];
         provider = _type;
         ServerConfigs.RegisterVar(this);
-        foreach(ServerProvider ij in ServerConfigs.providers) {
+        foreach(ServerProvider serverProvider in ServerConfigs.providers) {
             // Persisted under "cache_" plus provider name and key, with readiness stored
             // separately under "cacheR_".
-            providerContent[(int)ij.provider] = new PrefString("cache_"+ij.Name()+"_"+key, Pref.MergeType.Local, defaultContent, false);
-            providerReady[(int)ij.provider] = new PrefBool("cacheR_"+ij.Name()+"_"+key, Pref.MergeType.Local, false, false);
-            if (provider == ServerConfigs.ProviderType.Any || provider == ij.provider) {
-                if (ij.getFirst) {
-                    if (ij.HasValue(key)) {
-                        providerContent[(int)ij.provider].SetValue(ij.GetString(key, defaultContent), false);
-                        providerReady[(int)ij.provider].SetValue(true, false);
+            providerContent[(int)serverProvider.provider] = new PrefString("cache_"+serverProvider.Name()+"_"+key, Pref.MergeType.Local, defaultContent, false);
+            providerReady[(int)serverProvider.provider] = new PrefBool("cacheR_"+serverProvider.Name()+"_"+key, Pref.MergeType.Local, false, false);
+            if (provider == ServerConfigs.ProviderType.Any || provider == serverProvider.provider) {
+                if (serverProvider.getFirst) {
+                    if (serverProvider.HasValue(key)) {
+                        providerContent[(int)serverProvider.provider].SetValue(serverProvider.GetString(key, defaultContent), false);
+                        providerReady[(int)serverProvider.provider].SetValue(true, false);
                     } else {
                         // The provider has data without this key, so the cache goes back to the
                         // default and is marked not ready.
-                        Reset(ij.provider);
+                        Reset(serverProvider.provider);
                     }
                 }
             }
@@ -41,11 +41,11 @@ public class ServerString : ServerVar
     /// </summary>
     public string content {
         get {
-            foreach(ServerProvider ij in ServerConfigs.providers) {
-                if (ij.Enabled()) {
-                    if (provider == ServerConfigs.ProviderType.Any || provider == ij.provider) {
-                        if (providerReady[(int)ij.provider].content) {
-                            return providerContent[(int)ij.provider].content;
+            foreach(ServerProvider serverProvider in ServerConfigs.providers) {
+                if (serverProvider.Enabled()) {
+                    if (provider == ServerConfigs.ProviderType.Any || provider == serverProvider.provider) {
+                        if (providerReady[(int)serverProvider.provider].content) {
+                            return providerContent[(int)serverProvider.provider].content;
                         }
                     }
                 }
