@@ -73,7 +73,7 @@ public static class GCenter
 		{
 			return;
 		}
-		string[] array = new string[]
+		string[] leaderboardIds = new string[]
 		{
 			"LEADERBOARD_ID"
 		};
@@ -81,7 +81,7 @@ public static class GCenter
 		// when it is higher than that value.
 		if (GeneralStats.sub_record.content < GeneralStats.record.content)
 		{
-			Social.ReportScore((long)GeneralStats.record.content, array[0], delegate(bool success)
+			Social.ReportScore(GeneralStats.record.content, leaderboardIds[0], delegate(bool success)
 			{
 				if (success)
 				{
@@ -97,11 +97,11 @@ public static class GCenter
 		{
 			return;
 		}
-		string[] array = new string[]
+		string[] leaderboardIds = new string[]
 		{
 			"LEADERBOARD_ID"
 		};
-		Social.ReportScore((long)_points, array[0], delegate(bool success)
+		Social.ReportScore(_points, leaderboardIds[0], delegate(bool success)
 		{
 			if (success)
 			{
@@ -127,19 +127,19 @@ public static class GCenter
 
 	private static void SendAchievements(float[] _progress)
 	{
-		string[] array = new string[0];
+		string[] achievementIds = new string[0];
 		for (int i = 0; i < _progress.Length; i++)
 		{
-			int i2 = i;
-			float prog = _progress[i2];
+			int achievement = i;
+			float prog = _progress[achievement];
 			// Progress is sent only when it is positive and the achievement is not already
 			// complete, meaning the cached value is below 1. The cache is updated in the callback
 			// whether or not the report succeeded.
-			if (prog > 0f && GCenter.prePercents[i2] < 1f)
+			if (prog > 0f && GCenter.prePercents[achievement] < 1f)
 			{
-				Social.ReportProgress(array[i2], (double)(prog * 100f), delegate(bool success)
+				Social.ReportProgress(achievementIds[achievement], prog * 100f, delegate(bool success)
 				{
-					GCenter.prePercents[i2] = prog;
+					GCenter.prePercents[achievement] = prog;
 				});
 			}
 		}
