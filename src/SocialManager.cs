@@ -356,32 +356,32 @@ public static class SocialManager
 		bool result = false;
 		string uriString = instagramApp;
 		string packageName = "com.instagram.android";
-		using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
-			AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getPackageManager", new object[0]);
-			AndroidJavaObject androidJavaObject3 = null;
-			using (AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.content.Intent"))
+			AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
+			AndroidJavaObject launchIntent = null;
+			using (AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent"))
 			{
-				using (AndroidJavaClass androidJavaClass3 = new AndroidJavaClass("android.net.Uri"))
+				using (AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri"))
 				{
 					try
 					{
-						AndroidJavaObject uriObject = androidJavaClass3.CallStatic<AndroidJavaObject>("parse", new object[]
+						AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", new object[]
 						{
 							uriString
 						});
 						// getLaunchIntentForPackage returns null when the package is missing. The
 						// next Call on null throws, and that is the path that lands in the catch.
-						androidJavaObject3 = androidJavaObject2.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
+						launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
 						{
 							packageName
 						});
-						androidJavaObject3.Call<AndroidJavaObject>("setAction", new object[]
+						launchIntent.Call<AndroidJavaObject>("setAction", new object[]
 						{
-							androidJavaClass2.GetStatic<string>("ACTION_VIEW")
+							intentClass.GetStatic<string>("ACTION_VIEW")
 						});
-						androidJavaObject3.Call<AndroidJavaObject>("setData", new object[]
+						launchIntent.Call<AndroidJavaObject>("setData", new object[]
 						{
 							uriObject
 						});
@@ -396,28 +396,28 @@ public static class SocialManager
 					}
 					else
 					{
-						androidJavaObject.Call("startActivity", new object[]
+						currentActivity.Call("startActivity", new object[]
 						{
-							androidJavaObject3
+							launchIntent
 						});
 					}
-					// androidJavaClass is also disposed by the enclosing using; Dispose is called
+					// unityPlayerClass is also disposed by the enclosing using; Dispose is called
 					// on it again here.
-					if (androidJavaClass != null)
+					if (unityPlayerClass != null)
 					{
-						androidJavaClass.Dispose();
+						unityPlayerClass.Dispose();
 					}
-					if (androidJavaObject != null)
+					if (currentActivity != null)
 					{
-						androidJavaObject.Dispose();
+						currentActivity.Dispose();
 					}
-					if (androidJavaObject2 != null)
+					if (packageManager != null)
 					{
-						androidJavaObject2.Dispose();
+						packageManager.Dispose();
 					}
-					if (androidJavaObject3 != null)
+					if (launchIntent != null)
 					{
-						androidJavaObject3.Dispose();
+						launchIntent.Dispose();
 					}
 					// result holds "failed", so the method returns its inverse.
 					return !result;
@@ -432,30 +432,30 @@ public static class SocialManager
         // Same flow as LaunchInstagram, but the URI targets the given credits handle.
         string uriString = instagramAppTemplate + instagram;
         string packageName = "com.instagram.android";
-        using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject androidJavaObject2 = androidJavaObject.Call<AndroidJavaObject>("getPackageManager", new object[0]);
-            AndroidJavaObject androidJavaObject3 = null;
-            using (AndroidJavaClass androidJavaClass2 = new AndroidJavaClass("android.content.Intent"))
+            AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager", new object[0]);
+            AndroidJavaObject launchIntent = null;
+            using (AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent"))
             {
-                using (AndroidJavaClass androidJavaClass3 = new AndroidJavaClass("android.net.Uri"))
+                using (AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri"))
                 {
                     try
                     {
-                        AndroidJavaObject uriObject = androidJavaClass3.CallStatic<AndroidJavaObject>("parse", new object[]
+                        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", new object[]
                         {
                             uriString
                         });
-                        androidJavaObject3 = androidJavaObject2.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
+                        launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[]
                         {
                             packageName
                         });
-                        androidJavaObject3.Call<AndroidJavaObject>("setAction", new object[]
+                        launchIntent.Call<AndroidJavaObject>("setAction", new object[]
                         {
-                            androidJavaClass2.GetStatic<string>("ACTION_VIEW")
+                            intentClass.GetStatic<string>("ACTION_VIEW")
                         });
-                        androidJavaObject3.Call<AndroidJavaObject>("setData", new object[]
+                        launchIntent.Call<AndroidJavaObject>("setData", new object[]
                         {
                             uriObject
                         });
@@ -470,26 +470,26 @@ public static class SocialManager
                     }
                     else
                     {
-                        androidJavaObject.Call("startActivity", new object[]
+                        currentActivity.Call("startActivity", new object[]
                         {
-                            androidJavaObject3
+                            launchIntent
                         });
                     }
-                    if (androidJavaClass != null)
+                    if (unityPlayerClass != null)
                     {
-                        androidJavaClass.Dispose();
+                        unityPlayerClass.Dispose();
                     }
-                    if (androidJavaObject != null)
+                    if (currentActivity != null)
                     {
-                        androidJavaObject.Dispose();
+                        currentActivity.Dispose();
                     }
-                    if (androidJavaObject2 != null)
+                    if (packageManager != null)
                     {
-                        androidJavaObject2.Dispose();
+                        packageManager.Dispose();
                     }
-                    if (androidJavaObject3 != null)
+                    if (launchIntent != null)
                     {
-                        androidJavaObject3.Dispose();
+                        launchIntent.Dispose();
                     }
                     return !result;
                 }
