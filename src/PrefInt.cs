@@ -29,7 +29,7 @@ public class PrefInt : Pref {
             if (merge == MergeType.IncrementalBoth)
                 return m_content + m_base;
             else if(merge == MergeType.Incremental)
-                return m_content + (int)Mathf.Clamp(m_base, 0, int.MaxValue);
+                return m_content + Mathf.Clamp(m_base, 0, int.MaxValue);
             else
                 return m_content;
         }
@@ -81,11 +81,11 @@ public class PrefInt : Pref {
             }
             // Folds the delta into the clamped base, as in base 7 plus delta 3 giving base 10 and
             // delta 0.
-            m_base = m_content + (int)Mathf.Clamp(m_base, 0, int.MaxValue);
+            m_base = m_content + Mathf.Clamp(m_base, 0, int.MaxValue);
             m_content = 0;
             if (m_base < 0)
                 m_base = 0;
-            SecurePlayerPrefs.SetInt(prefix + "base_" + key, (int)Mathf.Clamp(m_base, 0, int.MaxValue));
+            SecurePlayerPrefs.SetInt(prefix + "base_" + key, Mathf.Clamp(m_base, 0, int.MaxValue));
             SecurePlayerPrefs.SetInt(prefix + key, m_content);
         }
         if(merge == MergeType.IncrementalBoth)
@@ -155,11 +155,11 @@ public class PrefInt : Pref {
                 SetDirty(true, _deferred);
                 return;
             }
-        }else if (_value != (merge != MergeType.Incremental ? m_content : m_content + (int)Mathf.Clamp(m_base, 0, int.MaxValue)))
+        }else if (_value != (merge != MergeType.Incremental ? m_content : m_content + Mathf.Clamp(m_base, 0, int.MaxValue)))
         {
             hasKey = true;
             checkedKey = true;
-            m_content = merge != MergeType.Incremental ? _value : _value - (int)Mathf.Clamp(m_base, 0, int.MaxValue);
+            m_content = merge != MergeType.Incremental ? _value : _value - Mathf.Clamp(m_base, 0, int.MaxValue);
             deferred = _deferred;
 
             if (!_deferred)
@@ -192,9 +192,9 @@ public class PrefInt : Pref {
         {
             if (merge == MergeType.Incremental)
             {
-                m_base = (int)Mathf.Clamp(value, 0, int.MaxValue);
+                m_base = Mathf.Clamp(value, 0, int.MaxValue);
                 m_content = 0;
-                SecurePlayerPrefs.SetInt(prefix + "base_" + key, (int)Mathf.Clamp(m_base, 0, int.MaxValue));
+                SecurePlayerPrefs.SetInt(prefix + "base_" + key, Mathf.Clamp(m_base, 0, int.MaxValue));
                 SecurePlayerPrefs.SetInt(prefix + key, m_content);
             }
             else if (merge == MergeType.IncrementalBoth)
@@ -271,8 +271,8 @@ public class PrefInt : Pref {
             // The server base is adopted only when the sync state is Same or Server, clamped to at
             // least 0.
             if(_syncState == SaveCentral.SyncState.Same || _syncState == SaveCentral.SyncState.Server)
-                m_base = (int)Mathf.Clamp(value, 0, int.MaxValue);
-            SecurePlayerPrefs.SetInt(prefix + "base_" + key, (int)Mathf.Clamp(m_base, 0, int.MaxValue));
+                m_base = Mathf.Clamp(value, 0, int.MaxValue);
+            SecurePlayerPrefs.SetInt(prefix + "base_" + key, Mathf.Clamp(m_base, 0, int.MaxValue));
         }
         else if (merge == MergeType.IncrementalBoth)
         {
@@ -310,7 +310,7 @@ public class PrefInt : Pref {
             SetValue(value, true);
         }
 
-        bool changed = value != (merge != MergeType.Incremental ? m_content : m_content + (int)Mathf.Clamp(m_base, 0, int.MaxValue));
+        bool changed = value != (merge != MergeType.Incremental ? m_content : m_content + Mathf.Clamp(m_base, 0, int.MaxValue));
         if (merge == MergeType.IncrementalBoth)
             changed = (hadNegative || value != m_content + m_base);
         SetDirty(changed, false);
