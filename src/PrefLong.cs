@@ -117,15 +117,11 @@ public class PrefLong : Pref
         }
         else if(merge == MergeType.Greater)
         {
-            long save = (content>=globalContent)?content:globalContent;
-            
-            SetValue(save, true);
+            SetValue((content>=globalContent)?content:globalContent, true);
         }
         else if(merge == MergeType.Lower)
         {
-            long save = (content<=globalContent)?content:globalContent;
-            
-            SetValue(save, true);
+            SetValue((content<=globalContent)?content:globalContent, true);
         }
         else if(merge == MergeType.BoatLower)
         {
