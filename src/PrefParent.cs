@@ -72,20 +72,20 @@ public class PrefParent : Pref
     {
         Dictionary<string, object> server_content = (Dictionary<string, object>) _value;
 
-        int success = 2;
+        int count = 2;
 
         foreach(KeyValuePair<string, Pref> pair in prefs)
         {
             if(server_content.ContainsKey(pair.Key))
             {
                 object value = server_content[pair.Key];
-                success += prefs[pair.Key].Merge(value, _syncState, _override);
+                count += prefs[pair.Key].Merge(value, _syncState, _override);
             }
             else
                 prefs[pair.Key].SetDirty(true, false);
         }
 
-        return success;
+        return count;
     }
 
     public override void Erase()
