@@ -53,22 +53,21 @@ namespace SecPlayerPrefs
 		string SerializeObject(T pObject)
 		{
 			MemoryStream memoryStream = new MemoryStream();
-			XmlSerializer xs = new XmlSerializer(typeof(T));
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
-			xs.Serialize(xmlTextWriter, pObject);
-			string ret = UTF8ByteArrayToString(((MemoryStream)xmlTextWriter.BaseStream).ToArray());
-			return ret;
+			serializer.Serialize(xmlTextWriter, pObject);
+			return UTF8ByteArrayToString(((MemoryStream)xmlTextWriter.BaseStream).ToArray());
 		}
 
 		T DeserializeObject(string pXmlizedString)
 		{
 			MemoryStream memoryStream = new MemoryStream(StringToUTF8ByteArray(pXmlizedString));
-			XmlSerializer xs = new XmlSerializer(typeof(T));
+			XmlSerializer serializer = new XmlSerializer(typeof(T));
 			XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
 			// DTDs are prohibited and there is no resolver, so the stored text cannot pull in
 			// external entities.
 			XmlReader xmlReader = XmlReader.Create(memoryStream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null });
-			return (T)xs.Deserialize(xmlReader);
+			return (T)serializer.Deserialize(xmlReader);
 		}
 
 		static string UTF8ByteArrayToString(byte[] characters)
