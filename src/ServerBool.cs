@@ -18,20 +18,20 @@ public class ServerBool : ServerVar
         provider = _type;
         ServerConfigs.RegisterVar(this);
         for(int i = 0; i < ServerConfigs.providers.Count; i++) {
-            ServerProvider ij = ServerConfigs.providers[i];
+            ServerProvider serverProvider = ServerConfigs.providers[i];
             // Local cache keyed "cache_" plus provider name and key; the matching "cacheR_" flag
             // records whether the cache holds a real fetched value.
-            providerContent[(int)ij.provider] = new PrefBool("cache_"+ij.Name()+"_"+key, Pref.MergeType.Local, defaultContent, false);
-            providerReady[(int)ij.provider] = new PrefBool("cacheR_"+ij.Name()+"_"+key, Pref.MergeType.Local, false, false);
-            if (provider == ServerConfigs.ProviderType.Any || provider == ij.provider) {
-                if (ij.getFirst) {
-                    if (ij.HasValue(key)) {
-                        providerContent[(int)ij.provider].SetValue(ij.GetBool(key, defaultContent), false);
-                        providerReady[(int)ij.provider].SetValue(true, false);
+            providerContent[(int)serverProvider.provider] = new PrefBool("cache_"+serverProvider.Name()+"_"+key, Pref.MergeType.Local, defaultContent, false);
+            providerReady[(int)serverProvider.provider] = new PrefBool("cacheR_"+serverProvider.Name()+"_"+key, Pref.MergeType.Local, false, false);
+            if (provider == ServerConfigs.ProviderType.Any || provider == serverProvider.provider) {
+                if (serverProvider.getFirst) {
+                    if (serverProvider.HasValue(key)) {
+                        providerContent[(int)serverProvider.provider].SetValue(serverProvider.GetBool(key, defaultContent), false);
+                        providerReady[(int)serverProvider.provider].SetValue(true, false);
                     } else {
                         // Provider has data but not this key, so any stale cached value from an
                         // earlier session is dropped.
-                        Reset(ij.provider);
+                        Reset(serverProvider.provider);
                     }
                 }
             }
@@ -44,11 +44,11 @@ public class ServerBool : ServerVar
     /// </summary>
     public bool content {
         get {
-            foreach(ServerProvider ij in ServerConfigs.providers) {
-                if (ij.Enabled()) {
-                    if (provider == ServerConfigs.ProviderType.Any || provider == ij.provider) {
-                        if (providerReady[(int)ij.provider].content) {
-                            return providerContent[(int)ij.provider].content;
+            foreach(ServerProvider serverProvider in ServerConfigs.providers) {
+                if (serverProvider.Enabled()) {
+                    if (provider == ServerConfigs.ProviderType.Any || provider == serverProvider.provider) {
+                        if (providerReady[(int)serverProvider.provider].content) {
+                            return providerContent[(int)serverProvider.provider].content;
                         }
                     }
                 }
