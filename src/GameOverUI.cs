@@ -8,47 +8,47 @@ public class GameOverUI : MonoBehaviour
 {
 	public void PreparePanel(List<Order> orders, int prizePool, int prizePoolOnFire, int hardCoinsPrizePool, int unlockedIngredients)
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
+		int waitedSeconds = 0;
+		int happyClients = 0;
+		int unhappyClients = 0;
+		int fails = 0;
+		int servedIngredients = 0;
 		foreach (Order order in orders)
 		{
 			// Waiting time actually spent by the client, capped so the patience left below the
 			// angry threshold is not counted. It uses the Cooking singleton's threshold, while
 			// line 25 uses this class's static ratio.
-			num += Mathf.RoundToInt(order.totalClientTime - Mathf.Max(order.leftClientTime, (float)Cooking.instance.angryClientPercent));
-			num4 += order.fails;
-			num5 += order.ingredients;
+			waitedSeconds += Mathf.RoundToInt(order.totalClientTime - Mathf.Max(order.leftClientTime, Cooking.instance.angryClientPercent));
+			fails += order.fails;
+			servedIngredients += order.ingredients;
 			// A client counts as unhappy when the fraction of patience left is below
 			// angryClientPercent (0.25). For example, 20 of 100 seconds left gives 0.2, which
 			// counts as unhappy.
 			if (order.leftClientTime / order.totalClientTime < GameOverUI.angryClientPercent)
 			{
-				num3++;
+				unhappyClients++;
 			}
 			else
 			{
-				num2++;
+				happyClients++;
 			}
 		}
 		this.starsEarned = 0;
-		if (num2 > GeneralStats.happyClientsRecord.content)
+		if (happyClients > GeneralStats.happyClientsRecord.content)
 		{
-			GeneralStats.happyClientsRecord.SetValue(num2, false);
+			GeneralStats.happyClientsRecord.SetValue(happyClients, false);
 		}
 		this.starsEarnedZone[0] = false;
 		this.starsEarnedZone[1] = false;
 		this.starsEarnedZone[2] = false;
 		// Stars are independent: no unhappy clients, no fails, and any on-fire prize each add one.
 		// starsEarnedZone records which of the three was earned.
-		if (num3 <= 0)
+		if (unhappyClients <= 0)
 		{
 			this.starsEarned++;
 			this.starsEarnedZone[2] = true;
 		}
-		if (num4 <= 0)
+		if (fails <= 0)
 		{
 			this.starsEarned++;
 			this.starsEarnedZone[1] = true;
@@ -61,51 +61,51 @@ public class GameOverUI : MonoBehaviour
 		this.perfectIcon.color = new Color(1f, 1f, 1f, 0f);
 		// This label shows happy clients, and recordTime below shows unhappy clients, despite the
 		// field names.
-		this.matchTime.text = num2 + string.Empty;
-		if (num > GeneralStats.gameRecord.content)
+		this.matchTime.text = happyClients + string.Empty;
+		if (waitedSeconds > GeneralStats.gameRecord.content)
 		{
-			GeneralStats.gameRecord.SetValue(num, false);
+			GeneralStats.gameRecord.SetValue(waitedSeconds, false);
 		}
-		this.recordTime.text = num3 + string.Empty;
-		bool flag = false;
+		this.recordTime.text = unhappyClients + string.Empty;
+		bool newCoinsRecord = false;
 		if (prizePool > GeneralStats.coinsRecord.content)
 		{
-			flag = true;
+			newCoinsRecord = true;
 			GeneralStats.coinsRecord.SetValue(prizePool, false);
 		}
-		this.coinsWonRecord.enabled = flag;
-		bool flag2 = false;
+		this.coinsWonRecord.enabled = newCoinsRecord;
+		bool newOnFireRecord = false;
 		if (prizePoolOnFire > GeneralStats.onFireRecord.content)
 		{
-			flag2 = true;
+			newOnFireRecord = true;
 			GeneralStats.onFireRecord.SetValue(prizePoolOnFire, false);
 		}
-		this.onFireWonRecord.enabled = flag2;
-		bool flag3 = false;
+		this.onFireWonRecord.enabled = newOnFireRecord;
+		bool newHardCoinsRecord = false;
 		if (hardCoinsPrizePool > GeneralStats.hardCoinsRecord.content)
 		{
-			flag3 = true;
+			newHardCoinsRecord = true;
 			GeneralStats.hardCoinsRecord.SetValue(hardCoinsPrizePool, false);
 		}
-		this.hardCoinsWonRecord.enabled = flag3;
+		this.hardCoinsWonRecord.enabled = newHardCoinsRecord;
 		// The soft total is normal plus on-fire coins. It feeds the best-run record, the
 		// leaderboard, analytics and the doubling reward.
-		int num6 = prizePool + prizePoolOnFire;
-		this.totalSoft = num6;
-		if (num6 > GeneralStats.record.content)
+		int totalCoins = prizePool + prizePoolOnFire;
+		this.totalSoft = totalCoins;
+		if (totalCoins > GeneralStats.record.content)
 		{
-			GeneralStats.record.SetValue(num6, false);
+			GeneralStats.record.SetValue(totalCoins, false);
 		}
 		StaticAnalytics.ProwessScore(GameControl.instance.chef.index, unlockedIngredients, this.totalSoft);
 		// GCenter drops the report when not logged in or when the total is below 2.
-		GCenter.ReportScore(num6);
-		this.RefreshNumber(num6);
+		GCenter.ReportScore(totalCoins);
+		this.RefreshNumber(totalCoins);
 		// totalRecord is compared after record was already updated with the same value, so the two
 		// are kept separately. The title switches to the new-best text only when the total beats
 		// it.
-		if (num6 > GeneralStats.totalRecord.content)
+		if (totalCoins > GeneralStats.totalRecord.content)
 		{
-			GeneralStats.totalRecord.SetValue(num6, false);
+			GeneralStats.totalRecord.SetValue(totalCoins, false);
 			this.scoreTitle.text = Localization.GetText("gameover", 12, false);
 		}
 		else
@@ -121,8 +121,8 @@ public class GameOverUI : MonoBehaviour
 		// AnimPrefect reapplies this once the receipt has landed.
 		this.total.localPosition = ((!Belnoren.Publi.ready) ? this.totalCenterPosition.localPosition : this.totalUpPosition.localPosition);
 		this.x2Icon.enabled = false;
-		this.ordersServed.text = num5 + string.Empty;
-		this.ordersMissed.text = num4 + string.Empty;
+		this.ordersServed.text = servedIngredients + string.Empty;
+		this.ordersMissed.text = fails + string.Empty;
 		this.coinsWonNormal.text = "+" + prizePool;
 		this.coinsWonOnFire.text = "+" + prizePoolOnFire;
 		this.hardCoinsWon.text = "+" + hardCoinsPrizePool;
@@ -146,7 +146,7 @@ public class GameOverUI : MonoBehaviour
 			this.numbers[i].gameObject.transform.localScale = Vector3.one;
 			// Integer division by 10^i, then mod 10, picks digit i. 347 with i = 1 gives 34 % 10 =
 			// 4.
-			this.numbers[i].sprite = this.numberSprites[Mathf.RoundToInt((float)((int)((float)totalAux / Mathf.Pow(10f, (float)i)) % 10))];
+			this.numbers[i].sprite = this.numberSprites[Mathf.RoundToInt((int)(totalAux / Mathf.Pow(10f, i)) % 10)];
 		}
 	}
 
@@ -201,7 +201,7 @@ public class GameOverUI : MonoBehaviour
 			this.numbers[3].color = new Color(1f, 1f, 1f, 0f);
 		}
 		this.StartNumbersAnim();
-		int num = 1;
+		int delaySteps = 1;
 		// Schedules the digits from thousands down to units, each one delayInterval later than the
 		// previous. The sprite swap happens at the end of each grow tween, so the old digit is
 		// visible while it grows.
@@ -226,7 +226,7 @@ public class GameOverUI : MonoBehaviour
 					break;
 				}
 				// Invoke works by name, so these method names must match the methods below.
-				base.Invoke(methodName, this.delayNumberAnimation * (float)(num++));
+				base.Invoke(methodName, this.delayNumberAnimation * delaySteps++);
 			}
 		}
 	}
@@ -248,7 +248,7 @@ public class GameOverUI : MonoBehaviour
 
 	public void FirstNumberEndAnim()
 	{
-		this.numbers[3].sprite = this.numberSprites[Mathf.RoundToInt((float)((int)((float)this.actualQty / Mathf.Pow(10f, 3f)) % 10))];
+		this.numbers[3].sprite = this.numberSprites[Mathf.RoundToInt((int)(this.actualQty / Mathf.Pow(10f, 3f)) % 10)];
 		this.TweenOutNumber(this.numbers[3], null);
 	}
 
@@ -259,7 +259,7 @@ public class GameOverUI : MonoBehaviour
 
 	public void SecondNumberEndAnim()
 	{
-		this.numbers[2].sprite = this.numberSprites[Mathf.RoundToInt((float)((int)((float)this.actualQty / Mathf.Pow(10f, 2f)) % 10))];
+		this.numbers[2].sprite = this.numberSprites[Mathf.RoundToInt((int)(this.actualQty / Mathf.Pow(10f, 2f)) % 10)];
 		this.TweenOutNumber(this.numbers[2], null);
 	}
 
@@ -270,7 +270,7 @@ public class GameOverUI : MonoBehaviour
 
 	public void ThirdNumberEndAnim()
 	{
-		this.numbers[1].sprite = this.numberSprites[Mathf.RoundToInt((float)((int)((float)this.actualQty / Mathf.Pow(10f, 1f)) % 10))];
+		this.numbers[1].sprite = this.numberSprites[Mathf.RoundToInt((int)(this.actualQty / Mathf.Pow(10f, 1f)) % 10)];
 		this.TweenOutNumber(this.numbers[1], null);
 	}
 
@@ -281,7 +281,7 @@ public class GameOverUI : MonoBehaviour
 
 	public void FourthNumberEndAnim()
 	{
-		this.numbers[0].sprite = this.numberSprites[Mathf.RoundToInt((float)((int)((float)this.actualQty / Mathf.Pow(10f, 0f)) % 10))];
+		this.numbers[0].sprite = this.numberSprites[Mathf.RoundToInt((int)(this.actualQty / Mathf.Pow(10f, 0f)) % 10)];
 		this.TweenOutNumber(this.numbers[0], null);
 	}
 
