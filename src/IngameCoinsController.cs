@@ -34,14 +34,14 @@ public class IngameCoinsController : MonoBehaviour
 		{
 			this.coinsAnim = new List<Coin>();
 		}
-		float num = 1f;
-		int num2 = _qty;
+		float coinValue = 1f;
+		int coinCount = _qty;
 		if (_qty > 50)
 		{
-			num = (float)_qty / 50f;
-			num2 = 50;
+			coinValue = _qty / 50f;
+			coinCount = 50;
 		}
-		this.coinsAnim.AddRange(CoinsPool.instance.NewCoins(num2, num, _coinType, _origin, _forceCenter, 0.01f, layer, order));
+		this.coinsAnim.AddRange(CoinsPool.instance.NewCoins(coinCount, coinValue, _coinType, _origin, _forceCenter, 0.01f, layer, order));
 	}
     /// <summary>
     /// Each coin waits out its delay, then moves along a curve from origin to its counter and bends
@@ -61,10 +61,8 @@ public class IngameCoinsController : MonoBehaviour
                 }
                 // When this object is above y 10, the target shifts by 20 on x and y.
                 coin.instance.transform.position = Vector3.Lerp(coin.origin, (this.coinsTransform[coin.type].position - (this.transform.position.y <= 10 ? Vector3.zero : new Vector3(20, 20, 0))), CoinsPool.instance.speedChange.Evaluate(coin.time));
-                Transform transform = coin.instance.transform;
-                Vector3 position = transform.position;
-                Vector3 vector = new Vector3(coin.origin.y - (this.coinsTransform[coin.type].position.y - (this.transform.position.y <= 10 ? 0 : 20)), -(coin.origin.x - (this.coinsTransform[coin.type].position.x - (this.transform.position.y <= 10 ? 0 : 20))), 1f);
-                transform.position = position + vector.normalized * CoinsPool.instance.orthogonalDeviation.Evaluate(CoinsPool.instance.speedChange.Evaluate(coin.time)) * coin.randomizer;
+                Vector3 sideways = new Vector3(coin.origin.y - (this.coinsTransform[coin.type].position.y - (this.transform.position.y <= 10 ? 0 : 20)), -(coin.origin.x - (this.coinsTransform[coin.type].position.x - (this.transform.position.y <= 10 ? 0 : 20))), 1f);
+                coin.instance.transform.position += sideways.normalized * CoinsPool.instance.orthogonalDeviation.Evaluate(CoinsPool.instance.speedChange.Evaluate(coin.time)) * coin.randomizer;
                 coin.instance.transform.localScale = CoinsPool.instance.coinScale * Camera.main.orthographicSize / 5f * Vector3.one;
                 // On arrival the coin's value is added to its counter and the counter icon pops to
                 // 1.2 scale.
@@ -93,9 +91,9 @@ public class IngameCoinsController : MonoBehaviour
         // Removal happens after the loop so indices stay valid while iterating.
         if (toDeactivate.Count > 0)
         {
-            foreach (Coin coi in toDeactivate)
+            foreach (Coin coin in toDeactivate)
             {
-                coinsAnim.Remove(coi);
+                coinsAnim.Remove(coin);
             }
             toDeactivate.Clear();
 
@@ -111,9 +109,9 @@ public class IngameCoinsController : MonoBehaviour
         }
 
         // Counter icons ease back to scale 1 after a pop.
-        for (int num4 = 0; num4 < this.coinsTransform.Length; num4++)
+        for (int i = 0; i < this.coinsTransform.Length; i++)
         {
-            this.coinsTransform[num4].localScale = Vector3.Lerp(this.coinsTransform[num4].localScale, Vector3.one, Time.deltaTime * 10f);
+            this.coinsTransform[i].localScale = Vector3.Lerp(this.coinsTransform[i].localScale, Vector3.one, Time.deltaTime * 10f);
         }
     }
 	/// <summary>
@@ -152,9 +150,9 @@ public class IngameCoinsController : MonoBehaviour
             this.hardCoinsText.text = Mathf.RoundToInt(this.hardCoinsf) + string.Empty;
         }
 
-        for (int num4 = 0; num4 < this.coinsTransform.Length; num4++)
+        for (int i = 0; i < this.coinsTransform.Length; i++)
         {
-            this.coinsTransform[num4].localScale = Vector3.one;
+            this.coinsTransform[i].localScale = Vector3.one;
         }
     }
 }
