@@ -21,9 +21,7 @@ public class HeartsController : MonoBehaviour {
 			startPercent = lvlBar.fillAmount;
 			offset = 0;
 		}
-		float randomize = 1;
-		randomize = value;
-		coinsAnim.AddRange(CoinsPool.instance.NewCoins(_qty, randomize, 2, _origin, true, heartDelay, "InGameInterfaceOverSpriteRenderers", 10));
+		coinsAnim.AddRange(CoinsPool.instance.NewCoins(_qty, value, 2, _origin, true, heartDelay, "InGameInterfaceOverSpriteRenderers", 10));
 	}
 	private float startPercent, offset;
 	void Update() {
