@@ -83,7 +83,7 @@ public class ClienchefsGameOverController : MonoBehaviour
 
         // Working copy of each client's XP, consumed while hearts are handed out across level
         // segments.
-        int[] clientsInter = new int[3];
+        int[] clientsXPLeft = new int[3];
         int clientIndex = 0;
 
         if (chefsUnlocked == null) chefsUnlocked = new List<int>();
@@ -109,7 +109,7 @@ public class ClienchefsGameOverController : MonoBehaviour
                 clients[clientIndex].transform.localScale = Vector3.one;
 
                 clientsExp[clientIndex].text = "+" + clientsServed[i];
-                clientsInter[clientIndex] = clientsServed[i];
+                clientsXPLeft[clientIndex] = clientsServed[i];
 
                 if (!GeneralStats.chefs[chefIndex].mainChef)
                 {
@@ -129,7 +129,7 @@ public class ClienchefsGameOverController : MonoBehaviour
         //Calculando la animación de la barra de progreso principal
         int levelInit = GeneralStats.zonesLevel.prefs[GeneralStats.actualScenario.content].content - rewards.Count;
         // The index is clamped so levels past the table reuse the last XP requirement.
-        float startPercent = (float)initialXP / (float)GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, levelInit)];
+        float startPercent = (float)initialXP / GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, levelInit)];
         levelBar.fillAmount = startPercent;
         levelBarText.text = Localization.GetText("clienchefs") + " " + (levelInit + 1);
 
@@ -143,36 +143,36 @@ public class ClienchefsGameOverController : MonoBehaviour
         // ends at the current XP.
         while (lvlAnims.Count <= rewards.Count)
         {
-            AnimInfo inter = new AnimInfo();
+            AnimInfo segment = new AnimInfo();
             int levelActual = GeneralStats.zonesLevel.prefs[GeneralStats.actualScenario.content].content - (rewards.Count - lvlAnims.Count);
-            inter.startPercent = (float)beginXP / (float)GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, levelActual)];
+            segment.startPercent = (float)beginXP / GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, levelActual)];
             // E.g. with 50 of 200 XP in the current level, the last segment ends at 0.25.
-            inter.finalPercent = rewards.Count <= lvlAnims.Count ? (float)GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content / (float)GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, GeneralStats.zonesLevel.prefs[GeneralStats.actualScenario.content].content)] : 1;
+            segment.finalPercent = rewards.Count <= lvlAnims.Count ? (float)GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content / GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, GeneralStats.zonesLevel.prefs[GeneralStats.actualScenario.content].content)] : 1;
 
             //Calculando valor entregado de corazones del nivel y la cantidad de cada cliente para subir de nivel
             int xpGiven = rewards.Count <= lvlAnims.Count ? GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content - beginXP : GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, levelActual)] - beginXP;
 
             int clientIndx = 0;
-            inter.heartsQty = new int[3];
+            segment.heartsQty = new int[3];
 
             //Repartiendo los puntos por cliente y sabiendo cuánto aporta cada cliente al nivel
             while (xpGiven > 0)
             {
-                if (clientsInter[clientIndx] > 0)
+                if (clientsXPLeft[clientIndx] > 0)
                 {
-                    clientsInter[clientIndx]--;
-                    inter.heartsQty[clientIndx] += heartsScale;
+                    clientsXPLeft[clientIndx]--;
+                    segment.heartsQty[clientIndx] += heartsScale;
                     xpGiven--;
                 }
-                clientIndx = ++clientIndx % clientsInter.Length;
+                clientIndx = ++clientIndx % clientsXPLeft.Length;
             }
 
-            inter.heartsQtyTotal = inter.heartsQty[0] + inter.heartsQty[1] + inter.heartsQty[2];
+            segment.heartsQtyTotal = segment.heartsQty[0] + segment.heartsQty[1] + segment.heartsQty[2];
             // Bar progress per heart; e.g. from 0.2 to 1 with 8 hearts each heart adds 0.1. With
             // no hearts the value is unused.
-            inter.heartPercentValue = inter.heartsQtyTotal > 0 ? (inter.finalPercent - inter.startPercent) / inter.heartsQtyTotal : 1;
+            segment.heartPercentValue = segment.heartsQtyTotal > 0 ? (segment.finalPercent - segment.startPercent) / segment.heartsQtyTotal : 1;
 
-            lvlAnims.Add(inter);
+            lvlAnims.Add(segment);
             // Every segment after the first starts from an empty bar.
             beginXP = 0;
         }
@@ -356,8 +356,8 @@ public class ClienchefsGameOverController : MonoBehaviour
     public void PubliCallback()
     {
         StaticAnalytics.SeenVideo("doubleClients", totalXPgiven);
-        // Despite its name this stores the current XP, used as the start of the replayed bar.
-        int levelInit = GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content;
+        // This stores the current XP, used as the start of the replayed bar.
+        int previousXP = GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content;
 
         List<Cooking.Reward> _rewards;
         Cooking.instance.ManageXP(totalXPgiven, out _rewards);
@@ -369,7 +369,7 @@ public class ClienchefsGameOverController : MonoBehaviour
 
         ChefsUI.RefreshAll(GeneralStats.actualScenario.content);
 
-        PrepareFor(levelInit, _rewards, clientsServed, totalXPgiven, true);
+        PrepareFor(previousXP, _rewards, clientsServed, totalXPgiven, true);
         EnterPanel();
     }
 }
