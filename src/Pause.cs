@@ -18,11 +18,11 @@ public class Pause : MonoBehaviour {
 		Time.timeScale = 0;
 		shakeMenu.SetActive(false);
 		pauseMenu.SetActive(true);
-		MelvovexAudioSound ws=MelvovexAudio.instance.data.sounds[1];
+		MelvovexAudioSound pausedSound=MelvovexAudio.instance.data.sounds[1];
 		// The last matching entry wins; if none matches, entry keeps its previous value, which is
 		// null on the first pause, and no sound is paused.
 		for (int i=0;i<MelvovexAudio.instance.sounds.Count;i++){
-			if(MelvovexAudio.instance.sounds[i].template==ws){
+			if(MelvovexAudio.instance.sounds[i].template==pausedSound){
 				this.entry=MelvovexAudio.instance.sounds[i];
 			}
 		}

@@ -76,13 +76,13 @@ public class Shake : MonoBehaviour {
 			nonEmpty++;
 		}
 		nonEmpty = Mathf.Clamp(nonEmpty, 0, 1);
-		int unitColor = (color1 < 0 || color1 > 2 ? 0 : color1 + 1) + (color2 < 0 || color2 > 2 ? 0 : color2 + 1) +
+		int spriteIndex = (color1 < 0 || color1 > 2 ? 0 : color1 + 1) + (color2 < 0 || color2 > 2 ? 0 : color2 + 1) +
 			(color3 < 0 || color3 > 2 ? 0 : color3 + 1) + (color4 < 0 || color4 > 2 ? 0 : color4 + 1) + nonEmpty - 1;
 
 		// -1 means no flavor was given, so plain milk is shown.
-		if (unitColor != -1) {
+		if (spriteIndex != -1) {
 			// Any milk ingredient selects the milk variant set, using the same index.
-			shake.sprite = (color1 == 3 || color2 == 3 || color3 == 3 || color4 == 3 ? milkShakeSprites : normalShakeSprites)[unitColor];
+			shake.sprite = (color1 == 3 || color2 == 3 || color3 == 3 || color4 == 3 ? milkShakeSprites : normalShakeSprites)[spriteIndex];
 		} else {
 			shake.sprite = milkSprite;
 
