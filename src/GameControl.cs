@@ -421,7 +421,7 @@ public class GameControl : MonoBehaviour {
 		// The XP index is clamped to the last lvlXP entry, so levels past the table reuse the
 		// final threshold instead of going out of range. For example, 30 XP with a threshold of
 		// 120 gives a fill of 0.25.
-		lvlBar.fillAmount = (float)GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content / (float)GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, GeneralStats.zonesLevel.prefs[GeneralStats.actualScenario.content].content)];
+		lvlBar.fillAmount = (float)GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content / GeneralStats.lvlXP[Mathf.Min(GeneralStats.lvlXP.Length - 1, GeneralStats.zonesLevel.prefs[GeneralStats.actualScenario.content].content)];
 	}
 
 	public void NextScenario() {
@@ -486,8 +486,8 @@ public class GameControl : MonoBehaviour {
 		menuNotifications[1].enabled = false;
 		// Four chef slots belong to each scenario, so scenario s owns chefs 4s through 4s+3. The
 		// loop is skipped while the chefs panel (-1) is open.
-		for (int i = 0; activePanel != -1 && i < 4; i++) {
-			if (GeneralStats.chefs[GeneralStats.actualScenario.content * 4 + i].NewChef()) {
+		for (int i = 0; activePanel != -1 && i < GeneralStats.chefsPerRestaurant; i++) {
+			if (GeneralStats.chefs[GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + i].NewChef()) {
 				menuNotifications[1].enabled = true;
 			}
 		}
@@ -796,19 +796,16 @@ public class GameControl : MonoBehaviour {
 
 
 				if (disapear && showXPTimer >= hideXPTime) {
-					float f = (Time.deltaTime / hideXPTime);
-					xpBar.alpha = Mathf.Clamp01(xpBar.alpha - f);
+					xpBar.alpha = Mathf.Clamp01(xpBar.alpha - Time.deltaTime / hideXPTime);
 					disapear = false;
 				} 
 
 				if (showXPTimer > 0.5f) {
-					float f = (Time.deltaTime / showXPTime);
-					xpBar.alpha = Mathf.Clamp01(xpBar.alpha + f);
+					xpBar.alpha = Mathf.Clamp01(xpBar.alpha + Time.deltaTime / showXPTime);
 					disapear = false;
 					xpBar.transform.localPosition = Vector3.Lerp(xpBarInitPos.localPosition, xpBarEndPos.localPosition, xpBar.alpha);
 				} else if (disapear && showXPTimer < hideXPTime) {
-					float f = (Time.deltaTime / hideXPTime);
-					xpBar.alpha = Mathf.Clamp01(xpBar.alpha - f);
+					xpBar.alpha = Mathf.Clamp01(xpBar.alpha - Time.deltaTime / hideXPTime);
 				} 
 			}
 		} else {
@@ -816,8 +813,7 @@ public class GameControl : MonoBehaviour {
 			// alpha per second.
 			if (showXPTimer < hideXPTime) {
 				showXPTimer += Time.deltaTime;
-				float f = (Time.deltaTime / hideXPTime);
-				xpBar.alpha = Mathf.Clamp01(xpBar.alpha - f);
+				xpBar.alpha = Mathf.Clamp01(xpBar.alpha - Time.deltaTime / hideXPTime);
 			}
 		}
 
@@ -1042,12 +1038,12 @@ public class GameControl : MonoBehaviour {
 	public void Null() { }
 
 
-	long rTime;
+	long focusLostTime;
 	void OnApplicationFocus(bool focus) {
 		// Unlocks are re-checked on resume. An absence longer than 150 seconds first asks
 		// Octahedron for a fresh check.
 		if (focus && eventSystem.activeSelf) { // only on game
-			if (Belnoren.Tools.NowSeconds() - rTime > 150) {
+			if (Belnoren.Tools.NowSeconds() - focusLostTime > 150) {
 				Octahedron.CheckUnlocks(delegate {
 					CheckUnlocks();
 				});
@@ -1057,7 +1053,7 @@ public class GameControl : MonoBehaviour {
 		} else {
 			// This records when focus was lost. It is also set on focus gain while the event
 			// system is inactive.
-			rTime = Belnoren.Tools.NowSeconds();
+			focusLostTime = Belnoren.Tools.NowSeconds();
 		}
 	}
 
