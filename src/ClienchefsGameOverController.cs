@@ -96,7 +96,7 @@ public class ClienchefsGameOverController : MonoBehaviour
             if (GeneralStats.chefsEquipped.prefs[MainMenuController.instance.ActualSelectedChef().index].content != i)
             {
                 // Four characters per scenario; e.g. scenario 2, slot 1 gives index 9.
-                int chefIndex = GeneralStats.actualScenario.content * 4 + i;
+                int chefIndex = GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + i;
 
                 //Formando a los clientes
                 clients[clientIndex] = Instantiate(GameControl.instance.characterPrefs[chefIndex]).GetComponent<ChefController>();
@@ -364,7 +364,7 @@ public class ClienchefsGameOverController : MonoBehaviour
 
         for (int i = 0; i < clientsServed.Length; i++)
         {
-            GeneralStats.chefs[GeneralStats.actualScenario.content * 4 + i].AddProgress(clientsServed[i]);
+            GeneralStats.chefs[GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + i].AddProgress(clientsServed[i]);
         }
 
         ChefsUI.RefreshAll(GeneralStats.actualScenario.content);
