@@ -35,7 +35,7 @@ namespace Belnoren
 
 
 
-		static int open;
+		static int openTicks;
 		static int currentSection = -1;
 
 		static UnityEngine.EventSystems.EventSystem eventSystem;
@@ -113,17 +113,17 @@ namespace Belnoren
 				Initiate ();
 			}
 			if (debugEnabled) {
-				open++;
+				openTicks++;
 				// Every tenth tick flips active and resets the count. Ticks made while debugging
 				// is disabled are not counted.
-				if (open >= 10) {
+				if (openTicks >= 10) {
 					debugActive.SetValue (!debugActive.content, false);
 
 					// Turning the menu off also hides it, and the captured EventSystem takes
 					// input again whenever the menu is hidden.
 					showing = showing && debugActive.content;
 					eventSystem.enabled = !showing;
-					open = 0;
+					openTicks = 0;
 				}
 			}
 		}

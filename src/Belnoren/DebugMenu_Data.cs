@@ -34,10 +34,10 @@ namespace Belnoren
 			float width = Screen.width * .33334f;
 			float height = Screen.height * .1f;
 
-			float checkTime = (float)(Octahedron.realtimeSinceStartup - Octahedron.lastTime);
+			float checkTime = Octahedron.realtimeSinceStartup - Octahedron.lastTime;
 			// 900 s is 15 minutes between syncs. For example, 840 s after the last sync this shows
 			// 60 s left.
-			float timeLeft = 900f - checkTime;
+			float timeLeft = Octahedron.interTime - checkTime;
 
 			if (DebugSection.Button(ref x, ref y, width * 2f, height,
 				"Next sync: " + Tools.SecondsToText(Mathf.CeilToInt(timeLeft)) + "\n" +
