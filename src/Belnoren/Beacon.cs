@@ -77,10 +77,10 @@ namespace Belnoren
 		/// The coroutine runs on the caller's behaviour if given, else on the singleton, else on a
 		/// new CoroutineCaller.
 		/// </summary>
-		public static void ReadFirebaseWS (string _url, System.Action<string> _onSuccess, System.Action<bool> _onEnd,float _timeOut = 3f, MonoBehaviour _go = null)
+		public static void ReadFirebaseWS (string _url, System.Action<string> _onSuccess, System.Action<bool> _onEnd,float _timeOut = 3f, MonoBehaviour _caller = null)
 		{
-			if (_go != null) {
-				_go.StartCoroutine (M_ReadFirebaseWS (_url, _onSuccess,_onEnd,_timeOut));
+			if (_caller != null) {
+				_caller.StartCoroutine (M_ReadFirebaseWS (_url, _onSuccess,_onEnd,_timeOut));
 			} else if (instance != null) {
 				instance.StartCoroutine (M_ReadFirebaseWS (_url, _onSuccess,_onEnd,_timeOut));
 			} else {

@@ -16,7 +16,7 @@ namespace Belnoren
 		const float timeOut = 3f;
 
 		public static bool read;
-		static bool reading1;
+		static bool reading;
 
 		public const string checkConsent = "https://consent.example/activeG_ANDROID";
 
@@ -99,7 +99,7 @@ namespace Belnoren
 		{
 			// The old state and result are captured before writing, so both the callback and the
 			// statistics can see the change.
-			var state = Legal.state;
+			var stateBefore = Legal.state;
 			var before = consented;
 
 			minor.SetValue(true);
@@ -118,13 +118,13 @@ namespace Belnoren
 			}
 			else
 			{
-				SendChange(state, Legal.state);
+				SendChange(stateBefore, Legal.state);
 			}
 		}
 
 		public static void HitNoConsent()
 		{
-			var state = Legal.state;
+			var stateBefore = Legal.state;
 			var before = consented;
 
 			minor.SetValue(false);
@@ -142,13 +142,13 @@ namespace Belnoren
 			}
 			else
 			{
-				SendChange(state, Legal.state);
+				SendChange(stateBefore, Legal.state);
 			}
 		}
 
 		public static void HitConsent()
 		{
-			var state = Legal.state;
+			var stateBefore = Legal.state;
 			var before = consented;
 
 			minor.SetValue(false);
@@ -166,7 +166,7 @@ namespace Belnoren
 			}
 			else
 			{
-				SendChange(state, Legal.state);
+				SendChange(stateBefore, Legal.state);
 			}
 		}
 
@@ -176,9 +176,9 @@ namespace Belnoren
 
 			// Only one fetch runs at a time, and none runs after a successful read. When no fetch
 			// starts, the callback is never called.
-			if(!read && !reading1)
+			if(!read && !reading)
 			{
-				reading1 = true;
+				reading = true;
 				Beacon.ReadFirebaseWS
 				(
 					checkConsent,
@@ -193,7 +193,7 @@ namespace Belnoren
 					{
 						// This runs on success and failure alike. On failure read stays false, so
 						// a later call retries.
-						reading1 = false;
+						reading = false;
 						// A destroyed Unity caller compares equal to null, so its callback is
 						// skipped.
 						if(_caller != null && _callback != null) { _callback(); }
@@ -228,17 +228,17 @@ namespace Belnoren
 			);
 		}
 
-		static void SendChange(LegalState _state, LegalState _state2)
+		static void SendChange(LegalState _from, LegalState _to)
 		{
 			// Repeating the same choice sends nothing.
-			if(_state2 == _state)
+			if(_to == _from)
 			{
 				return;
 			}
 
 			Initialize();
 			// For example, going from no to yes hits the path ending "no_yes".
-			Beacon.ReadFirebaseWS(stats_base + LegalStateToString(_state) + "_" + LegalStateToString(_state2),
+			Beacon.ReadFirebaseWS(stats_base + LegalStateToString(_from) + "_" + LegalStateToString(_to),
 				delegate(string text) // success
 				{
 				},
@@ -251,22 +251,22 @@ namespace Belnoren
 
 		static string LegalStateToString(LegalState _state)
 		{
-			string st = string.Empty;
+			string text = string.Empty;
 
 			switch(_state)
 			{
 			case LegalState.no:
-				st = "no";
+				text = "no";
 				break;
 			case LegalState.yes:
-				st = "yes";
+				text = "yes";
 				break;
 			case LegalState.min:
-				st = "min";
+				text = "min";
 				break;
 			}
 
-			return st;
+			return text;
 		}
 	}
 }
