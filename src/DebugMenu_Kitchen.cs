@@ -71,18 +71,18 @@ public class DebugMenu_Kitchen : Belnoren.DebugSection
 			}
 		}
 		// The four chefs of the current scenario: scenario 2 and chef 1 give index 2*4+1 = 9.
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < GeneralStats.chefsPerRestaurant; i++)
 		{
 			if (Button(ref x, ref y, buttonWidth, buttonHeight, "Chef " + i.ToString()))
 			{
 				// Copies the loop variable so the callback keeps this button's chef.
 				int index = i;
-				int plasticScenarioIndex = GeneralStats.actualScenario.content * 4 + index;
+				int chefIndex = GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + index;
 				// Opens a number entry from 0 to int.MaxValue, starting at the chef's current
 				// progress, and applies the value entered.
-				Belnoren.DebugMenu.StartNumberWindow(0, int.MaxValue, GeneralStats.chefs[plasticScenarioIndex].Progress(), (int newProrgess) =>
+				Belnoren.DebugMenu.StartNumberWindow(0, int.MaxValue, GeneralStats.chefs[chefIndex].Progress(), (int newProrgess) =>
 				{
-					GeneralStats.chefs[plasticScenarioIndex].SetProgress(newProrgess);
+					GeneralStats.chefs[chefIndex].SetProgress(newProrgess);
 				});
 			}
 		}
