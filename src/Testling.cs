@@ -61,15 +61,15 @@ public class Testling : MonoBehaviour
         // OnGUI call
         public virtual int Print(float _x, float _y)
         {
-            Color _sColor = StateToColor(state);
-            Color _smColor = StateToColor(stateManual);
+            Color _autoColor = StateToColor(state);
+            Color _manualColor = StateToColor(stateManual);
 
-            var _r = Screen.height * 0.1f;
+            var _size = Screen.height * 0.1f;
             // Width set aside on the right for the A and M buttons, each one tenth of the screen
             // height square.
-            var _offsetManual = (manual ? _r : 0) + (auto ? _r : 0);
+            var _offsetManual = (manual ? _size : 0) + (auto ? _size : 0);
 
-            if (GUI.Button(new Rect(_x,_y, Screen.width - _offsetManual, _r), name))
+            if (GUI.Button(new Rect(_x,_y, Screen.width - _offsetManual, _size), name))
             {
                 // Ignores repeat taps while a unit is processing; the A and M buttons have no such
                 // guard.
@@ -88,8 +88,8 @@ public class Testling : MonoBehaviour
             }
             if (auto)
             {
-                GUI.color = _sColor;
-                if (GUI.Button(new Rect(_x+ Screen.width - _r, _y, _r, _r), "A"))
+                GUI.color = _autoColor;
+                if (GUI.Button(new Rect(_x+ Screen.width - _size, _y, _size, _size), "A"))
                 {
                     instance.StartCoroutine(Pass());
                 }
@@ -97,8 +97,8 @@ public class Testling : MonoBehaviour
             }
             if (manual)
             {
-                GUI.color = _smColor;
-                if (GUI.Button(new Rect(_x + Screen.width - _offsetManual, _y, _r, _r), "M"))
+                GUI.color = _manualColor;
+                if (GUI.Button(new Rect(_x + Screen.width - _offsetManual, _y, _size, _size), "M"))
                 {
                     instance.StartCoroutine(Manual());
                 }
@@ -144,9 +144,9 @@ public class Testling : MonoBehaviour
         {
             return;
         }
-        var _s = Screen.height * 0.05f;
+        var _unit = Screen.height * 0.05f;
         // Invisible square in the top-left corner that opens and closes the panel.
-        if (GUI.Button(new Rect(0, 0, _s * 2, _s * 2), string.Empty))
+        if (GUI.Button(new Rect(0, 0, _unit * 2, _unit * 2), string.Empty))
         {
             active2 = !active2;
         }
@@ -159,7 +159,7 @@ public class Testling : MonoBehaviour
                 case ForceAds.ForceOff: { _noAds = "Force OFF"; break; }
                 default: { _noAds = "Normal"; break; }
             }
-            if (GUI.Button(new Rect(Screen.width - _s * 3, 0, _s * 3, _s * 2), "ADS\n" + _noAds))
+            if (GUI.Button(new Rect(Screen.width - _unit * 3, 0, _unit * 3, _unit * 2), "ADS\n" + _noAds))
             {
                 // Cycles DontForce, ForceOn, ForceOff and reloads the interstitial unless ads are
                 // now forced off.
@@ -171,7 +171,7 @@ public class Testling : MonoBehaviour
             }
             // One button: stops a run, otherwise starts all tests when clean, else clears the
             // results.
-            if (GUI.Button(new Rect(_s * 3, 0, _s * 3, _s * 2), running ? "stop" : clean ? "Start All" : "Clear"))
+            if (GUI.Button(new Rect(_unit * 3, 0, _unit * 3, _unit * 2), running ? "stop" : clean ? "Start All" : "Clear"))
             {
                 if (running)
                 {
@@ -191,19 +191,19 @@ public class Testling : MonoBehaviour
             }
 
             var _y = 3f;
-            var _x = 0f;
+            var _row = 0f;
 
-            var _adder = 0f;
+            var _columnX = 0f;
             for (int i = 0; i < testlings.Count; i++)
             {
-                // Rows go down in steps of 2*_s starting at 3*_s; after 17 rows they move to a
+                // Rows go down in steps of 2*_unit starting at 3*_unit; after 17 rows they move to a
                 // second column at half the screen width.
-                testlings[i].Print(_adder,(_y + _x*2)*_s);
-                _x++;
-                if(_x >= 17)
+                testlings[i].Print(_columnX,(_y + _row*2)*_unit);
+                _row++;
+                if(_row >= 17)
                 {
-                    _x = 0;
-                    _adder = Screen.width * 0.5f;
+                    _row = 0;
+                    _columnX = Screen.width * 0.5f;
                 }
             }
         }
