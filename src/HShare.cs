@@ -27,25 +27,25 @@ public class HShare : MonoBehaviour
     {
         SocialManager.LoadAllUrls();
         PreparePopupShare(_callback);
-        ShareScreenShotUsingShareSheet2(Localization.GetText("sharetexts", 0, false) + " | " + SocialManager.r_downloadWeb.content);
+        ShareScreenShotFromAlternateCam(Localization.GetText("sharetexts", 0, false) + " | " + SocialManager.r_downloadWeb.content);
     }
     public void PrepareMainShare(Action _callback)
     {
         SocialManager.LoadAllUrls();
         PreparePopupShare(_callback);
-        ShareScreenShotUsingShareSheet2(Localization.GetText("sharetexts", 2, false) + " | " + SocialManager.r_downloadWeb.content);
+        ShareScreenShotFromAlternateCam(Localization.GetText("sharetexts", 2, false) + " | " + SocialManager.r_downloadWeb.content);
     }
     public void PrepareChefShare(Action _callback)
     {
         SocialManager.LoadAllUrls();
         PreparePopupShare(_callback);
-        ShareScreenShotUsingShareSheet2(Localization.GetText("sharetexts", 1, false) + " | " + SocialManager.r_downloadWeb.content);
+        ShareScreenShotFromAlternateCam(Localization.GetText("sharetexts", 1, false) + " | " + SocialManager.r_downloadWeb.content);
     }
     public void PrepareNormalShare(Action _callback)
     {
         SocialManager.LoadAllUrls();
         PreparePopupShare(_callback);
-        ShareScreenShotUsingShareSheet1(Localization.GetText("sharetexts", 2, false) + " | " + SocialManager.r_downloadWeb.content);
+        ShareScreenShotFromShareCam(Localization.GetText("sharetexts", 2, false) + " | " + SocialManager.r_downloadWeb.content);
     }
     private void PreparePopupShare(Action _callback)
     {
@@ -53,11 +53,11 @@ public class HShare : MonoBehaviour
         this.callback = _callback;
     }
 
-    private void ShareScreenShotUsingShareSheet2(string _text)
+    private void ShareScreenShotFromAlternateCam(string _text)
     {
         StartCoroutine(Share(_text,0));
     }
-    private void ShareScreenShotUsingShareSheet1(string _text)
+    private void ShareScreenShotFromShareCam(string _text)
     {
         StartCoroutine(Share(_text,1));
     }
@@ -114,7 +114,7 @@ public class HShare : MonoBehaviour
 
         // For 1080x1080 the ratio is 1.0, clamped to 0.75; the crop below only runs for types
         // other than 0 and 1.
-        float cappedRat = Mathf.Clamp(((float)resWidth / (float)resHeight), 0.4615384f, 0.75f);
+        float cappedRat = Mathf.Clamp(((float)resWidth / resHeight), 0.4615384f, 0.75f);
         int y = 0;
         int x = 0;
         // Types 0 and 1 always keep x and y at zero, so they read the full square.
@@ -122,11 +122,11 @@ public class HShare : MonoBehaviour
         {
             if (Camera.main.rect.width > Camera.main.rect.height)
             {
-                y = (int)(resHeight - ((float)resWidth / cappedRat));
+                y = (int)(resHeight - (resWidth / cappedRat));
             }
             else
             {
-                x = (int)(resWidth - ((float)resHeight * cappedRat));
+                x = (int)(resWidth - (resHeight * cappedRat));
             }
         }
        // The texture is created once with the first share's size and reused afterwards.
