@@ -59,7 +59,7 @@ public class AlternateShare : MonoBehaviour
             HShare.instance.PrepareSkinShare(Callback);
     }
 
-    public void PrepareForChef(int nindex, System.Action _callback)
+    public void PrepareForChef(int chefIndex, System.Action _callback)
     {
         callbackFunction = _callback;
         if (chef != null)
@@ -69,7 +69,7 @@ public class AlternateShare : MonoBehaviour
         }
         if(chef == null)
         {
-            chef = Instantiate(GameControl.instance.characterPrefs[nindex]).GetComponent<ChefController>();
+            chef = Instantiate(GameControl.instance.characterPrefs[chefIndex]).GetComponent<ChefController>();
             chef.ActivateFire(false);
             chef.SetLocked(false);
             chef.SetLayer("PlayerFront");
