@@ -75,9 +75,9 @@ public class StoreController : MonoBehaviour
             GeneralStats.packBselected.SetValue(
                 GameControl.GiveMeANumber(0, packBQtys.Length - 1, new System.Collections.Generic.HashSet<int>() { GeneralStats.packBselected.content }));
 
-            var _unlockedSkinsQty = QuestController.instance.GetLockedNormalSkins();
+            var _lockedSkins = QuestController.instance.GetLockedNormalSkins();
             // -1 means there is no skin left to offer; SkinButton checks for it before indexing.
-            GeneralStats.storeSkin.SetValue(_unlockedSkinsQty.Count > 0 ? _unlockedSkinsQty[Random.Range(0, _unlockedSkinsQty.Count)] : -1);
+            GeneralStats.storeSkin.SetValue(_lockedSkins.Count > 0 ? _lockedSkins[Random.Range(0, _lockedSkins.Count)] : -1);
         }
         RefreshSkinPanel();
 
