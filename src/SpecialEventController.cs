@@ -155,27 +155,27 @@ public class SpecialEventController : MonoBehaviour
     public void CollectAll()
     {
         Purchases.instance.Buy("kawaiikitchen.collectall");
-        collectAllCallback = 0;
+        collectAllIndex = 0;
     }
 
-    private int collectAllCallback;
+    private int collectAllIndex;
 
     public void CollectAllCallback()
     {
         // Jumps straight to 4, the skin stage, so a later Collect goes to the skin branch whatever
         // the earlier progress was.
-        GeneralStats.specialEventProgression.SetValue(4);
+        GeneralStats.specialEventProgression.SetValue(prizesQty.Length);
         // Pays prize 0 now. Each PopupCallback then advances the index and pays the next prize,
         // and after the last one it grants the skin. This pays the full list even if some prizes
         // were collected before.
-        QuestController.instance.coinsPopup.PrepareFor(softCoin[collectAllCallback], prizesQty[collectAllCallback], true, false);
-        if (softCoin[collectAllCallback])
+        QuestController.instance.coinsPopup.PrepareFor(softCoin[collectAllIndex], prizesQty[collectAllIndex], true, false);
+        if (softCoin[collectAllIndex])
         {
-            GeneralStats.AddCoins(prizesQty[collectAllCallback]);
+            GeneralStats.AddCoins(prizesQty[collectAllIndex]);
         }
         else
         {
-            GeneralStats.AddHardCoins(prizesQty[collectAllCallback]);
+            GeneralStats.AddHardCoins(prizesQty[collectAllIndex]);
         }
         GameControl.instance.RefreshTexts();
         QuestController.instance.EvaluateAchievements();
@@ -190,17 +190,17 @@ public class SpecialEventController : MonoBehaviour
     /// </summary>
     public void PopupCallback()
     {
-        collectAllCallback++;
-        if (collectAllCallback < prizesQty.Length)
+        collectAllIndex++;
+        if (collectAllIndex < prizesQty.Length)
         {
-            QuestController.instance.coinsPopup.PrepareFor(softCoin[collectAllCallback], prizesQty[collectAllCallback], true, false);
-            if (softCoin[collectAllCallback])
+            QuestController.instance.coinsPopup.PrepareFor(softCoin[collectAllIndex], prizesQty[collectAllIndex], true, false);
+            if (softCoin[collectAllIndex])
             {
-                GeneralStats.AddCoins(prizesQty[collectAllCallback]);
+                GeneralStats.AddCoins(prizesQty[collectAllIndex]);
             }
             else
             {
-                GeneralStats.AddHardCoins(prizesQty[collectAllCallback]);
+                GeneralStats.AddHardCoins(prizesQty[collectAllIndex]);
             }
 
             GameControl.instance.RefreshTexts();
