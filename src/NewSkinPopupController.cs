@@ -83,13 +83,13 @@ public class NewSkinPopupController : MonoBehaviour {
 		coinsController.gameObject.SetActive (!GeneralStats.dailyShareGemClaimed.content);
 	}
 
-	public void PrepareForChef(int index)
+	public void PrepareForChef(int chefIndex)
 	{
 		this.skin = false;
 
 		ConfetiController.instance.Play();
 
-		this.actualIndex = index;
+		this.actualIndex = chefIndex;
 
 		if (!popup.activeSelf)
 			popup.SetActive (true);
@@ -103,7 +103,7 @@ public class NewSkinPopupController : MonoBehaviour {
 		}
 
 		if (chef == null) {
-			this.chef = Instantiate (GameControl.instance.characterPrefs [index]).GetComponent<ChefController>();
+			this.chef = Instantiate (GameControl.instance.characterPrefs [chefIndex]).GetComponent<ChefController>();
 			chef.ActivateFire (false);
 			chef.SetLocked (false);
 			chef.SetLayer ("PopupSpriteRenderers");
