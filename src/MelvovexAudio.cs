@@ -186,10 +186,10 @@ public class MelvovexAudio : MonoBehaviour
 				subscription.Add(triggers[i], new List<MelvovexAudioSoundEntry>());
 		}
 
-		List<MelvovexAudioSoundEntry> temp = new List<MelvovexAudioSoundEntry>();
+		List<MelvovexAudioSoundEntry> staleEntries = new List<MelvovexAudioSoundEntry>();
 		// Copy of the current entries; whatever is still in it after matching is no longer in the
 		// data and gets removed.
-		temp.AddRange(this.sounds);
+		staleEntries.AddRange(this.sounds);
 
 		for (int i = 0; i < _data.sounds.Count; i++)
 		{
@@ -200,16 +200,16 @@ public class MelvovexAudio : MonoBehaviour
 
 			bool found = false;
 
-			for (int j = temp.Count - 1; j >= 0; j--)
+			for (int j = staleEntries.Count - 1; j >= 0; j--)
 			{
 
-				if (temp[j].template == _data.sounds[i])
+				if (staleEntries[j].template == _data.sounds[i])
 				{
 					found = true;
 					// Reused entries keep their playing instances and only re-register their
 					// triggers.
-					temp[j].UpdateTemplate(_data.sounds[i]);
-					temp.RemoveAt(j);
+					staleEntries[j].UpdateTemplate(_data.sounds[i]);
+					staleEntries.RemoveAt(j);
 				}
 
 			}
@@ -220,10 +220,10 @@ public class MelvovexAudio : MonoBehaviour
 			}
 		}
 
-		for (int i = 0; i < temp.Count; i++)
+		for (int i = 0; i < staleEntries.Count; i++)
 		{
-			temp[i].Remove();
-			sounds.Remove(temp[i]);
+			staleEntries[i].Remove();
+			sounds.Remove(staleEntries[i]);
 		}
 
 	}
@@ -321,7 +321,7 @@ public class MelvovexAudio : MonoBehaviour
 		public void Receive(string _trigger, float _pan, float _volume, float _pitch)
 		{
 
-			bool intantCancel = false;
+			bool suppressCancel = false;
 
 			// A looping sound that is already held, by a positive semaphore on its single
 			// instance, is not a first play.
@@ -347,11 +347,11 @@ public class MelvovexAudio : MonoBehaviour
 			{
 				// Starting a first play in the same call suppresses a cancel, so a trigger that
 				// both starts and cancels a sound starts it.
-				intantCancel = firstPlay;
+				suppressCancel = firstPlay;
 				StartSound(_pan, _volume, _pitch, _trigger);
 			}
 
-			if (!intantCancel && template.cancel && cancelTrigger)
+			if (!suppressCancel && template.cancel && cancelTrigger)
 			{
 				for (int i = instances.Count - 1; i >= 0; i--)
 				{
@@ -385,16 +385,16 @@ public class MelvovexAudio : MonoBehaviour
 					}
 					else
 					{
-						MelvovexAudioInstance t = MelvovexAudio.instance.GetSoundInstance();
-						t.Setup(template, _pan, _volume, _pitch, _trigger);
-						instances.Add(t);
+						MelvovexAudioInstance newInstance = MelvovexAudio.instance.GetSoundInstance();
+						newInstance.Setup(template, _pan, _volume, _pitch, _trigger);
+						instances.Add(newInstance);
 					}
 				}
 				else
 				{
-					MelvovexAudioInstance t = MelvovexAudio.instance.GetSoundInstance();
-					t.Setup(template, _pan, _volume, _pitch, _trigger);
-					instances.Add(t);
+					MelvovexAudioInstance newInstance = MelvovexAudio.instance.GetSoundInstance();
+					newInstance.Setup(template, _pan, _volume, _pitch, _trigger);
+					instances.Add(newInstance);
 				}
 			}
 			else
