@@ -96,18 +96,18 @@ public class MelvovexAudioInstance : MonoBehaviour
         // si se esta desvaneciendo se detiene
 		if (fadeout > 0)
 		{
-			bool FadeIn = false;
+			bool triggerFades = false;
 			for (int i = 0; i < (template.extraTriggers ? template.triggers.Count : 1); i++)
 			{
 				if (template.triggers[i].trigger == _trigger && template.triggers[i].fade)
 				{
-					FadeIn = true;
+					triggerFades = true;
 					fadein = template.triggers[i].fadeTime;
 					fadeinMax = fadein;
 				}
 			}
-			if(FadeIn)
-				fadein *= (1 - ((float)fadeout / (float)fadeoutMax));
+			if(triggerFades)
+				fadein *= (1 - (fadeout / fadeoutMax));
 
 			fadeout = 0;
 		}
@@ -175,30 +175,30 @@ public class MelvovexAudioInstance : MonoBehaviour
 
 	public float GetVolume()
 	{
-		float returnVal;
+		float volume;
 		if (template.volumeAuto)
 		{
-			returnVal = this.receivedVolume;
+			volume = this.receivedVolume;
 		}
 		else
 		{
-			returnVal = this.template.volume * this.receivedVolume;
+			volume = this.template.volume * this.receivedVolume;
 		}
 
 		if (fadein > 0)
 		{
 			// Fade-in takes priority; the volume ramps 0→1 as fadein goes from fadeinMax to 0.
-			returnVal *= (1 - ((float)fadein / (float)fadeinMax));
+			volume *= (1 - (fadein / fadeinMax));
 		}
 		else
 		{
 			if (fadeout > 0)
 			{
-				returnVal *= ((float)fadeout / (float)fadeoutMax);
+				volume *= (fadeout / fadeoutMax);
 			}
 		}
 
-		return returnVal * (this.template.music ? MelvovexAudio.musicVolume : MelvovexAudio.sfxVolume);
+		return volume * (this.template.music ? MelvovexAudio.musicVolume : MelvovexAudio.sfxVolume);
 
 	}
 
