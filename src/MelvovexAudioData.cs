@@ -32,18 +32,18 @@ public class MelvovexAudioData : ScriptableObject
     {
         get
         {
-            List<string> ret = new List<string>();
+            List<string> options = new List<string>();
 
             // "none" always comes first, ahead of the user triggers, so it is always a valid
             // subscription key.
-            ret.Add(noneTrigger);
+            options.Add(noneTrigger);
 
             for (int i = 0; i < triggers.Count; i++)
             {
-                ret.Add(triggers[i]);
+                options.Add(triggers[i]);
             }
 
-            return ret;
+            return options;
         }
     }
 

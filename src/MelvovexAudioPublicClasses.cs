@@ -160,23 +160,23 @@ public class MelvovexAudioSound {
 	public bool NeedGameOBject(float _receivedPitch){//checks if a sound needs a fixed gameobject (if cancel is true or fadein or fadeout is true)
 		bool _needGameObject =false;
 
-		bool _needGameObject2 = false, _needGameObject3 = false;
+		bool _triggerFades = false, _cancelFades = false;
 		if (cancel ){
 			for (int i = 0; i < triggerCancels.Count; i++) {
-				_needGameObject3 = _needGameObject3 || (triggerCancels [i].fade && triggerCancels [i].fadeTime > 0f);
+				_cancelFades = _cancelFades || (triggerCancels [i].fade && triggerCancels [i].fadeTime > 0f);
 			}
 		}
 
-		_needGameObject2 = false;
+		_triggerFades = false;
 		// With extraTriggers off only the first trigger counts, which needs the list to hold at
 		// least one entry.
 		for (int i = 0; i < (extraTriggers?triggers.Count:1); i++) {
-			_needGameObject2 = _needGameObject2 || (triggers [i].fade && triggers [i].fadeTime > 0f);
+			_triggerFades = _triggerFades || (triggers [i].fade && triggers [i].fadeTime > 0f);
 		}
 
 		// Any pitch other than exactly 1 needs its own game object. With pitchRandom on, this
 		// draws a random pitch, which may differ from the one drawn for playback.
-		return ( _needGameObject || _needGameObject2 || _needGameObject3 || loop || GetPitch (_receivedPitch) != 1f || cancel || 
+		return ( _needGameObject || _triggerFades || _cancelFades || loop || GetPitch (_receivedPitch) != 1f || cancel || 
 			hasTriggerEnd || (useDelay && delay > 0f));
 	}
 
