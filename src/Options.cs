@@ -17,7 +17,7 @@ public class Options : MonoBehaviour {
 
     public OptionsPanel board;
 
-    static bool onVersion;
+    static bool versionClicked;
 
     /// <summary>
     /// Must run before any toggle or refresh, since the static prefs are null until then; each pref
@@ -86,7 +86,7 @@ public class Options : MonoBehaviour {
 	public void NextLanguage()
     {
         // Ten languages, wrapping: 9 goes to 0, and PreviousLanguage takes 0 to 9.
-        language.SetValue((language.content + 1) % 10);
+        language.SetValue((language.content + 1) % Localization.languageCodes.Length);
         Localization.Initialize();
         LocalizedText.RefreshAll ();
         RefreshOptions();
@@ -94,8 +94,7 @@ public class Options : MonoBehaviour {
 
     public void PreviousLanguage()
     {
-        int nextValue = (language.content != 0) ? language.content - 1 : 9;
-        language.SetValue(nextValue);
+        language.SetValue((language.content != 0) ? language.content - 1 : Localization.languageCodes.Length - 1);
         Localization.Initialize();
         LocalizedText.RefreshAll ();
         RefreshOptions();
@@ -128,7 +127,7 @@ public class Options : MonoBehaviour {
 
     public void ClickVersion()
     {
-        onVersion = true;
+        versionClicked = true;
         board.UpdateOptionsBoard();
 
         // Each tap lowers the counter; after it reaches -10 it jumps to 10.
@@ -141,10 +140,10 @@ public class Options : MonoBehaviour {
 
     public static string ApplicationVersion()
     {
-        return (onVersion ? "VERSION " : "Version ") + Application.version + " - Android";
+        return (versionClicked ? "VERSION " : "Version ") + Application.version + " - Android";
     }
 
-    public static string Gcen()
+    public static string GCenterName()
     {
         return Localization.GetText("options_menu",7);
     }
@@ -166,14 +165,14 @@ public class Options : MonoBehaviour {
         {
             if (string.IsNullOrEmpty(GCenter.id))
             {
-                finalString += Localization.GetText("cloud_messages", 1).Replace("{0}",Options.Gcen()) + "\n";
+                finalString += Localization.GetText("cloud_messages", 1).Replace("{0}",Options.GCenterName()) + "\n";
             }
             else
                 finalString += GCenter.id + "\n";
 
             if (string.IsNullOrEmpty(Octahedron.gc_id.content))
             {
-                finalString += Localization.GetText("cloud_messages", 2).Replace("{0}", Options.Gcen())+ "\n";
+                finalString += Localization.GetText("cloud_messages", 2).Replace("{0}", Options.GCenterName())+ "\n";
             }
             else
                 finalString += Octahedron.gc_id.content + "\n";
@@ -182,7 +181,7 @@ public class Options : MonoBehaviour {
         {
             if (string.IsNullOrEmpty(Octahedron.gc_id.content))
             {
-                finalString += Localization.GetText("cloud_messages", 1).Replace("{0}", Options.Gcen()) + "\n";
+                finalString += Localization.GetText("cloud_messages", 1).Replace("{0}", Options.GCenterName()) + "\n";
             }
             else
                 finalString += Octahedron.gc_id.content;

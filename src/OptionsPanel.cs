@@ -209,12 +209,12 @@ public class OptionsPanel : MonoBehaviour {
 		ExternalWebPlayerInteraction("web");
 	}
 
-	public static void ExternalWebPlayerInteraction(string likeURL)
+	public static void ExternalWebPlayerInteraction(string socialApp)
 	{
 		// Link clicks are dropped silently when the device reports no network.
 		if(Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			SocialManager.UrlClick(likeURL);
+			SocialManager.UrlClick(socialApp);
 		}
 	}
 
