@@ -282,17 +282,17 @@ public static class StaticAnalytics
     private static int GetCurrencyAmount(PurchaseEventArgs e)
     {
         string price = e.purchasedProduct.metadata.localizedPriceString;
-        string value = string.Empty;
+        string digits = string.Empty;
         for (int i = 0; i < price.Length; i++)
         {
             if (price[i] == '0' || price[i] == '1' || price[i] == '2' || price[i] == '3' || price[i] == '4' || price[i] == '5' || price[i] == '6' || price[i] == '7' || price[i] == '8' || price[i] == '9')
             {
-                value += price[i];
+                digits += price[i];
             }
         }
-        int valuei;
-        int.TryParse(value, out valuei);
-        return valuei;
+        int amount;
+        int.TryParse(digits, out amount);
+        return amount;
     }
 
     public static void Purchase(string _content, string _receipt, string _currency, string _type, int _cents, string _location, string _signature = null)

@@ -21,11 +21,11 @@ public static class StaticAnalytics_Firebase
     {
     }
 
-    public static void SendFirebaseAnalytics(string _content, string _parameter, float _content2)
+    public static void SendFirebaseAnalytics(string _content, string _parameter, float _value)
     {
     }
 
-    public static void SendFirebaseAnalytics(string _content, string _parameter, string _content2)
+    public static void SendFirebaseAnalytics(string _content, string _parameter, string _value)
     {
     }
 

@@ -133,7 +133,7 @@ public static class StaticAnalytics_GameAnalytics
     public static void SendGameAnalytics(string _content)
     {
     }
-    public static void SendGameAnalytics(string _content, float _content2)
+    public static void SendGameAnalytics(string _content, float _value)
     {
     }
 }
