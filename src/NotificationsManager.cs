@@ -328,10 +328,10 @@ public static class NotificationsManager
     }
 
 
-    public static void DebugAdd(string _string)
+    public static void DebugAdd(string _message)
     {
 #if UNITY_EDITOR
-        Debug.Log(_string);
+        Debug.Log(_message);
 #endif
     }
     public static void DebugErase()
