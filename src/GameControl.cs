@@ -226,7 +226,6 @@ public class GameControl : MonoBehaviour {
 		if (!avoidMenu) {
 			Quests(true);
 		} else {
-			int lastActivePanel = activePanel;
 			activePanel = 0;
 			// Stopping tweens before snapping keeps a running panel tween from moving the
 			// container back off position 0.
@@ -250,7 +249,6 @@ public class GameControl : MonoBehaviour {
 		if (!avoidMenu) {
 			QuestsAD(true);
 		} else {
-			int lastActivePanel = activePanel;
 			activePanel = 0;
 			iTween.Stop(gameObject);
 			SetPanelContainerAnchoredPosition(0f);
@@ -579,7 +577,6 @@ public class GameControl : MonoBehaviour {
 
 	public void ExitClienchefsPanel() {
 		clienchefsPanel.gameObject.SetActive(false);
-		int lastActivePanel = activePanel;
 		activePanel = 0;
 		iTween.Stop(gameObject);
 		SetPanelContainerAnchoredPosition(0f);
@@ -589,7 +586,6 @@ public class GameControl : MonoBehaviour {
 
 	public void ExitClienchefsPanelAD() {
 		clienchefsPanel.gameObject.SetActive(false);
-		int lastActivePanel = activePanel;
 		activePanel = 0;
 		iTween.Stop(gameObject);
 		SetPanelContainerAnchoredPosition(0f);
@@ -900,7 +896,6 @@ public class GameControl : MonoBehaviour {
 		iTween.Stop(gameObject);
 		// Panels are reached by sliding the container to minus the target panel's local x.
 		TweenPanelsContainer(panelsContainer.transform.localPosition.x, -achievementsPanel.transform.localPosition.x, 0.2f, iTween.EaseType.easeInOutCubic);
-		int lastActivePanel = activePanel;
 		activePanel = 2;
 
 		achievementsScroller.localPosition = new Vector3(achievementsScroller.localPosition.x, 0, achievementsScroller.localPosition.z);
@@ -931,7 +926,6 @@ public class GameControl : MonoBehaviour {
 		else
 			DoAnims();
 
-		int lastActivePanel = activePanel;
 		activePanel = 0;
 		RefreshNotified();
 	}
@@ -946,7 +940,6 @@ public class GameControl : MonoBehaviour {
 		else
 			DoAnims();
 
-		int lastActivePanel = activePanel;
 		activePanel = 0;
 		RefreshNotified();
 	}
@@ -963,7 +956,6 @@ public class GameControl : MonoBehaviour {
         MelvovexAudio.WEvent("button");
 		iTween.Stop(gameObject);
 
-		int lastActivePanel = activePanel;
 		activePanel = 1;
 
 		TweenPanelsContainer(panelsContainer.transform.localPosition.x, -newUpgradesPanel.transform.localPosition.x, 0.2f, iTween.EaseType.easeInOutCubic);
@@ -975,7 +967,6 @@ public class GameControl : MonoBehaviour {
         MelvovexAudio.WEvent("button");
 		iTween.Stop(gameObject);
 
-		int lastActivePanel = activePanel;
 		activePanel = -1;
 
 		TweenPanelsContainer(panelsContainer.transform.localPosition.x, -chefsPanel.transform.localPosition.x, 0.2f, iTween.EaseType.easeInOutCubic);

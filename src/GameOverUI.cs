@@ -17,7 +17,7 @@ public class GameOverUI : MonoBehaviour
 		{
 			// Waiting time actually spent by the client, capped so the patience left below the
 			// angry threshold is not counted. It uses the Cooking singleton's threshold, while
-			// line 25 uses this class's static ratio.
+			// the unhappy check below uses this class's static ratio.
 			waitedSeconds += Mathf.RoundToInt(order.totalClientTime - Mathf.Max(order.leftClientTime, Cooking.instance.angryClientPercent));
 			fails += order.fails;
 			servedIngredients += order.ingredients;

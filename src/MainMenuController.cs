@@ -234,7 +234,6 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         {
             Debug.Log("is swipe");
             float velocityAbsX = Mathf.Abs(velocity.x);
-            float velocityAbsY = Mathf.Abs(velocity.y);
             bool increase = velocity.x < 0;
 
             int skip = CanSkipScreen(velocityAbsX, increase) ? 2 : 1;
